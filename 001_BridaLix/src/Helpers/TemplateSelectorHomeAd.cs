@@ -1,0 +1,39 @@
+using BridaLix.Ads;
+using System;
+using Xamarin.Forms;
+
+namespace BridaLix.Helpers
+{
+    public class TemplateSelectorHomeAd : DataTemplateSelector
+    {
+        private DataTemplate access;
+
+        private DataTemplate notify;
+
+        public TemplateSelectorHomeAd()
+        {
+            notify = new DataTemplate(typeof(NotifyItemTemplate));
+        }
+
+        /// <summary>
+        /// Any item type other than the two handled here throws, so the list may only hold those
+        /// types.
+        /// </summary>
+        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        {
+            if (item is AccesoHomeAd)
+            {
+                // The access template is never assigned in this class, so this returns null.
+                return access;
+            }
+            if (item is NotifyHomeAd)
+            {
+                return notify;
+            }
+            else
+            {
+                throw new Exception("Ad Desconocido");
+            }
+        }
+    }
+}

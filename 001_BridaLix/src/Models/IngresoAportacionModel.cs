@@ -1,0 +1,19 @@
+using System;
+
+namespace BridaLix.Models
+{
+    /// <summary>
+    /// Income entry grouped by Mes and Anio.
+    /// </summary>
+    public class IngresoAportacionModel : BaseModel
+    {
+        public string Descripcion { get; set; }
+        public double Cantidad { get; set; }
+        public DateTime Fecha { get; set; }
+        public int Mes { get; set; }
+        public int Anio { get; set; }
+        public string Nota { get; set; }
+        public string NumeroFactura { get; set; }
+        public string Categoria { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using BridaLix.Services;
+using Xamanimation;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BridaLix
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NotificationTestPage : ContentPage
+    {
+        public NotificationTestPage()
+        {
+            InitializeComponent();
+            // The XAML button's SendNotificationTestCommand and the spinner's IsLoading bind to
+            // this view model.
+            BindingContext = new NotificationTestPageViewModel(new DialogService());
+        }
+
+    }
+}

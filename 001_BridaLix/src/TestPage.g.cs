@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace BridaLix {
+    
+    
+    /// <summary>
+    ///     The Page class.
+    /// </summary>
+    public partial class TestPage : ContentPage {
+        
+        public TestPage() {
+            InitializeComponent();
+        }
+    }
+}

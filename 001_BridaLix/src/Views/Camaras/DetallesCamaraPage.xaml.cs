@@ -1,0 +1,26 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using BridaLix.Models;
+using BridaLix.ViewModels.Camaras;
+
+namespace BridaLix.Views.Camaras
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DetallesCamaraPage : ContentPage
+    {
+        public DetallesCamaraPage(long id)
+        {
+            InitializeComponent();
+            BindingContext = new DetallesCamaraPageViewModel(id);
+        }
+
+        private void ItemTapped_Zoom(object sender, ItemTappedEventArgs e)
+        {
+            // Items come from the bound Camaras list, so each tap is cast to CamarasModel.
+            var camara = (CamarasModel)e.Item;
+            // Only the snapshot path reaches the full-screen view.
+            Navigation.PushModalAsync(new PreviewPage(camara.RutaFoto));
+
+        }
+    }
+}
