@@ -1,5 +1,4 @@
 using Android.Content;
-using Android.Hardware;
 using Android.OS;
 using Android.Runtime;
 using Java.Interop;

@@ -68,7 +68,7 @@ namespace TwilioVoice {
 			return JNIEnv.ToLocalJniHandle (__this.IceOptions);
 		}
 
-		public virtual global::TwilioVoice.IceOptions? IceOptions {
+		public virtual unsafe global::TwilioVoice.IceOptions? IceOptions {
 			[Register ("getIceOptions", "()Lcom/twilio/voice/IceOptions;", "GetGetIceOptionsHandler")]
 			get {
 				// This is the name plus JNI signature. It must match the Java method exactly, or
