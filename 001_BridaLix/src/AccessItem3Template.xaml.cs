@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BridaLix
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccessItem3Template : ContentView
     {
         Models.AccesosHomeModel _accesosHomeModel;

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using BridaLix.Helpers;
 using System;
-using Xamanimation;
 using Newtonsoft.Json;
 using BridaLix.Data;
 

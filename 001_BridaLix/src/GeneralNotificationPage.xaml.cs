@@ -3,11 +3,8 @@ using BridaLix.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using BridaLix.Common;
 using BridaLix.Services;
 using Microsoft.AspNetCore.SignalR.Client;
-using BridaLix.Request;
-using BridaLix.Interfaces;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 

@@ -1,4 +1,3 @@
-using BridaLix.Clients;
 using BridaLix.Services;
 using BridaLix.ViewModels;
 using BridaLix.Views;

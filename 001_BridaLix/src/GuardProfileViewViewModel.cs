@@ -4,7 +4,6 @@ using System.Net;
 using Xamarin.Forms;
 using BridaLix.Models;
 using BridaLix.Services;
-using BridaLix.Extends;
 
 namespace BridaLix
 {

@@ -1,4 +1,3 @@
-using BridaLix.Goodies;
 using BridaLix.Models;
 using BridaLix.Services;
 using BridaLix.Views.GuardVisits;

@@ -339,7 +339,7 @@ namespace BridaLix
                 }
                 else
                 {
-                    Noconexion = App.Conexion.Conectado();
+                    Noconexion = App.Conexion.Conectado(false);
                 }
             }
 

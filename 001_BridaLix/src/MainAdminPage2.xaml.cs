@@ -32,7 +32,7 @@ namespace BridaLix
         public DialogService Dialog { get; set; }
         private string currentUrl = "";
         private int contadorDeIntentosLogin = 0;
-        private Enums.LoginState state = Enums.LoginState.NoEntro;
+        private Helpers.Enums.LoginState state = Helpers.Enums.LoginState.NoEntro;
         private string oneSignal = "";
         private string existeQr = "";
         private bool webViewActivado = false;
@@ -51,7 +51,7 @@ namespace BridaLix
         {
             InitializeComponent();
             Dialog = new DialogService();
-            state = Enums.LoginState.NoEntro;
+            state = Helpers.Enums.LoginState.NoEntro;
             _notifyRepository = new NotifyRepository();
             _badgeRepository = new NotifyBadgeRepository();
             App.CurrentStringPage = BridaLix.Helpers.AppPages.MainPage;
@@ -81,7 +81,7 @@ namespace BridaLix
             if (currentUrl != "")
             {
                 if (currentUrl == RutaBase.rutaServidorBridalix + "Account/Login" &&
-                    state == Enums.LoginState.NoEntro)
+                    state == Helpers.Enums.LoginState.NoEntro)
                 {
                     btnBack.IsEnabled = false;
                     IndicadorMainPage.IsRunning = true;
@@ -95,7 +95,7 @@ namespace BridaLix
                     {
                         #region Se inicia session por el APP
                         string key = "YOUR_TOKEN_LOGIN_KEY";
-                        string password2 = GenerarHashSha256(tokenStr + key);
+                        string password2 = GenerarHash.GenerarHashSha256(tokenStr + key);
                         Navegador.Eval("setOnesignalId('" + oneSignal + "')");
                         Navegador.Eval("login('" + tokenStr + "~" + password2 + "~3~" + deviceLoginCode + "~2')");
                         #endregion
@@ -132,15 +132,15 @@ namespace BridaLix
                     }
                     primeraCarga = true;
                 }
-                else if (state == Enums.LoginState.CambiarInterfaz && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
+                else if (state == Helpers.Enums.LoginState.CambiarInterfaz && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
                 {
                     Application.Current.MainPage = new NavigationPage(new MainPage());
                 }
-                else if (state == Enums.LoginState.Entro && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
+                else if (state == Helpers.Enums.LoginState.Entro && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
                 {
                     await LogoutWebView();
                 }
-                else if (state == Enums.LoginState.Entro && currentUrl.Contains(RutaBase.rutaServidorBridalix + "Account/Login?ReturnUrl"))
+                else if (state == Helpers.Enums.LoginState.Entro && currentUrl.Contains(RutaBase.rutaServidorBridalix + "Account/Login?ReturnUrl"))
                 {
                     await LogoutWebView();
                 }
@@ -148,7 +148,7 @@ namespace BridaLix
                 {
                     IndicadorMainPage.IsRunning = true;
                     Navegador.IsVisible = true;
-                    state = Enums.LoginState.Entro;
+                    state = Helpers.Enums.LoginState.Entro;
                     Navegador.Eval("verificarOneSignalId('" + oneSignal + "')");
                 }
 
@@ -283,11 +283,11 @@ namespace BridaLix
                                                         multicuenta2.CuentaActual = false;
                                                     }
                                                 }
-                                                state = Enums.LoginState.NoEntro;
+                                                state = Helpers.Enums.LoginState.NoEntro;
                                                 break;
                                             case 3:
                                             case 4:
-                                                state = Enums.LoginState.CambiarInterfaz;
+                                                state = Helpers.Enums.LoginState.CambiarInterfaz;
                                                 break;
                                         }
 
@@ -505,13 +505,6 @@ namespace BridaLix
             }
             return sb.ToString();
         }
-        private static string GenerarHashSha256(string cadena)
-        {
-            using (var sha256 = SHA256.Create())
-            {
-                return BitConverter.ToString(sha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(cadena))).Replace("-", "");
-            }
-        }
         private async Task LogoutWebView()
         {
             Navegador.IsVisible = false;
@@ -577,7 +570,7 @@ namespace BridaLix
         {
             //Iniciamos las notificaciones oneSignal
             var permission = new PermissionsRepository();
-            PermissionModel per = permission.GetPermissions();
+            var per = permission.GetPermissions();
             if (per != null)
             {
                 OneSignal.Default.Initialize("YOUR_ONESIGNAL_APP_ID");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using BridaLix.Models;
 using BridaLix.Services;
-using Xamanimation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using BridaLix.Models;
-using BridaLix.Popups.ViewModels;
 using BridaLix.Resx;
 using BridaLix.Services;
 using Newtonsoft.Json;

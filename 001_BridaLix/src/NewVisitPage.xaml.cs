@@ -1,8 +1,8 @@
 using System;
+using System.Collections.Generic;
 using FFImageLoading.Forms;
 using BridaLix.Data;
 using BridaLix.Models;
-using BridaLix.Resources;
 using BridaLix.Services;
 using BridaLix.ViewModels.Visits;
 using Xamarin.Forms;
@@ -375,6 +375,66 @@ namespace BridaLix
             lblLinkIcon.Style = Application.Current.Resources["SelectVisitIconControl"] as Style;
             lblLinkDescripcion.Style = Application.Current.Resources["SelectVisitLabelControl"] as Style;
             
+            lblNameFieldTitle.Text = "Nombre de la visita*";
+        }
+
+        /// <summary>
+        /// Decides AllowUsoQr: the number of QR uses can be chosen only with the new QR codes. The
+        /// choices go up to the community's limit, plus "Ilimitados" when unlimited uses are on.
+        /// </summary>
+        private void Configuration()
+        {
+            var status = config.GetUserStatus();
+            AllowUsoQr = status.configsGenerales.QrsNuevos;
+            var usos = new List<string>();
+            for (int i = 1; i <= Math.Max(1, status.configsGenerales.NumeroUsosQr); i++)
+            {
+                usos.Add(i.ToString());
+            }
+            if (status.configsGenerales.QRsUsosIlimitados)
+            {
+                usos.Add("Ilimitados");
+            }
+            UsoQR.ItemsSource = usos;
+            UsoQR.IsVisible = AllowUsoQr;
+        }
+
+        public void EmployedVisit()
+        {
+            VistNormalLabelBackColor.SetDynamicResource(VisualElement.BackgroundColorProperty, "TabColor");
+            UberLabelBackColor.SetDynamicResource(VisualElement.BackgroundColorProperty, "TabColor");
+            VistSupplierLabelBackColor.SetDynamicResource(VisualElement.BackgroundColorProperty, "TabColor");
+            VisitEmployedLabelBackColor.SetDynamicResource(VisualElement.BackgroundColorProperty, "TabSelectColor");
+            viewModel.Visita.TipoVisita = 5;
+            viewModel.Visita.TipoInvitacion = 0;
+            FechaVisita.IsVisible = false;
+            Favorito.IsVisible = true;
+            lblFavorito.IsVisible = true;
+            CompanyName.IsVisible = false;
+            VisitName.IsVisible = true;
+            ModelColorCar.IsVisible = false;
+            Plates.IsVisible = false;
+            // The staff photo is taken or picked here; the other layouts hide it.
+            stkAvatar.IsVisible = true;
+            UsoQR.IsVisible = false;
+            grdDatePeriod.IsVisible = true;
+            grdDayOfWeek.IsVisible = true;
+            grdTimePeriod.IsVisible = true;
+            grdVisitType.IsVisible = App.LoginUserStatus.configsGenerales.LinkAcceso;
+            btnSaveVisit.IsVisible = false;
+            btnSaveEmployedVisit.IsVisible = true;
+
+            grdTimePeriodInitNormal.IsVisible = false;
+
+            tpQr.Style = Application.Current.Resources["PrimarySelectCardControl"] as Style;
+            bxFondoQr.Style = Application.Current.Resources["PrimarySelectBoxControl"] as Style;
+            lblQrIcon.Style = Application.Current.Resources["SelectVisitIconControl"] as Style;
+            lblQrDescripcion.Style = Application.Current.Resources["SelectVisitLabelControl"] as Style;
+            tpLink.Style = Application.Current.Resources["UnSelectCardControl"] as Style;
+            bxFondoLink.Style = Application.Current.Resources["UnSelectBoxControl"] as Style;
+            lblLinkIcon.Style = Application.Current.Resources["UnSelectVisitIconControl"] as Style;
+            lblLinkDescripcion.Style = Application.Current.Resources["UnSelectVisitLabelControl"] as Style;
+
             lblNameFieldTitle.Text = "Nombre de la visita*";
         }
     }

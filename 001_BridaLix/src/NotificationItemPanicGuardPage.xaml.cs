@@ -1,5 +1,4 @@
 using BridaLix.Models;
-using Xamanimation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using BridaLix.Services;
-using Xamanimation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

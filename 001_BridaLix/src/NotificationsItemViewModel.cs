@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using BridaLix.Models;
 using BridaLix.Services;
-using Xamanimation;
 using Xamarin.Forms;
 
 namespace BridaLix

@@ -9,9 +9,7 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using BridaLix.Controls.Notifications;
 using BridaLix.Data;
-using BridaLix.LIBRARIES;
 using BridaLix.Models;
 using BridaLix.Repositories;
 using BridaLix.Resx;
@@ -25,7 +23,6 @@ using Plugin.Media.Abstractions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using BridaLix.Views.Camaras;
-using Xamanimation;
 
 namespace BridaLix
 {

@@ -6,7 +6,6 @@ using System.Net;
 using Xamarin.Forms;
 using BridaLix.Models;
 using BridaLix.Services;
-using BridaLix.Extends;
 
 namespace BridaLix
 {

@@ -142,7 +142,7 @@ namespace BridaLix
                     {
                         // The details page is taken off the main stack before the report is pushed
                         // modally, so closing the report does not return to a visit that has left.
-                        RemovePage(typeof(Views.PhotoRegisterDetailsPage));
+                        RemovePage(typeof(PhotoRegisterDetailsPage));
                         await Navigation.PushModalAsync(new AccessVisitReporPage(_openGateParameter));
                     } else
                     {

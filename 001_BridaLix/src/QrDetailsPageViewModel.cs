@@ -297,7 +297,7 @@ namespace BridaLix
                             Vehiculo = Visita.Vehiculo,
                             FamiliaId = Visita.FamiliaId,
                             ResidenteId = Visita.ResidenteId,
-                            TipoRegistro = (int)SourceRegister.QR,
+                            TipoRegistro = (int)Helpers.Enums.TiposRegistro.Qr,
                             TipoVisita = VisitTypes[TypeVisitSelectIndex].Id,
                             TipoIdentificacion = (int)IdentificationType.QR,
                             Identificacion = ".",

@@ -1,4 +1,4 @@
-using System; using System.Collections.Generic; using System.Threading.Tasks; using BridaLix.Models; using BridaLix.Services; using BridaLix.Resx; using Xamarin.Forms; using System.Windows.Input; using System.IO; using BridaLix.Utils; using System.Net;using Newtonsoft.Json; using System.Linq; namespace BridaLix.ViewModels.Reservations {
+using System; using System.Collections.Generic; using System.Threading.Tasks; using BridaLix.Models; using BridaLix.Services; using BridaLix.Resx; using Xamarin.Forms; using System.Windows.Input; using System.IO; using System.Net;using Newtonsoft.Json; using System.Linq; namespace BridaLix.ViewModels.Reservations {
 public class ReservationsDetailPageViewModel : ObservableObject {
 private ReservationsModel _reservacion;
 public ReservationsModel Reservacion { get { return _reservacion; } set { SetProperty(ref _reservacion, value); } }

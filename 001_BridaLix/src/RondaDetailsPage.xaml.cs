@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BridaLix
 {
-    [XamlFilePath("Views/Ronda/RondaDetailsPage.xaml")]
     public partial class RondaDetailsPage : ContentPage
     {
         public RondaDetailsPage(RondaHistorialModel rondaHistorial)

@@ -1,5 +1,4 @@
 using BridaLix.Services;
-using BridaLix.Services.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -463,7 +463,7 @@ namespace BridaLix
                     else
                     {
 
-                        var result = await _DialogService.ShowMessageConfirm("El recorrido está incompleto. ¿Está seguro que desea terminar la ronda?", "Aviso", "Aceptar", "Cancelar");
+                        var result = await _DialogService.ShowMessageConfirm("El recorrido está incompleto. ¿Está seguro que desea terminar la ronda?", "Aviso", "Aceptar", "Cancelar", null);
 
                         if (result)
                         {

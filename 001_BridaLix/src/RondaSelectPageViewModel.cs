@@ -1,6 +1,5 @@
 using BridaLix.Controls;
 using BridaLix.Models;
-using BridaLix.Modules.Rondas;
 using BridaLix.Services;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;

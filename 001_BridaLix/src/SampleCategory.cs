@@ -1,4 +1,3 @@
-using Microcharts;
 using SkiaSharp;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -16,7 +15,7 @@ namespace BridaLix
         /// <summary>
         /// No initializer, so SamplesList is null until assigned; check before iterating.
         /// </summary>
-        public List<Sample> SamplesList { get; set; }
+        public List<MenuModel> SamplesList { get; set; }
 
         public string Icon { get; set; }
 

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BridaLix
 {
-    [XamlFilePath("Controls/Popups/SimpleDialogNoTitle.xaml")]
     public partial class SimpleDialogNoTitle : Rg.Plugins.Popup.Pages.PopupPage
     {
         public SimpleDialogNoTitle(string title, string message, string buttonText = null, DialogType type = DialogType.Nomral)

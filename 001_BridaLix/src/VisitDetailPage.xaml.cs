@@ -3,7 +3,6 @@ using BridaLix.DependencyServices;
 using BridaLix.Models;
 using BridaLix.Services;
 using BridaLix.Views.Visits;
-using BridaLix.Views.Asistencia;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;
@@ -11,6 +10,7 @@ using Xamarin.Forms.Xaml;
 using FFImageLoading;
 using Xamarin.Essentials;
 using System;
+using Permissions = Xamarin.Essentials.Permissions;
 
 namespace BridaLix
 {

@@ -7,6 +7,7 @@ using Plugin.Permissions.Abstractions;
 using Plugin.Permissions;
 using Xamarin.Essentials;
 using BridaLix.Models;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 
 namespace BridaLix
 {

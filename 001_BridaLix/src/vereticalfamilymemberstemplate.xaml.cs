@@ -15,7 +15,7 @@ namespace BridaLix
             // account icon here.
             if (e.ScheduledWork.IsCancelled)
             {
-                ImgAvatar.Source = ImageSource.FromFile("AccountIcon128");
+                ImgAvatar.Source = Xamarin.Forms.ImageSource.FromFile("AccountIcon128");
             }
         }
 

@@ -119,7 +119,7 @@ namespace BridaLix.Helpers
         /// Only does work when the stored token is not empty; success calls callBack, status 0
         /// calls errorCallBack(1), and any other non-OK status calls errorCallBack(2).
         /// </summary>
-        public async void CheckToken(Action callBack, Action<int> errorCallBack)
+        public async void CheckToken(Action callBack, Action<int> errorCallBack = null)
         {
             string token = App.LoginUserStatus.TokenString;
 

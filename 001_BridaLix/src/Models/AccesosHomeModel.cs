@@ -1,5 +1,4 @@
 using BridaLix.Controls.Popups;
-using BridaLix.Helpers.Utility;
 using BridaLix.Services;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -54,7 +54,7 @@ namespace BridaLix.Models
             {
                 if (!String.IsNullOrEmpty(Imagen))
                 {
-                    await Navigation.PushModalAsync(new ImagePreview(Imagen));
+                    await Navigation.PushModalAsync(new PreviewPage(Imagen));
                 }
             }
             catch

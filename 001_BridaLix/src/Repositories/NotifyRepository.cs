@@ -21,7 +21,7 @@ namespace BridaLix.Repositories
         /// Gets all the notifications
         /// </summary>
         /// <returns>The notifications.</returns>
-        public List<Post> GetNotifications(string user)
+        public List<Post> GetNotifications(string user = null)
         {
             try
             {

@@ -28,11 +28,11 @@ namespace BridaLix.Services
 
         public async Task ShowMessage(string message, string title)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, null, Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, null, Helpers.Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
 
-        public async Task ShowMessage(string message, string title, Enums.DialogType type)
+        public async Task ShowMessage(string message, string title, Helpers.Enums.DialogType type)
         {
             var Mdialog = new SimpleDialogNoTitle(title, message, null, type);
             await PopupNavigation.Instance.PushAsync(Mdialog);
@@ -40,7 +40,7 @@ namespace BridaLix.Services
 
         public async Task ShowMessage(string message, string title, string buttonText, Action afterHideCallback)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, buttonText, Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, buttonText, Helpers.Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
             // PushAsync completes once the popup is pushed, so this callback can run while the
             // dialog is still open.
@@ -58,13 +58,13 @@ namespace BridaLix.Services
 
         public async Task ShowMessageBox(string message, string title)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, null, Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, null, Helpers.Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
 
         public async Task Message(string title, string message)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, null, Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, null, Helpers.Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
 
@@ -122,11 +122,8 @@ namespace BridaLix.Services
 
         public async Task ShowPopupMessage(string message)
         {
-            // Only Message is set on the popup.
-            var Mdialog = new NotificationPopup()
-            {
-                Message = message,
-            };
+            // Only the message is set on the popup.
+            var Mdialog = new SimpleDialogNoTitle(string.Empty, message);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
     }

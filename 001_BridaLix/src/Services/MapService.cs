@@ -7,6 +7,7 @@ using System.IO;
 using System;
 using BridaLix.Models;
 using Color = Xamarin.Forms.Color;
+using Position = Xamarin.Forms.GoogleMaps.Position;
 
 namespace BridaLix.Services
 {

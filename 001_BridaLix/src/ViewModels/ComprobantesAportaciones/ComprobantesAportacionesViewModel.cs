@@ -1,4 +1,3 @@
-using BridaLix.Exceptions;
 using BridaLix.Models;
 using BridaLix.Services;
 using BridaLix.Views;

@@ -1,7 +1,6 @@
 using BridaLix.DependencyServices;
 using BridaLix.Models;
 using BridaLix.Services;
-using BridaLix.Views.Estados_Cuentas;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using System;

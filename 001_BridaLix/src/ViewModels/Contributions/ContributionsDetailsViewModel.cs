@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Windows.Input;
-using Essentials;
 using BridaLix.Models;
 using BridaLix.Services;
 using Xamarin.Forms;

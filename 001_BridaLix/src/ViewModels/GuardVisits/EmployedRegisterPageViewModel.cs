@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Windows.Input;
-using Essentials;
 using BridaLix.Data;
 using BridaLix.Models;
 using BridaLix.Services;

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Essentials;
 using BridaLix.Models;
 using BridaLix.Services;
 using Plugin.Media;

@@ -417,7 +417,7 @@ namespace BridaLix.ViewModels.Main
                                 When = Data.Date
                             };
                             _sectionService.SelectSection(3);
-                            await Navigation.PushModalAsync(new NotificationsItemView(item), true);
+                            await Navigation.PushModalAsync(new NotificationsItemCasetaPage(item), true);
                             break;
                         }
                     case "NotificationsItemPanicGuardPage":

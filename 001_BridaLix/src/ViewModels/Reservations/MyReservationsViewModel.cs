@@ -1,4 +1,3 @@
-using BridaLix.Converts;
 using BridaLix.Models;
 using BridaLix.Resx;
 using BridaLix.Services;

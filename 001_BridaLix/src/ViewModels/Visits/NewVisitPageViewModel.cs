@@ -4,7 +4,6 @@ using BridaLix.Models;
 using BridaLix.Resx;
 using BridaLix.Services;
 using BridaLix.Views.Visits;
-using Microcharts;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Permissions;
@@ -379,11 +378,11 @@ namespace BridaLix.ViewModels.Visits
                     // server refused the photo.
                     if (service.ResponseMessage.StatusCode == default(HttpStatusCode))
                     {
-                        await _DialogService.ShowError(Resx.AppResources.NoConnection, Resx.AppResources.MessageDialogTitle, "Ok");
+                        await _DialogService.ShowError(Resx.AppResources.NoConnection, Resx.AppResources.MessageDialogTitle, "Ok", null);
                     }
                     else
                     {
-                        await _DialogService.ShowError(Resx.AppResources.ProfilePhotoError, "Error", "Ok");
+                        await _DialogService.ShowError(Resx.AppResources.ProfilePhotoError, "Error", "Ok", null);
 
                     }
 
@@ -453,7 +452,7 @@ namespace BridaLix.ViewModels.Visits
                 await CrossMedia.Current.Initialize();
                 if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                 {
-                    await _DialogService.ShowError(Resx.AppResources.CamaraNoAviable, Resx.AppResources.MessageDialogTitle, "Ok");
+                    await _DialogService.ShowError(Resx.AppResources.CamaraNoAviable, Resx.AppResources.MessageDialogTitle, "Ok", null);
                     return;
                 }
                 string name = "";
@@ -499,7 +498,7 @@ namespace BridaLix.ViewModels.Visits
                 await CrossMedia.Current.Initialize();
                 if (!CrossMedia.Current.IsPickPhotoSupported)
                 {
-                    await _DialogService.ShowError(Resx.AppResources.GaleryNoAccess, Resx.AppResources.MessageDialogTitle, "ok");
+                    await _DialogService.ShowError(Resx.AppResources.GaleryNoAccess, Resx.AppResources.MessageDialogTitle, "ok", null);
                 }
                 MediaFile file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                 {

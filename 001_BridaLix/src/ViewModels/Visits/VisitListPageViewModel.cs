@@ -1,7 +1,6 @@
-using BridaLix.Converts;
+using BridaLix.Helpers.Enums;
 using BridaLix.Models;
 using BridaLix.Services;
-using BridaLix.Validate;
 using BridaLix.Views;
 using BridaLix.Views.Visits;
 using Plugin.Permissions;
@@ -458,16 +457,16 @@ namespace BridaLix.ViewModels.Visits
                         {
                             switch (model.TipoVisita)
                             {
-                                case (int)Constants.TypeOfVisits.Visit:
+                                case (int)TipoVisita.Visitante:
                                     await Navigation.PushAsync(new VisitDetailPage(model, isNew));
                                     break;
-                                case (int)Constants.TypeOfVisits.Transport:
+                                case (int)TipoVisita.Transporte:
                                     await Navigation.PushAsync(new VisitTransportDetails(model));
                                     break;
-                                case (int)Constants.TypeOfVisits.Supplier:
+                                case (int)TipoVisita.Proveedor:
                                     await Navigation.PushAsync(new VisitSupplierDetailsPage(model, isNew));
                                     break;
-                                case (int)Constants.TypeOfVisits.Employed:
+                                case (int)TipoVisita.Empledo:
                                     await Navigation.PushAsync(new VisitEmployedDetails(model, isNew));
                                     break;
                                 default:
@@ -482,25 +481,25 @@ namespace BridaLix.ViewModels.Visits
 
                         switch (model.TipoVisita)
                         {
-                            case (int)Constants.TypeOfVisits.Visit:
-                            case (int)Constants.TypeOfVisits.Pass:
+                            case (int)TipoVisita.Visitante:
+                            case (int)TipoVisita.VisitanteLinkAcceso:
                                 await Navigation.PushAsync(new VisitDetailPage(model, isNew));
                                 break;
-                            case (int)Constants.TypeOfVisits.Transport:
+                            case (int)TipoVisita.Transporte:
                                 await Navigation.PushAsync(new VisitTransportDetails(model));
                                 break;
-                            case (int)Constants.TypeOfVisits.Supplier:
+                            case (int)TipoVisita.Proveedor:
                                 await Navigation.PushAsync(new VisitSupplierDetailsPage(model, isNew));
                                 break;
-                            case (int)Constants.TypeOfVisits.Employed:
-                            case (int)Constants.TypeOfVisits.ServiceVisit:
+                            case (int)TipoVisita.Empledo:
+                            case (int)TipoVisita.RecurrenteLinkAcceso:
                                 await Navigation.PushAsync(new VisitEmployedDetails(model, isNew));
                                 break;
                             default:
                                 // Unknown types are rewritten to Visit before the generic page
                                 // opens. The model is the selected list item itself, so the item
                                 // in the list changes too.
-                                model.TipoVisita = (int)Constants.TypeOfVisits.Visit;
+                                model.TipoVisita = (int)TipoVisita.Visitante;
                                 await Navigation.PushAsync(new VisitDetailPage(model, isNew));
                                 break;
                         }

@@ -31,7 +31,7 @@ namespace BridaLix.Views.ComprobantesAportaciones
                 // pushed modally over the tabs.
                 if (!string.IsNullOrEmpty(v.Imagen))
                 {
-                    Navigation.PushModalAsync(new ImagePreview(v.Imagen));
+                    Navigation.PushModalAsync(new PreviewPage(v.Imagen));
                 }
             }
             catch
@@ -48,7 +48,7 @@ namespace BridaLix.Views.ComprobantesAportaciones
                 var v = (Models.ComprobanteAportacionModel)e.Item;
                 if (!string.IsNullOrEmpty(v.Imagen))
                 {
-                    Navigation.PushModalAsync(new ImagePreview(v.Imagen));
+                    Navigation.PushModalAsync(new PreviewPage(v.Imagen));
                 }
             }
             catch

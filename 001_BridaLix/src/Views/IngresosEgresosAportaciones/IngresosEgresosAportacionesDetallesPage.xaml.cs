@@ -22,7 +22,7 @@ namespace BridaLix.Views.IngresosEgresosAportaciones
                 var source = (EgresoAportacionModel)e.Item;
                 if (!string.IsNullOrEmpty(source.Imagen))
                 {
-                    Navigation.PushModalAsync(new ImagePreview(source.Imagen));
+                    Navigation.PushModalAsync(new PreviewPage(source.Imagen));
                 }
             }
             catch {}

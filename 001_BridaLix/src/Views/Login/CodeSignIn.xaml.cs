@@ -1,5 +1,4 @@
 using BridaLix.Models;
-using BridaLix.RestClient;
 using BridaLix.Services;
 using BridaLix.ViewModels.Login;
 using System;

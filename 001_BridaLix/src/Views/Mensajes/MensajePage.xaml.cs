@@ -1,12 +1,9 @@
-using BridaLix.Services.ControlBadge;
-using BridaLix.Services.RestApi;
 using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Timers;
 using System.Security.Cryptography;
-using BridaLix.Views.MensajeNuevo;
 
 namespace BridaLix.Views.Mensajes
 {

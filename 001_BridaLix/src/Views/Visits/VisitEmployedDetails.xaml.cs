@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using BridaLix.Models;
 using BridaLix.Services;
 using BridaLix.DependencyServices;
+using Permissions = Xamarin.Essentials.Permissions;
 
 namespace BridaLix.Views.Visits
 {

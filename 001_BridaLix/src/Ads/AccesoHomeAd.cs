@@ -1,0 +1,6 @@
+namespace BridaLix.Ads
+{
+    public class AccesoHomeAd : HomeAd
+    {
+    }
+}

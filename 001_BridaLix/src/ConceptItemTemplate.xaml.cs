@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BridaLix
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConceptItemTemplate : ContentView
+    {
+        public ConceptItemTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace BridaLix.Converters.Aportaciones
+{
+    /// <summary>
+    /// Colour of a charge line: main contributions in the debt colour, additional ones in the warning colour.
+    /// </summary>
+    public class BoolPrincipalToCargosColorConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is bool && (bool)value ? ThemeColor("PayDebitColor", Color.Red) : ThemeColor("WarningColor", Color.FromHex("#FFC107"));
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        private static Color ThemeColor(string key, Color fallback)
+        {
+            object color = null;
+            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
+        }
+    }
+}

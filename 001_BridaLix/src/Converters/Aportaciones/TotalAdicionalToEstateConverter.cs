@@ -1,0 +1,23 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace BridaLix.Converters.Aportaciones
+{
+    /// <summary>
+    /// State of the additional balance in words, as ContributionsViewModel writes it.
+    /// </summary>
+    public class TotalAdicionalToEstateConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            double total = value is double ? (double)value : 0;
+            return total > 0 ? "Saldo a Favor Adicional" : total < 0 ? "Adeudo Adicional" : "Sin Adeudo";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace BridaLix
+{
+    /// <summary>
+    /// Text colour of a family member: state 2 (blocked) is grey, the others use the base text colour.
+    /// </summary>
+    public class IntToColorUserConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return System.Convert.ToInt32(value ?? 0) == 2 ? ThemeColor("DisabledColor", Color.FromHex("#BBBBBB")) : ThemeColor("BaseTextColor", Color.FromHex("#666666"));
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        private static Color ThemeColor(string key, Color fallback)
+        {
+            object color = null;
+            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BridaLix
+{
+    /// <summary>
+    /// Base of the pages that show a web view (the messages chat).
+    /// </summary>
+    public class WebViewPage : ContentPage
+    {
+    }
+}
