@@ -149,9 +149,26 @@ namespace PhoneHost
                 {
                     Application.Current = App;
                 }
+                App.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                    {
+                        ClearModals();
+                    }
+                };
                 App.SendStart();
             });
             Settle();
+        }
+
+        /// <summary>A new main page replaces the whole window on the phone: the modal pages over the old one go with it.</summary>
+        private void ClearModals()
+        {
+            var field = typeof(NavigationProxy).GetField("_modalStack", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (field?.GetValue(App.NavigationProxy) is Lazy<List<Page>> stack && stack.IsValueCreated)
+            {
+                stack.Value.Clear();
+            }
         }
 
         public void Sleep()
@@ -237,7 +254,7 @@ namespace PhoneHost
             var quiet = Stopwatch.StartNew();
             while (limit.Elapsed < SettleTimeout)
             {
-                if (Ui.Busy || HttpTracker.InFlight > 0)
+                if (Ui.Busy || HttpTracker.InFlight > 0 || Volatile.Read(ref webLoads) > 0)
                 {
                     quiet.Restart();
                 }

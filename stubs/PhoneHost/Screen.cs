@@ -118,6 +118,50 @@ namespace PhoneHost
             }
         }
 
+        private static Dictionary<string, string> icons;
+        private static int iconAssemblies;
+
+        private static bool IsIcon(string text)
+        {
+            return !string.IsNullOrEmpty(text) && text.Trim().Length > 0 && text.All(c => c >= '\uE000' && c <= '\uF8FF' || char.IsWhiteSpace(c));
+        }
+
+        /// <summary>An icon-font glyph shown by the name the app's font class gives it ("icon:Camera"), else by its code.</summary>
+        private static string IconName(string glyph)
+        {
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (icons == null || iconAssemblies != assemblies.Length)
+            {
+                var map = new Dictionary<string, string>();
+                foreach (var assembly in assemblies.Where(a => !a.IsDynamic && !a.FullName.StartsWith("System") && !a.FullName.StartsWith("Microsoft") && !a.FullName.StartsWith("Xamarin")))
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = assembly.GetTypes();
+                    }
+                    catch (System.Reflection.ReflectionTypeLoadException e)
+                    {
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
+                    foreach (var type in types.Where(t => t.Name.EndsWith("Font")))
+                    {
+                        foreach (var field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Where(f => f.FieldType == typeof(string)))
+                        {
+                            if (field.GetValue(null) is string value && IsIcon(value) && !map.ContainsKey(value))
+                            {
+                                map[value] = field.Name;
+                            }
+                        }
+                    }
+                }
+                icons = map;
+                iconAssemblies = assemblies.Length;
+            }
+            var key = glyph.Trim();
+            return "icon:" + (icons.TryGetValue(key, out var name) ? name : string.Join("", key.Select(c => ((int)c).ToString("x4"))));
+        }
+
         private static string OneLine(string text)
         {
             return string.Join(" ", text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim())).Trim();
@@ -127,7 +171,7 @@ namespace PhoneHost
         {
             foreach (var item in page.ToolbarItems)
             {
-                var text = item.Text ?? item.StyleId ?? "";
+                var text = !string.IsNullOrEmpty(item.Text) ? item.Text : item.StyleId ?? IconText(item.IconImageSource);
                 nodes.Add(new Node { Element = item, Text = text, Line = "[toolbar] " + text, Depth = depth, Toolbar = item });
             }
         }
@@ -157,17 +201,25 @@ namespace PhoneHost
             {
                 case Label label:
                     node.Text = LabelText(label);
+                    if (IsIcon(node.Text))
+                    {
+                        node.Text = Tappable(label) ? IconName(node.Text) : "";
+                    }
                     node.Line = node.Text;
                     Add(nodes, node);
                     return;
                 case Button button:
-                    node.Text = button.Text ?? "";
-                    node.Line = "[button] " + (button.Text ?? button.StyleId ?? "") + (button.IsEnabled ? "" : " (off)");
+                    node.Text = IsIcon(button.Text) ? IconName(button.Text) : button.Text ?? "";
+                    if (node.Text.Length == 0)
+                    {
+                        node.Text = button.StyleId ?? IconText(button.ImageSource) ?? "";
+                    }
+                    node.Line = "[button] " + node.Text + (button.IsEnabled ? "" : " (off)");
                     nodes.Add(node);
                     return;
                 case ImageButton imageButton:
-                    node.Text = imageButton.StyleId ?? "";
-                    node.Line = "[button] " + (imageButton.StyleId ?? ImageName(imageButton.Source));
+                    node.Text = imageButton.StyleId ?? IconText(imageButton.Source) ?? "";
+                    node.Line = "[button] " + node.Text;
                     nodes.Add(node);
                     return;
                 case Entry entry:
@@ -218,7 +270,8 @@ namespace PhoneHost
                         webViews.TryGetValue(web, out record);
                     }
                     node.Text = web.StyleId ?? "";
-                    node.Line = "[web] " + (record?.Address ?? (web.Source as UrlWebViewSource)?.Url);
+                    var title = record?.Html == null ? null : System.Text.RegularExpressions.Regex.Match(record.Html, @"<title>([^<]*)</title>", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Groups[1].Value;
+                    node.Line = "[web] " + (record?.Address ?? (web.Source as UrlWebViewSource)?.Url) + (string.IsNullOrWhiteSpace(title) ? "" : " · " + System.Net.WebUtility.HtmlDecode(title.Trim()));
                     nodes.Add(node);
                     return;
                 case ListView list:
@@ -275,6 +328,11 @@ namespace PhoneHost
                 return string.Concat(label.FormattedText.Spans.Select(s => s.Text));
             }
             return label.Text ?? "";
+        }
+
+        private static string IconText(ImageSource source)
+        {
+            return source is FontImageSource font && IsIcon(font.Glyph) ? IconName(font.Glyph) : ImageName(source);
         }
 
         private static string ImageName(ImageSource source)

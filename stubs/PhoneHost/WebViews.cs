@@ -1,4 +1,4 @@
-// Stand-in for the phone's web view renderer: records each web view's addresses and scripts and reports navigation as loaded.
+// Stand-in for the phone's web view renderer: loads pages over HTTP, records each web view's addresses and scripts, and runs the pages' simple scripts (set a field, submit a form, go to an address).
 using System.Net;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
@@ -9,6 +9,7 @@ namespace PhoneHost
     {
         internal readonly List<string> Back = new List<string>();
         internal readonly List<string> Forward = new List<string>();
+        internal readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
         internal WebViewRecord(WebView view)
         {
@@ -17,7 +18,7 @@ namespace PhoneHost
 
         public WebView View { get; }
 
-        /// <summary>Every address the web view loaded, in order.</summary>
+        /// <summary>Every address the web view showed, in order (after redirects).</summary>
         public List<string> Addresses { get; } = new List<string>();
 
         /// <summary>Every script run in the web view.</summary>
@@ -25,13 +26,15 @@ namespace PhoneHost
 
         public string Address => Back.LastOrDefault();
 
-        /// <summary>The page's HTML as loaded from its address (null until loaded, or when it did not load).</summary>
+        /// <summary>The page's HTML as loaded (null while loading, or when it did not load).</summary>
         public string Html { get; internal set; }
     }
 
     public sealed partial class Phone
     {
         private readonly Dictionary<WebView, WebViewRecord> webViews = new Dictionary<WebView, WebViewRecord>();
+        private readonly HttpClient web = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+        private int webLoads;
 
         public IReadOnlyList<WebViewRecord> WebViews
         {
@@ -76,22 +79,20 @@ namespace PhoneHost
             {
                 if (e.PropertyName == WebView.SourceProperty.PropertyName)
                 {
-                    Load(record, WebNavigationEvent.NewPage);
+                    Load(record);
                 }
             };
-            view.EvalRequested += (s, e) => Record(record.Scripts, e.Script);
-            view.EvaluateJavaScriptRequested += script =>
-            {
-                Record(record.Scripts, script);
-                return Task.FromResult(Query(record.Html, script));
-            };
+            view.EvalRequested += (s, e) => Run(record, e.Script);
+            view.EvaluateJavaScriptRequested += script => Task.FromResult(Run(record, script));
             view.GoBackRequested += (s, e) =>
             {
                 if (record.Back.Count > 1)
                 {
                     record.Forward.Add(record.Back[record.Back.Count - 1]);
                     record.Back.RemoveAt(record.Back.Count - 1);
-                    Navigate(record, record.Back[record.Back.Count - 1], WebNavigationEvent.Back, false);
+                    var address = record.Back[record.Back.Count - 1];
+                    record.Back.RemoveAt(record.Back.Count - 1);
+                    Navigate(record, address, WebNavigationEvent.Back, null);
                 }
             };
             view.GoForwardRequested += (s, e) =>
@@ -100,39 +101,38 @@ namespace PhoneHost
                 {
                     var address = record.Forward[record.Forward.Count - 1];
                     record.Forward.RemoveAt(record.Forward.Count - 1);
-                    Navigate(record, address, WebNavigationEvent.Forward, true);
+                    Navigate(record, address, WebNavigationEvent.Forward, null);
                 }
             };
             view.ReloadRequested += (s, e) =>
             {
                 if (record.Address != null)
                 {
-                    Navigate(record, record.Address, WebNavigationEvent.Refresh, false);
+                    var address = record.Address;
+                    record.Back.RemoveAt(record.Back.Count - 1);
+                    Navigate(record, address, WebNavigationEvent.Refresh, null);
                 }
             };
-            Load(record, WebNavigationEvent.NewPage);
+            Load(record);
         }
 
-        private void Load(WebViewRecord record, WebNavigationEvent kind)
+        private void Load(WebViewRecord record)
         {
-            string address = null;
             switch (record.View.Source)
             {
-                case UrlWebViewSource url:
-                    address = url.Url;
+                case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
+                    record.Forward.Clear();
+                    Navigate(record, url.Url, WebNavigationEvent.NewPage, null);
                     break;
                 case HtmlWebViewSource html:
-                    address = html.BaseUrl ?? "about:blank";
+                    record.Forward.Clear();
+                    Shown(record, html.BaseUrl ?? "about:blank", html.Html, WebNavigationEvent.NewPage, WebNavigationResult.Success);
                     break;
-            }
-            if (address != null)
-            {
-                record.Forward.Clear();
-                Navigate(record, address, kind, true);
             }
         }
 
-        private void Navigate(WebViewRecord record, string address, WebNavigationEvent kind, bool push)
+        /// <summary>Navigating first (the app may cancel), then the page is loaded (GET, or POST of a form) and Navigated reports the address it ended on.</summary>
+        private void Navigate(WebViewRecord record, string address, WebNavigationEvent kind, FormUrlEncodedContent form)
         {
             var view = record.View;
             var navigating = new WebNavigatingEventArgs(kind, view.Source, address);
@@ -141,50 +141,180 @@ namespace PhoneHost
             {
                 return;
             }
-            if (push)
+            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
-                record.Back.Add(address);
+                Shown(record, address, null, kind, WebNavigationResult.Success);
+                return;
             }
+            Interlocked.Increment(ref webLoads);
+            Task.Run(async () =>
+            {
+                string html = null;
+                var final = address;
+                var result = WebNavigationResult.Success;
+                try
+                {
+                    using (var response = form == null ? await web.GetAsync(address) : await web.PostAsync(address, form))
+                    {
+                        final = response.RequestMessage?.RequestUri?.ToString() ?? address;
+                        html = await response.Content.ReadAsStringAsync();
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            result = WebNavigationResult.Failure;
+                        }
+                    }
+                }
+                catch (HttpRequestException)
+                {
+                    result = WebNavigationResult.Failure;
+                }
+                catch (TaskCanceledException)
+                {
+                    result = WebNavigationResult.Timeout;
+                }
+                Ui.BeginInvoke(() =>
+                {
+                    Interlocked.Decrement(ref webLoads);
+                    Shown(record, final, html, kind, result);
+                });
+            });
+        }
+
+        private void Shown(WebViewRecord record, string address, string html, WebNavigationEvent kind, WebNavigationResult result)
+        {
+            var view = record.View;
+            record.Back.Add(address);
+            record.Html = html;
+            record.Values.Clear();
             Record(record.Addresses, address);
-            record.Html = null;
-            if (address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-            {
-                _ = LoadHtml(record, address);
-            }
-            else if (view.Source is HtmlWebViewSource html)
-            {
-                record.Html = html.Html;
-            }
             var controller = (IWebViewController)view;
             controller.CanGoBack = record.Back.Count > 1;
             controller.CanGoForward = record.Forward.Count > 0;
-            view.SendNavigated(new WebNavigatedEventArgs(kind, view.Source, address, WebNavigationResult.Success));
-        }
-
-        private static readonly HttpClient web = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
-
-        private static async Task LoadHtml(WebViewRecord record, string address)
-        {
-            try
-            {
-                var html = await web.GetStringAsync(address).ConfigureAwait(false);
-                if (record.Address == address)
-                {
-                    record.Html = html;
-                }
-            }
-            catch (HttpRequestException)
-            {
-            }
+            view.SendNavigated(new WebNavigatedEventArgs(kind, view.Source, address, result));
         }
 
         private static readonly Regex ById = new Regex(@"^\s*document\.getElementById\(\s*['""]([^'""]+)['""]\s*\)\s*\.\s*(?:(value)|getAttribute\(\s*['""]([^'""]+)['""]\s*\))\s*;?\s*$");
+        private static readonly Regex Call = new Regex(@"^\s*([A-Za-z_$][\w$]*)\s*\((.*)\)\s*;?\s*$", RegexOptions.Singleline);
+        private static readonly Regex StringLiteral = new Regex(@"'((?:[^'\\]|\\.)*)'|""((?:[^""\\]|\\.)*)""");
+        private static readonly Regex SetValue = new Regex(@"^document\.getElementById\(\s*['""]([^'""]+)['""]\s*\)\.value\s*=\s*(.+)$");
+        private static readonly Regex Submit = new Regex(@"^document\.getElementById\(\s*['""]([^'""]+)['""]\s*\)\.submit\(\s*\)$");
+        private static readonly Regex GoTo = new Regex(@"^(?:window\.)?location(?:\.href)?\s*=\s*(.+)$");
 
-        /// <summary>Answers the page queries the app runs (document.getElementById(id).value / .getAttribute(name)) from the loaded HTML; anything else gives null.</summary>
-        private static string Query(string html, string script)
+        /// <summary>Runs a script in the page: a query (getElementById(..).value / .getAttribute(..)) or a call of one of the page's functions; returns the query's value, else null.</summary>
+        private string Run(WebViewRecord record, string script)
         {
-            var match = ById.Match(script ?? "");
-            if (html == null || !match.Success)
+            Record(record.Scripts, script);
+            var query = ById.Match(script ?? "");
+            if (query.Success)
+            {
+                if (query.Groups[2].Success && record.Values.TryGetValue(query.Groups[1].Value, out var set))
+                {
+                    return set;
+                }
+                return Query(record.Html, query);
+            }
+            var call = Call.Match(script ?? "");
+            if (!call.Success || record.Html == null)
+            {
+                return null;
+            }
+            var function = Regex.Match(record.Html, @"function\s+" + Regex.Escape(call.Groups[1].Value) + @"\s*\(([^)]*)\)\s*\{(.*?)\}", RegexOptions.Singleline);
+            if (!function.Success)
+            {
+                return null;
+            }
+            var names = function.Groups[1].Value.Split(',').Select(n => n.Trim()).Where(n => n.Length > 0).ToList();
+            var values = StringLiteral.Matches(call.Groups[2].Value).Select(Literal).ToList();
+            var scope = new Dictionary<string, string>();
+            for (int i = 0; i < names.Count; i++)
+            {
+                scope[names[i]] = i < values.Count ? values[i] : null;
+            }
+            foreach (var statement in function.Groups[2].Value.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0))
+            {
+                var assign = SetValue.Match(statement);
+                if (assign.Success)
+                {
+                    record.Values[assign.Groups[1].Value] = Value(assign.Groups[2].Value, scope);
+                    continue;
+                }
+                var submit = Submit.Match(statement);
+                if (submit.Success)
+                {
+                    SubmitForm(record, submit.Groups[1].Value);
+                    return null;
+                }
+                var go = GoTo.Match(statement);
+                if (go.Success)
+                {
+                    var target = Value(go.Groups[1].Value, scope);
+                    if (target != null)
+                    {
+                        record.Forward.Clear();
+                        Navigate(record, new Uri(new Uri(record.Address), target).ToString(), WebNavigationEvent.NewPage, null);
+                    }
+                    return null;
+                }
+            }
+            return null;
+        }
+
+        private static string Literal(Match match)
+        {
+            var raw = match.Groups[1].Success ? match.Groups[1].Value : match.Groups[2].Value;
+            return Regex.Unescape(raw);
+        }
+
+        private static string Value(string expression, Dictionary<string, string> scope)
+        {
+            expression = expression.Trim();
+            if (scope.TryGetValue(expression, out var value))
+            {
+                return value;
+            }
+            var literal = StringLiteral.Match(expression);
+            return literal.Success && literal.Index == 0 ? Literal(literal) : null;
+        }
+
+        /// <summary>Posts (or gets) the form's named inputs, with the values the page's script set, to the form's action.</summary>
+        private void SubmitForm(WebViewRecord record, string formId)
+        {
+            var html = record.Html;
+            var start = Regex.Match(html, @"<form\b[^>]*\bid\s*=\s*['""]" + Regex.Escape(formId) + @"['""][^>]*>", RegexOptions.IgnoreCase);
+            if (!start.Success)
+            {
+                return;
+            }
+            var end = html.IndexOf("</form", start.Index, StringComparison.OrdinalIgnoreCase);
+            var body = html.Substring(start.Index, (end < 0 ? html.Length : end) - start.Index);
+            var fields = new List<KeyValuePair<string, string>>();
+            foreach (Match input in Regex.Matches(body, @"<input\b[^>]*>", RegexOptions.IgnoreCase))
+            {
+                var name = Attribute(input.Value, "name");
+                if (name == null)
+                {
+                    continue;
+                }
+                var id = Attribute(input.Value, "id");
+                var value = id != null && record.Values.TryGetValue(id, out var set) ? set : Attribute(input.Value, "value");
+                fields.Add(new KeyValuePair<string, string>(name, value ?? ""));
+            }
+            var action = new Uri(new Uri(record.Address), Attribute(start.Value, "action") ?? record.Address).ToString();
+            record.Forward.Clear();
+            if (string.Equals(Attribute(start.Value, "method"), "post", StringComparison.OrdinalIgnoreCase))
+            {
+                Navigate(record, action, WebNavigationEvent.NewPage, new FormUrlEncodedContent(fields));
+            }
+            else
+            {
+                var query = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)));
+                Navigate(record, action.Split('?')[0] + "?" + query, WebNavigationEvent.NewPage, null);
+            }
+        }
+
+        private static string Query(string html, Match match)
+        {
+            if (html == null)
             {
                 return null;
             }
@@ -209,7 +339,7 @@ namespace PhoneHost
 
         private static string Attribute(string tag, string name)
         {
-            var value = Regex.Match(tag, @"\b" + Regex.Escape(name) + @"\s*=\s*(?:""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
+            var value = Regex.Match(tag, @"\s" + Regex.Escape(name) + @"\s*=\s*(?:""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
             if (!value.Success)
             {
                 return null;

@@ -8,17 +8,17 @@ namespace BridaLix.ViewModels.Reglamento
 {
     /// <summary>
     /// Shows one regulation in the web view: its PDF through the embedded viewer (as the file
-    /// viewer does), otherwise its own address. The page counts as offline if it has not finished
-    /// loading within 15 seconds.
+    /// viewer does), otherwise its text. The page counts as offline if it has not finished loading
+    /// within 15 seconds.
     /// </summary>
     public class ReglamentoViewModel : ObservableObject
     {
-        private string _ruta;
+        private WebViewSource _ruta;
         private bool _indicador;
         private bool _noconexion;
         private ReglamentoModel _reglamento;
 
-        public string Ruta { get => _ruta; set => SetProperty(ref _ruta, value); }
+        public WebViewSource Ruta { get => _ruta; set => SetProperty(ref _ruta, value); }
         public bool Indicador { get => _indicador; set => SetProperty(ref _indicador, value); }
         public bool Noconexion { get => _noconexion; set => SetProperty(ref _noconexion, value); }
 
@@ -53,11 +53,11 @@ namespace BridaLix.ViewModels.Reglamento
             IsPageLoaded = false;
             if (!string.IsNullOrEmpty(_reglamento.RutaPdf))
             {
-                Ruta = "https://drive.google.com/viewerng/viewer?embedded=true&chrome=false&url=" + _reglamento.RutaPdf;
+                Ruta = new UrlWebViewSource { Url = "https://drive.google.com/viewerng/viewer?embedded=true&chrome=false&url=" + _reglamento.RutaPdf };
             }
             else
             {
-                Ruta = _reglamento.Reglamento;
+                Ruta = new HtmlWebViewSource { Html = "<html><body>" + _reglamento.Reglamento + "</body></html>" };
             }
 
             Device.StartTimer(new TimeSpan(0, 0, 15), () =>
