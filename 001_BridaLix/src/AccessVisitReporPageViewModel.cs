@@ -143,6 +143,9 @@ namespace BridaLix
             Navigation = navigation;
             // Drops the registration pages from the stack so that going back from this screen
             // skips the finished flow; each call removes at most the first page of that type.
+            // Deferred until the calling page has pushed this one through its own Navigation.
+            Device.BeginInvokeOnMainThread(() =>
+            {
             RemovePage(typeof(QrRegisterVisit));
             RemovePage(typeof(WalkRegisterPage));
             RemovePage(typeof(QrDetailPage));
@@ -150,6 +153,7 @@ namespace BridaLix
             RemovePage(typeof(ScheduleVisitPage));
             RemovePage(typeof(ScheduleRegisterPage));
             RemovePage(typeof(Views.GuardVisits.EmployedRegisterPage));
+            });
             // The 110/140 values are the starting card heights; the later branches enlarge a card
             // when a longer message has to fit.
             if (Device.RuntimePlatform == "iOS")

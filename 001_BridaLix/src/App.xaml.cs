@@ -265,7 +265,7 @@ namespace BridaLix
                                 // home page is current, since the subscribers live there.
                                 if (CurrentStringPage == AppPages.HomePage)
                                 {
-                                    MessagingCenter.Send(this, "getPin", "");
+                                    MessagingCenter.Send(this, "GetPin", "");
                                     MessagingCenter.Send(this, "RestoreAccessControl", "");
                                 }
                                 break;

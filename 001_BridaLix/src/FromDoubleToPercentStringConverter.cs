@@ -17,7 +17,7 @@ namespace BridaLix
                 double numero = (double)value;
                 if (!Double.IsNaN(numero))
                 {
-                    vote = string.Format("{0}%",numero*100);
+                    vote = string.Format("{0:G15}%",numero*100);
                 }else
                 {
                     // NaN, for example from a 0/0 ratio, is shown as "0%".

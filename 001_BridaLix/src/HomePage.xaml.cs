@@ -296,6 +296,10 @@ namespace BridaLix
                 LoadPin();
             });
 
+            MessagingCenter.Subscribe<App, string>(this, "RestoreAccessControl", (sender, arg) =>
+            {
+                RestoreAccessControl();
+            });
             MessagingCenter.Subscribe<ShereLifeCycle, string>(this, "RestoreAccessControl", (sender, arg) =>
             {
                 RestoreAccessControl();
@@ -433,6 +437,7 @@ namespace BridaLix
             {
                 // The user declined the confirmation, so the switch goes back to the position it
                 // had before the toggle.
+                _skipSw = true;
                 SwToogle = !sw;
             }
         }

@@ -258,6 +258,7 @@ namespace BridaLix
         public async void LogInFacebook()
         {
             Indicador = true;
+            _codigoFacebook = App.LocalStringStorage.GetLocalData("FacebookUserCode");
             if (_codigoFacebook == "" || _codigoFacebook == null)
             {
                 await Navigation.PushAsync(new FacebookProfilePage());

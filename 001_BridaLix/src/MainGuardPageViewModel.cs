@@ -306,7 +306,7 @@ namespace BridaLix
         #region Commands
         public async Task TrashNotify()
         {
-            _sectionService.SelectSection(0);
+            await Navigation.PushAsync(new TrashNotifyPage());
         }
 
         public async Task WalkRegisterVisit()

@@ -117,13 +117,11 @@ namespace BridaLix
             }
             else if (service.StatusServer.StatusCode == System.Net.HttpStatusCode.NoContent)
             {
-                // As written, 204 sets NoConexion and status 0 sets NoContent; the views bind to
-                // these flags exactly as assigned here.
-                NoConexion = true;
+                NoContent = true;
             }
             else if(service.StatusServer.StatusCode==0)
             {
-                NoContent = true;
+                NoConexion = true;
             }
             else
             {

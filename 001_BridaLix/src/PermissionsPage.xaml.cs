@@ -23,11 +23,10 @@ namespace BridaLix
         /// <summary>
         ///   Disable OnBackButtonPressed
         /// </summary>
-        /// <returns>false to prevent back navigation</returns>
+        /// <returns>true to prevent back navigation</returns>
         protected override bool OnBackButtonPressed()
         {
-            base.OnBackButtonPressed();
-            return false;
+            return true;
         }
     }
 }

@@ -140,10 +140,10 @@ namespace BridaLix
                 {
                     if (respuesta.Error.ErrorCode == 0)
                     {
-                        // The details page is taken off the main stack before the report is pushed
+                        // The details page is taken off the main stack once the report is pushed
                         // modally, so closing the report does not return to a visit that has left.
-                        RemovePage(typeof(PhotoRegisterDetailsPage));
                         await Navigation.PushModalAsync(new AccessVisitReporPage(_openGateParameter));
+                        RemovePage(typeof(PhotoRegisterDetailsPage));
                     } else
                     {
                         await Dialog.ShowMessage(respuesta.Error.Message, "Aviso");

@@ -465,8 +465,8 @@ namespace BridaLix
             FamilyName = Visita.ApellidosFamilia;
             FamilyAddress = Visita.Direccion;
             HasFamily = true;
-            _openGateParameter.FamilyEnabled = Visita.FamiliaMorosa;
-            IsFamilyDebitVisible = Visita.FamiliaMorosa ? false : true;
+            _openGateParameter.FamilyEnabled = !Visita.FamiliaMorosa;
+            IsFamilyDebitVisible = Visita.FamiliaMorosa;
         }
         /// <summary>
         /// The picker offers only Id 0 (normal) and Id 2 (transport). Invitation type 1 selects

@@ -283,14 +283,13 @@ return;
 Indicador = true;
 DateTime reservebegin = new DateTime(Reservacion.FechaHoraInicio.Year, Reservacion.FechaHoraInicio.Month,Reservacion.FechaHoraInicio.Day, Reservacion.HoraInicio.Hours, Reservacion.HoraInicio.Minutes, 0);
 DateTime reserveend = new DateTime(Reservacion.FechaHoraFin.Year, Reservacion.FechaHoraFin.Month, Reservacion.FechaHoraFin.Day, Reservacion.HoraFin.Hours, Reservacion.HoraFin.Minutes, 0);
-// These early returns leave Indicador set, so further taps stay ignored until Indicador is cleared
-// elsewhere.
 if (reservebegin < DateTime.Now)
 {
 // TiempoTotalRenta is replaced as a whole elsewhere; changing its fields in place here does not
 // raise a property change.
 TiempoTotalRenta.EsVisibleTotal = false;
 TiempoTotalRenta.TiempoRenta = AppResources.PastDate;
+Indicador = false;
 await Dialog.ShowMessage(AppResources.PastDate, AppResources.MessageDialogTitle);
 return;
 }
@@ -298,6 +297,7 @@ if (reservebegin >= reserveend)
 {
 TiempoTotalRenta.EsVisibleTotal = false;
 TiempoTotalRenta.TiempoRenta = AppResources.OverEndDate;
+Indicador = false;
 await Dialog.ShowMessage(AppResources.OverEndDate, AppResources.MessageDialogTitle);
 return;
 }
@@ -357,6 +357,7 @@ DateTime reservebegin = new DateTime(Reservacion.FechaHoraInicio.Year, Reservaci
 if (reservebegin < DateTime.Today) {
 TiempoTotalRenta.EsVisibleTotal = false;
 TiempoTotalRenta.TiempoRenta = AppResources.PastDate;
+Indicador = false;
 await Dialog.ShowMessage(AppResources.PastDate, AppResources.MessageDialogTitle);
 return;
 }

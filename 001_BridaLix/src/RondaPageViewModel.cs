@@ -501,11 +501,11 @@ namespace BridaLix
                 {
                     var stream = await GMapService.GetSnapShot();
                     var response = await service.PostServiceStreamFileAsync($"Rondas/ImagenRecorrido/{result_hitory.Id.ToString()}", stream, "RondaImage.jpg");
-                    if (service.StatusServer.StatusCode == System.Net.HttpStatusCode.OK)
+                    if (service.ResponseMessage.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         await Navigation.PopModalAsync();
                     }
-                    else if ((int)service.StatusServer.StatusCode == 0)
+                    else if ((int)service.ResponseMessage.StatusCode == 0)
                     {
                         _ConfigService.SetConectionState(false);
                         await _DialogService.ShowMessage("Por favor compruebe su conexión a Internet", "Aviso");

@@ -495,8 +495,8 @@ namespace BridaLix
             HasFamily = true;
             // FamilyEnabled and the debt warning are both driven from FamiliaMorosa here. They are
             // not computed with the configuration check used in the SetFamily handler.
-            _openGateParameter.FamilyEnabled = Visita.FamiliaMorosa;
-            IsFamilyDebitVisible = !Visita.FamiliaMorosa;
+            _openGateParameter.FamilyEnabled = !Visita.FamiliaMorosa;
+            IsFamilyDebitVisible = Visita.FamiliaMorosa;
         }
 
         /// <summary>

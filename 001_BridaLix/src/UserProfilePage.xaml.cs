@@ -28,6 +28,7 @@ namespace BridaLix
                 // InitializeComponent runs here, not in the constructor, so the page is built only
                 // on first display.
                 InitializeComponent();
+                lstFamily.ItemTemplate = CreateFamilyMembersTemplate();
                 IsInit = true;
                 dialogService = new DialogService();
                 var configservice = new ConfigService();

@@ -236,7 +236,7 @@ namespace BridaLix
                     Name = perfileTemp.Name,
                     LastName = perfileTemp.LastName,
                     Email = perfileTemp.Email,
-                    Phono = LadaNumber + perfileTemp.Phone
+                    Phono = perfileTemp.Phone
                 });
 
                     // Registrar los datos del dispositivo de Login para que este no se pierda

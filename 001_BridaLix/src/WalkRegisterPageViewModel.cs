@@ -147,7 +147,7 @@ namespace BridaLix
             HeightDoors = 0;
             ShowDoor = true;
             IsLoading = false;
-            Visita = new VisitModel();
+            Visita = new VisitModel() { Fecha = DateTime.Now };
             Accesos = accesos;
             _openGateParameter = new OpenGateParameterModel();
 
@@ -266,7 +266,7 @@ namespace BridaLix
 
             IsLoading = true;
 
-            // Maps the selected door name to the entry/exit flag: "E" and "P" give 1, "S" gives 2,
+            // Maps the selected door name to the entry/exit flag: "E" and "PE" give 1, "S" gives 2,
             // and anything else gives 0.
             var InOut = 0;
 
@@ -274,7 +274,7 @@ namespace BridaLix
             {
                 InOut = 1;
             }
-            else if (_ioAccess == "P")
+            else if (_ioAccess == "PE")
             {
                 InOut = 1;
             }

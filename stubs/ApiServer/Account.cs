@@ -30,7 +30,7 @@ namespace ApiServer
             ["Phone"] = u.S("Phono"),
             ["Email"] = u.S("Email"),
             ["CurrentAccount"] = u.L("Id") == current.L("Id"),
-            ["Estado"] = u.B("Bloqueado") ? 2 : 1,
+            ["Estado"] = u.B("Bloqueado") ? 1 : 0,
             ["ActivationCode"] = u.S("CodigoActivacion"),
             ["LoginType"] = 1,
             ["AllowEdit"] = current.B("IsMain") && u.L("Id") != current.L("Id")
@@ -292,7 +292,7 @@ namespace ApiServer
                     ["FamilyName"] = f?.S("Nombre"),
                     ["FamilyId"] = r.FamiliaId,
                     ["ResidenteId"] = r.User.L("Id"),
-                    ["AccountsNumber"] = miembros.Count(),
+                    ["AccountsNumber"] = f?["NumeroCuentas"] != null ? f.L("NumeroCuentas") : 5,
                     ["Habilitado"] = f == null || f["Habilitado"] == null || f.B("Habilitado"),
                     ["UserProfileList"] = miembros.Select(u => (JsonNode)ProfileOf(u, r.User)).ToJsonArray(),
                     ["Multicuentas"] = MultiAccounts(st, r.User),
@@ -361,18 +361,20 @@ namespace ApiServer
                 {
                     return Req.Error("Las contraseñas no coinciden");
                 }
+                // The app asks only for the password: a new member's user name is made here from the main account's.
+                string nombre = string.IsNullOrEmpty(b.S("UserName")) && id == 0 ? r.User.S("Usuario") + "." + (st.Where("Usuarios", x => x.L("FamiliaId") == r.FamiliaId).Count() + 1) : b.S("UserName");
                 var u = id == 0 ? st.Add("Usuarios", new JsonObject { ["Rol"] = 4, ["FamiliaId"] = r.FamiliaId, ["UserData"] = true, ["IsMain"] = false }) : st.Find("Usuarios", id);
                 if (u == null || u.L("FamiliaId") != r.FamiliaId)
                 {
                     return Req.NotFound();
                 }
-                u["Usuario"] = b.S("UserName");
+                u["Usuario"] = string.IsNullOrEmpty(nombre) ? u.S("Usuario") : nombre;
                 u["Password"] = b.S("PassWord");
-                u.Set(b, "Name", "LastName", "Email");
-                u["Phono"] = b.S("Phono");
+                u.Set(b, "Name", "LastName", "Email", "Phono");
                 u["Bloqueado"] = false;
                 u.Remove("DeviceLoginCode");
-                var res = b.AsObject().Without("PassWord", "ConfirmPassword");
+                var res = b.AsObject().Without("ConfirmPassword");
+                res["UserName"] = u.S("Usuario");
                 res["ResidentId"] = u.L("Id");
                 res["OperationState"] = 1;
                 return Req.Ok(res);

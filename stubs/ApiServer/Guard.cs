@@ -7,7 +7,17 @@ namespace ApiServer
 {
     public static class Guard
     {
-        private static JsonObject Visita(Req r, string hash) => r.St.All("Visitas").FirstOrDefault(v => v.S("Hash") == hash);
+        private static JsonObject Visita(Req r, string hash) => Rfid(r.St.All("Visitas").FirstOrDefault(v => v.S("Hash") == hash));
+
+        // An invitation's panel code: the booth's records of its uses carry it.
+        private static JsonObject Rfid(JsonObject v)
+        {
+            if (v != null && v["RFID"] == null)
+            {
+                v["RFID"] = State.Sha256(Guid.NewGuid().ToString()).Substring(0, 8);
+            }
+            return v;
+        }
 
         private static JsonObject Registro(Req r, JsonObject v)
         {
@@ -83,7 +93,7 @@ namespace ApiServer
                 }
                 x["Fecha"] = State.Now();
                 x[es == 2 ? "FechaSalida" : "FechaEntrada"] = State.Now();
-                x["RFID"] = State.Sha256(Guid.NewGuid().ToString()).Substring(0, 8);
+                x["RFID"] = inv?.S("RFID") ?? State.Sha256(Guid.NewGuid().ToString()).Substring(0, 8);
                 x["Guardia"] = r.User.S("Usuario");
                 st.Add("Registros", x);
                 var res = Registro(r, x);
@@ -119,7 +129,7 @@ namespace ApiServer
             api.Post("RegistroVisita/RegistroFotoPlaca", foto);
 
             api.Get("visitasProgramadas/DiaEnCurso", r => Req.List(st.Where("Visitas", v => v.L("EstadoCancelar") == 0 && v.T("Fecha").Date <= DateTime.Today && v.T("FechaCaducidad") >= DateTime.Now)
-                .Select(v => (JsonNode)Resident.VisitOut(r, v))));
+                .Select(v => (JsonNode)Resident.VisitOut(r, Rfid(v)))));
             api.Get("visitasProgramadas/hash/{hash}", r => Visita(r, r["hash"]) is JsonObject v ? Req.Ok(Resident.VisitOut(r, v)) : Req.NotFound());
             api.Get("visitasProgramadas/hashV3_0_0/{hash}", r =>
             {

@@ -33,6 +33,7 @@ namespace ApiServer
             ["Principal"] = m["Principal"] == null || m.B("Principal"),
             ["Tipo"] = m.L("Tipo"),
             ["Modifico"] = m.S("Modifico"),
+            ["ModifiedDate"] = m.S("Fecha"),
             ["Mes"] = m.T("Fecha").Month,
             ["MesNombre"] = Mes(m.T("Fecha").Month),
             ["Anio"] = m.T("Fecha").Year,
@@ -126,7 +127,7 @@ namespace ApiServer
             api.Get("V2/Aportaciones/Detalles", r => r.Familia == null ? Req.NoContent() : Req.Ok(Aportaciones(r, m => true, DateTime.Now.Year)));
             api.Get("V2/Aportaciones/Historial/{anio}", r => r.Familia == null ? Req.NoContent() : Req.Ok(Aportaciones(r, m => m.T("Fecha").Year == r.Id("anio"), (int)r.Id("anio"))));
 
-            api.Get("V2/comprobantes-aportaciones", r => Req.List(st.Where("ComprobantesAportaciones", c => c.L("FamiliaId") == r.FamiliaId).OrderByDescending(c => c.T("AddedDate")).Select(c => (JsonNode)Revision(c))));
+            api.Get("V2/comprobantes-aportaciones", r => Req.List(st.Where("ComprobantesAportaciones", c => c.L("FamiliaId") == r.FamiliaId).OrderByDescending(c => c.T("AddedDate")).Select(c => (JsonNode)Revision(c)), false));
             api.Delete("V2/comprobantes-aportaciones/{folio}", r =>
             {
                 var c = st.Where("ComprobantesAportaciones", x => x.L("FamiliaId") == r.FamiliaId && x.S("Folio") == r["folio"]).FirstOrDefault();
@@ -172,10 +173,12 @@ namespace ApiServer
                         ["FamiliaId"] = r.FamiliaId,
                         ["Familia"] = r.Familia?.S("Nombre"),
                         ["Direccion"] = r.Familia?.S("Direccion"),
+                        ["Select"] = true,
                         ["CanEdit"] = false
                     });
                 }
                 double cuota = cfg["CuotaMensual"] == null ? 0 : cfg.D("CuotaMensual");
+                double anual = cfg["CuotaMensualAnualidad"] == null ? 0 : cfg.D("CuotaMensualAnualidad");
                 return Req.Ok(new JsonObject
                 {
                     ["AdvancedPaymentCofig"] = new JsonObject
@@ -183,11 +186,11 @@ namespace ApiServer
                         ["DeadLineDate"] = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).AddDays(-1).ToString("s"),
                         ["CurrentDate"] = State.Now(),
                         ["AllowAdvancedPayments"] = cuota > 0,
-                        ["AllowAnnualDiscount"] = false,
+                        ["AllowAnnualDiscount"] = anual > 0,
                         ["AllowAnnualAnyMounthPayment"] = false,
                         ["MaxMonthsToAllowAdvancedPay"] = cuota > 0 ? 12 : 0,
                         ["MonthDebit"] = cuota,
-                        ["AnnualDebit"] = cuota * 12,
+                        ["AnnualDebit"] = anual > 0 ? anual : cuota,
                         ["PaymentType"] = 0
                     },
                     ["ListaAportacionesMeses"] = lista
@@ -258,7 +261,13 @@ namespace ApiServer
                 return bill;
             };
             api.Post("comprobantePago/Crear", r => r.Body.D("Cantidad") <= 0 ? Req.Code(400) : Req.Ok(crearBill(r, r.Body)));
-            api.Post("comprobantePago/CrearComprobantes", r => Req.Ok(r.Body.AsArray().OfType<JsonObject>().Select(b => (JsonNode)crearBill(r, b)).ToJsonArray()));
+            api.Post("comprobantePago/CrearComprobantes", r =>
+            {
+                // One receipt for several concepts: every concept carries the first one's folio.
+                var bills = r.Body.AsArray().OfType<JsonObject>().Select(b => crearBill(r, b)).ToList();
+                bills.ForEach(b => b["Folio"] = bills[0].S("Folio"));
+                return Req.Ok(bills.Select(b => (JsonNode)b).ToJsonArray());
+            });
 
             api.Get("Tarifas", r => Req.List(st.All("Tarifas")));
             api.Get("cuentaPago", r => st.Root["CuentaPago"] is JsonObject c ? Req.Ok(c) : Req.NoContent());

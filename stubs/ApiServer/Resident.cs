@@ -164,7 +164,7 @@ namespace ApiServer
             {
                 string qr = "A-" + State.Sha256(Guid.NewGuid().ToString()).Substring(0, 24);
                 st.Add("QrsAcceso", new JsonObject { ["Codigo"] = qr, ["FamiliaId"] = r.FamiliaId, ["Usuario"] = r.User.S("Usuario"), ["Fecha"] = State.Now() });
-                return Req.Ok(new JsonObject { ["Error"] = false, ["Message"] = "", ["Data"] = qr });
+                return Req.Ok(new JsonObject { ["Error"] = false, ["Message"] = "", ["Data"] = $"{r.Http.Request.Scheme}://{r.Http.Request.Host}/qr/{qr}" });
             });
 
             // Invitations (scheduled visits) of the family.
@@ -393,7 +393,7 @@ namespace ApiServer
                     x["FamiliaId"] = r.FamiliaId;
                     x["Solicitante"] = (r.User.S("Name") + " " + r.User.S("LastName")).Trim();
                     x["Estado"] = 1;
-                    x["EstadoDescripcion"] = "Pendiente";
+                    x["EstadoDescripcion"] = "En espera";
                     x["Tipo"] = a.L("Tipo");
                     st.Add("Reservaciones", x);
                     res["Id"] = x.L("Id");
@@ -545,7 +545,7 @@ namespace ApiServer
                 i["Atendida"] = 0;
                 i["ModifiedDate"] = State.Now();
                 st.Add("Incidencias", i);
-                Notify(st, "guardias", 0, 7, "Nueva incidencia", i.S("Titulo"), r.Familia?.S("Direccion"));
+                Notify(st, "guardias", 0, 7, "Nueva incidencia", i.S("Titulo"), r.Familia?.S("Direccion"))["NotifyId"] = i.L("Id");
                 return Req.Ok(incOut(r, i));
             });
             api.Post("Incidencias/EditarIncidente", r =>
@@ -597,6 +597,14 @@ namespace ApiServer
                 }
                 i["Atendida"] = r.Body.L("Atendida");
                 i["ModifiedDate"] = State.Now();
+                foreach (var n in (r.Body["IncidenciasComentarios"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Where(c => c.L("Id") == 0))
+                {
+                    var c = new JsonObject().Set(n, "Comentario", "TipoAutor");
+                    c["IncidenciasId"] = i.L("Id");
+                    c["AddedDate"] = State.Now();
+                    c["Enabled"] = true;
+                    st.Add("Comentarios", c);
+                }
                 Notify(st, "residentes", i.L("FamiliaId"), 7, "Incidencia actualizada", i.S("Titulo"), "Caseta");
                 return Req.Ok(incOut(r, i));
             });
@@ -608,7 +616,7 @@ namespace ApiServer
                     return Req.NoContent();
                 }
                 var c = new JsonObject().Set(r.Body, "Comentario", "IncidenciasId");
-                c["TipoAutor"] = r.User.L("Rol") == 5 ? 2 : 1;
+                c["TipoAutor"] = r.User.L("Rol") == 5 ? 3 : 2;
                 c["AddedDate"] = State.Now();
                 c["ModifiedDate"] = State.Now();
                 c["Enabled"] = true;
@@ -660,7 +668,7 @@ namespace ApiServer
                 bool finalizado = q.B("Finalizado") || q["FechaHoraFin"] != null && q.T("FechaHoraFin") < DateTime.Now;
                 o["NumeroPreguntas"] = preguntas.Count;
                 o["TotalUsuarios"] = participantes.Count;
-                o["TotalFamilias"] = participantes.Select(id => st.Find("Usuarios", id)?.L("FamiliaId")).Distinct().Count();
+                o["TotalFamilias"] = st.All("Familias").Count();
                 o["RealizoEncuesta"] = realizo;
                 o["Finalizado"] = finalizado;
                 o["AllowAnwer"] = !realizo && !finalizado;

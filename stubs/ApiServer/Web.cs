@@ -97,7 +97,7 @@ namespace ApiServer
                         + "<h2>Invitaciones</h2>" + Table(st.All("Visitas").TakeLast(20).Reverse(), "Fecha", "Name", "FamiliaId", "FechaCaducidad")
                         + "<h2>Alertas</h2>" + Table(st.All("Alertas"), "AddedDate", "Menssage", "Address", "ResidenteName")
                         + "<h2>Familias</h2>" + Table(st.All("Familias").Select(f => { var o = f.Copy(); o["Saldo"] = Resident.Saldo(st, f.L("Id")); return o; }), "Id", "Nombre", "Direccion", "Saldo")
-                        + "<p><a href=\"/Account/LogOff\">Cerrar sesión</a></p>";
+                        + "<p><a href=\"/Account/LogOff\">Cerrar sesión</a></p><script>function cerrarSesion(){location.href='/Account/LogOff';}</script>";
                     return Page("Administración", body);
                 }
             });
@@ -178,6 +178,10 @@ namespace ApiServer
                 lock (st.Lock)
                 {
                     var v = st.All("Visitas").FirstOrDefault(x => "V-" + x.S("Hash") == code);
+                    if (v == null && st.All("QrsAcceso").Any(x => x.S("Codigo") == code))
+                    {
+                        return Page("Acceso", $"<pre id=\"codigo\">{E(code)}</pre>");
+                    }
                     return v == null ? Page("Código", "<p>Código desconocido</p>", 404)
                         : Page("Invitación", $"<p>{E(v.S("Name"))}</p><p>Válida hasta {E(v.S("FechaCaducidad"))}</p><pre id=\"codigo\">{E(code)}</pre>");
                 }

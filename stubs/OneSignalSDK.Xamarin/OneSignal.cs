@@ -37,7 +37,6 @@ namespace OneSignalSDK.Xamarin.Core
     public class DeviceState
     {
         public string userId { get; set; }
-        public bool areNotificationsEnabled { get; set; }
     }
 }
 
@@ -48,7 +47,6 @@ namespace OneSignalSDK.Xamarin.Core.OneSignalSDKInternal
         private readonly object gate = new object();
         private readonly List<Notification> tray = new List<Notification>();
         private string userId;
-        private bool allowed;
 
         /// <summary>The phone's data folder, where the device's player id is kept.</summary>
         public string DataFolder { get; set; } = Path.Combine(Path.GetTempPath(), "phone", "data");
@@ -68,7 +66,7 @@ namespace OneSignalSDK.Xamarin.Core.OneSignalSDKInternal
             {
                 lock (gate)
                 {
-                    return new DeviceState { userId = userId ?? "", areNotificationsEnabled = allowed };
+                    return new DeviceState { userId = userId ?? "" };
                 }
             }
         }
@@ -103,12 +101,7 @@ namespace OneSignalSDK.Xamarin.Core.OneSignalSDKInternal
 
         public Task<bool> PromptForPushNotificationsWithUserResponse()
         {
-            var answer = Prompt();
-            lock (gate)
-            {
-                allowed = answer;
-            }
-            return Task.FromResult(answer);
+            return Task.FromResult(Prompt());
         }
 
         public void ClearOneSignalNotifications()
@@ -116,6 +109,19 @@ namespace OneSignalSDK.Xamarin.Core.OneSignalSDKInternal
             lock (gate)
             {
                 tray.Clear();
+            }
+        }
+
+        /// <summary>A freshly started phone: no handlers, no tray, no player id or app id yet.</summary>
+        public void Reset()
+        {
+            lock (gate)
+            {
+                NotificationOpened = null;
+                NotificationWillShow = null;
+                tray.Clear();
+                userId = null;
+                AppId = null;
             }
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the phone that hosts the app: boots Forms without renderers and answers what a user and the device answer.
 using System.Diagnostics;
+using System.Globalization;
 using System.Text.Json;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Media;
@@ -53,14 +54,19 @@ namespace PhoneHost
         /// <summary>The screen size in device-independent units.</summary>
         public Size ScreenSize { get; set; } = new Size(392, 850);
 
-        /// <summary>Boots the phone: Forms' platform services, system resources and properties store, and the device stand-ins, all on the given data folder.</summary>
-        public static Phone Boot(string dataFolder)
+        /// <summary>Boots the phone: Forms' platform services, system resources and properties store, and the device stand-ins, all on the given data folder; the phone's locale is es-MX unless given (or set in BRIDALIX_PHONE_LOCALE).</summary>
+        public static Phone Boot(string dataFolder, string locale = null)
         {
             Current?.Shutdown();
+            var culture = PhoneCulture(locale ?? Environment.GetEnvironmentVariable("BRIDALIX_PHONE_LOCALE") ?? "es-MX");
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
             var phone = new Phone(dataFolder);
             Current = phone;
             phone.Ui.Invoke(() =>
             {
+                CultureInfo.CurrentCulture = culture;
+                CultureInfo.CurrentUICulture = culture;
                 Device.PlatformServices = new PlatformServices(phone);
                 Ticker.SetDefault(null);
                 Device.Info = new PhoneDeviceInfo(phone.ScreenSize);
@@ -76,6 +82,19 @@ namespace PhoneHost
             return phone;
         }
 
+        /// <summary>The phone's language and region (without ICU data the invariant culture stands in).</summary>
+        private static CultureInfo PhoneCulture(string name)
+        {
+            try
+            {
+                return CultureInfo.GetCultureInfo(name);
+            }
+            catch (CultureNotFoundException)
+            {
+                return CultureInfo.InvariantCulture;
+            }
+        }
+
         private void Shutdown()
         {
             Ui.Invoke(() =>
@@ -83,6 +102,7 @@ namespace PhoneHost
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
                 MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
                 MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false);
             });
             Ui.Stop();
         }
@@ -94,10 +114,10 @@ namespace PhoneHost
             var media = (MediaImplementation)CrossMedia.Current;
             media.PicturesFolder = PicturesFolder;
             ((Plugin.DeviceInfo.DeviceInfoImplementation)Plugin.DeviceInfo.CrossDeviceInfo.Current).DataFolder = DataFolder;
+            OneSignalSDK.Xamarin.OneSignal.Default.Reset();
             OneSignalSDK.Xamarin.OneSignal.Default.DataFolder = DataFolder;
             OneSignalSDK.Xamarin.OneSignal.Default.Prompt = AskNotifications;
             Permissions.Prompt = p => PermissionAnswer(p.ToString()) ? PluginPermissionStatus.Granted : PluginPermissionStatus.Denied;
-            Xamarin.Essentials.PhoneState.AppDataDirectory = DataFolder;
             Xamarin.Essentials.PhoneState.CacheDirectory = CacheFolder;
             Xamarin.Essentials.PhoneState.Display = new Xamarin.Essentials.DisplayInfo(ScreenSize.Width * 2.75, ScreenSize.Height * 2.75, 2.75);
             Xamarin.Essentials.PhoneState.Prompt = name => PermissionAnswer(name) ? Xamarin.Essentials.PermissionStatus.Granted : Xamarin.Essentials.PermissionStatus.Denied;

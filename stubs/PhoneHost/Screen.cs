@@ -2,7 +2,6 @@
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Text;
-using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace PhoneHost
@@ -24,7 +23,7 @@ namespace PhoneHost
         public Page TabPage;
         public ToolbarItem Toolbar;
 
-        public string Name => (Element as Element)?.StyleId;
+        public string Name => Element?.StyleId;
     }
 
     public sealed partial class Phone
@@ -41,6 +40,11 @@ namespace PhoneHost
                 while (Ui.Errors.TryDequeue(out var error))
                 {
                     text.AppendLine("! error: " + error.GetType().Name + ": " + error.Message);
+                }
+                if (contextMenu != null)
+                {
+                    text.AppendLine("[menu] " + string.Join(" ", contextMenu.Select(m => "[" + m.Text + "]")));
+                    text.AppendLine("----");
                 }
                 var dialog = PendingDialog;
                 if (dialog != null)

@@ -89,6 +89,14 @@ namespace PhoneHost
             Settle();
             var answered = Ui.Invoke(() =>
             {
+                if (contextMenu != null)
+                {
+                    var item = contextMenu.FirstOrDefault(m => Same(m.Text, target))
+                        ?? throw new InvalidOperationException("A menu is open; its items: " + string.Join(", ", contextMenu.Select(m => m.Text)));
+                    contextMenu = null;
+                    ((IMenuItemController)item).Activate();
+                    return true;
+                }
                 lock (dialogs)
                 {
                     var dialog = dialogs.LastOrDefault();
@@ -112,7 +120,7 @@ namespace PhoneHost
                     var nodes = Read();
                     var node = Find(nodes, target, CanTap) ?? Find(nodes, target, n => true)
                         ?? throw new InvalidOperationException("Nothing shows '" + target + "' on screen.\n" + Lines(nodes));
-                    if (!TapNode(node))
+                    if (!TapNode(node, target))
                     {
                         throw new InvalidOperationException("'" + target + "' does not respond to a tap.");
                     }
@@ -144,19 +152,30 @@ namespace PhoneHost
             Settle();
         }
 
-        /// <summary>Holds a button down for a while (Pressed, then Released after the time).</summary>
+        private List<MenuItem> contextMenu;
+
+        /// <summary>Holds a button down for a while (Pressed, then Released after the time); on a list item with context actions, opens its menu.</summary>
         public void Hold(string target, TimeSpan time)
         {
             Settle();
             var button = Ui.Invoke(() =>
             {
                 var nodes = Read();
-                return Find(nodes, target, n => n.Element is IButtonController)?.Element as IButtonController
-                    ?? throw new InvalidOperationException("No button '" + target + "' on screen.\n" + Lines(nodes));
+                var node = Find(nodes, target, n => n.Element is IButtonController || n.Cell?.ContextActions.Count > 0)
+                    ?? throw new InvalidOperationException("Nothing to hold at '" + target + "' on screen.\n" + Lines(nodes));
+                if (node.Element is IButtonController pressed)
+                {
+                    return pressed;
+                }
+                contextMenu = node.Cell.ContextActions.ToList();
+                return null;
             });
-            Ui.Invoke(() => button.SendPressed());
-            Thread.Sleep(time);
-            Ui.Invoke(() => button.SendReleased());
+            if (button != null)
+            {
+                Ui.Invoke(() => button.SendPressed());
+                Thread.Sleep(time);
+                Ui.Invoke(() => button.SendReleased());
+            }
             Settle();
         }
 
@@ -166,6 +185,11 @@ namespace PhoneHost
             Settle();
             Ui.Invoke(() =>
             {
+                if (contextMenu != null)
+                {
+                    contextMenu = null;
+                    return;
+                }
                 if (CancelDialog())
                 {
                     return;
@@ -217,6 +241,82 @@ namespace PhoneHost
             return false;
         }
 
+        /// <summary>Pulls the list down to refresh (the RefreshView or pull-to-refresh list with this x:Name, else the first on screen).</summary>
+        public void Refresh(string name = null)
+        {
+            Settle();
+            Ui.Invoke(() =>
+            {
+                var nodes = Read();
+                var target = Containers(nodes).FirstOrDefault(e => (string.IsNullOrEmpty(name) || e.StyleId == name) && (e is RefreshView || e is ListView list && list.IsPullToRefreshEnabled))
+                    ?? throw new InvalidOperationException("Nothing to refresh on screen.");
+                if (target is RefreshView refresh)
+                {
+                    refresh.IsRefreshing = true;
+                }
+                else
+                {
+                    ((IListViewController)target).SendRefreshing();
+                }
+            });
+            Settle();
+        }
+
+        /// <summary>Scrolls the list (x:Name, else the first on screen) to its end: every row appears in turn, then the end is reached.</summary>
+        public void Scroll(string name = null)
+        {
+            Settle();
+            Ui.Invoke(() =>
+            {
+                var nodes = Read();
+                var target = Containers(nodes).FirstOrDefault(e => (string.IsNullOrEmpty(name) || e.StyleId == name) && (e is ListView || e is ItemsView))
+                    ?? throw new InvalidOperationException("No list on screen.");
+                if (target is ListView list)
+                {
+                    foreach (var cell in nodes.Where(n => n.List == list && n.Cell != null).Select(n => n.Cell).Distinct().ToList())
+                    {
+                        list.SendCellAppearing(cell);
+                    }
+                }
+                else
+                {
+                    var items = (ItemsView)target;
+                    var count = nodes.Where(n => n.Items == items && n.Item != null).Select(n => n.Item).Distinct().Count();
+                    items.SendScrolled(new ItemsViewScrolledEventArgs { FirstVisibleItemIndex = 0, CenterItemIndex = count / 2, LastVisibleItemIndex = Math.Max(0, count - 1) });
+                    if (items.RemainingItemsThreshold >= 0)
+                    {
+                        items.SendRemainingItemsThresholdReached();
+                    }
+                }
+            });
+            Settle();
+        }
+
+        /// <summary>The lists and refresh views on screen, in tree order (found through the shown nodes' parents).</summary>
+        private static List<Element> Containers(List<Node> nodes)
+        {
+            var found = new List<Element>();
+            foreach (var node in nodes)
+            {
+                for (var element = node.Element; element != null && !(element is Page); element = element.Parent)
+                {
+                    if ((element is ListView || element is ItemsView || element is RefreshView) && !found.Contains(element))
+                    {
+                        found.Add(element);
+                    }
+                }
+                if (node.List != null && !found.Contains(node.List))
+                {
+                    found.Add(node.List);
+                }
+                if (node.Items != null && !found.Contains(node.Items))
+                {
+                    found.Add(node.Items);
+                }
+            }
+            return found;
+        }
+
         /// <summary>Runs a typed command line and returns the screen after it.</summary>
         public string Command(string line)
         {
@@ -243,8 +343,15 @@ namespace PhoneHost
                     Toggle(Unquote(rest));
                     break;
                 case "hold":
-                    var (what, seconds) = SplitField(rest);
-                    Hold(what, TimeSpan.FromSeconds(double.Parse(seconds, CultureInfo.InvariantCulture)));
+                    var last = rest.LastIndexOf(' ');
+                    if (last > 0 && double.TryParse(rest.Substring(last + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
+                    {
+                        Hold(Unquote(rest.Substring(0, last).Trim()), TimeSpan.FromSeconds(seconds));
+                    }
+                    else
+                    {
+                        Hold(Unquote(rest), TimeSpan.FromSeconds(1));
+                    }
                     break;
                 case "back":
                     Back();
@@ -276,6 +383,12 @@ namespace PhoneHost
                     break;
                 case "wait":
                     return WaitFor(Unquote(rest));
+                case "refresh":
+                    Refresh(Unquote(rest));
+                    break;
+                case "scroll":
+                    Scroll(Unquote(rest));
+                    break;
                 case "sleep":
                     Sleep();
                     break;
@@ -283,7 +396,7 @@ namespace PhoneHost
                     Resume();
                     break;
                 default:
-                    throw new InvalidOperationException("Unknown command '" + verb + "'. Commands: screen, type <field> <text>, enter <field>, tap <text or name>, toggle <name>, hold <name> <seconds>, back, photo <path>, scan <path>, answer <button>, push <json>, open, position <lat> <lon>, wait <text>, sleep, resume, quit");
+                    throw new InvalidOperationException("Unknown command '" + verb + "'. Commands: screen, type <field> <text>, enter <field>, tap <text or name>, toggle <name>, hold <name> [seconds], back, photo <path>, scan <path>, answer <button>, push <json>, open, position <lat> <lon>, wait <text>, refresh [name], scroll [name], sleep, resume, quit");
             }
             return Screen();
         }
@@ -337,6 +450,10 @@ namespace PhoneHost
             {
                 return true;
             }
+            if (node.Element is Label label && label.FormattedText != null && label.FormattedText.Spans.Any(sp => sp.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+            {
+                return true;
+            }
             for (var element = node.Element; element != null && !(element is Page); element = element.Parent)
             {
                 if (element is IButtonController || element is Switch || element is CheckBox || Tappable(element) || element is ImageButton)
@@ -351,8 +468,18 @@ namespace PhoneHost
             return false;
         }
 
-        private bool TapNode(Node node)
+        private bool TapNode(Node node, string target = null)
         {
+            if (target != null && node.Element is Label label && label.FormattedText != null)
+            {
+                var span = label.FormattedText.Spans.FirstOrDefault(sp => sp.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !string.IsNullOrWhiteSpace(sp.Text)
+                    && (sp.Text.IndexOf(target.Trim(), StringComparison.OrdinalIgnoreCase) >= 0 || target.IndexOf(sp.Text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0));
+                if (span != null)
+                {
+                    span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(label);
+                    return true;
+                }
+            }
             if (node.Toolbar != null)
             {
                 ((IMenuItemController)node.Toolbar).Activate();
@@ -390,6 +517,11 @@ namespace PhoneHost
                         for (int i = 0; i < Math.Max(1, tap.NumberOfTapsRequired); i++)
                         {
                             tap.SendTapped(view);
+                        }
+                        // A phone raises every recognizer that the same taps complete.
+                        foreach (var also in view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(g => g != tap && g.NumberOfTapsRequired == tap.NumberOfTapsRequired).ToList())
+                        {
+                            also.SendTapped(view);
                         }
                         return true;
                     }

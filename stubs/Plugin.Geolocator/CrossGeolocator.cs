@@ -12,12 +12,10 @@ namespace Plugin.Geolocator.Abstractions
         {
             Latitude = latitude;
             Longitude = longitude;
-            Timestamp = DateTimeOffset.Now;
         }
 
         public double Latitude { get; }
         public double Longitude { get; }
-        public DateTimeOffset Timestamp { get; }
     }
 
     public interface IGeolocator

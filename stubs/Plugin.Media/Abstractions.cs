@@ -30,7 +30,7 @@ namespace Plugin.Media.Abstractions
         public bool SaveToAlbum { get; set; }
     }
 
-    public class MediaFile : IDisposable
+    public class MediaFile
     {
         private readonly Func<Stream> streamGetter;
 
@@ -48,10 +48,6 @@ namespace Plugin.Media.Abstractions
         public Stream GetStream()
         {
             return streamGetter();
-        }
-
-        public void Dispose()
-        {
         }
     }
 

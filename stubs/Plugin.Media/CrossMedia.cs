@@ -30,11 +30,6 @@ namespace Plugin.Media
             }
         }
 
-        public int Pending
-        {
-            get { lock (pictures) { return pictures.Count; } }
-        }
-
         public Task<bool> Initialize()
         {
             Directory.CreateDirectory(PicturesFolder);

@@ -13,18 +13,11 @@ namespace Xamarin.Essentials
         {
             enabled = featureNames ?? new string[0];
         }
-
-        public static bool IsEnabled(string featureName)
-        {
-            return Array.IndexOf(enabled, featureName) >= 0;
-        }
     }
 
     public static class Clipboard
     {
         private static string text;
-
-        public static bool HasText => !string.IsNullOrEmpty(text);
 
         public static Task SetTextAsync(string value)
         {
@@ -41,7 +34,6 @@ namespace Xamarin.Essentials
     public class ShareTextRequest
     {
         public string Title { get; set; }
-        public string Subject { get; set; }
         public string Text { get; set; }
         public string Uri { get; set; }
     }
@@ -117,7 +109,6 @@ namespace Xamarin.Essentials
 
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
         public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
-        public static DevicePlatform Unknown { get; } = new DevicePlatform("Unknown");
 
         public bool Equals(DevicePlatform other) => string.Equals(name, other.name);
         public override bool Equals(object obj) => obj is DevicePlatform other && Equals(other);
@@ -137,8 +128,6 @@ namespace Xamarin.Essentials
         }
 
         public static DeviceIdiom Phone { get; } = new DeviceIdiom("Phone");
-        public static DeviceIdiom Tablet { get; } = new DeviceIdiom("Tablet");
-        public static DeviceIdiom Unknown { get; } = new DeviceIdiom("Unknown");
 
         public bool Equals(DeviceIdiom other) => string.Equals(name, other.name);
         public override bool Equals(object obj) => obj is DeviceIdiom other && Equals(other);
@@ -184,15 +173,6 @@ namespace Xamarin.Essentials
             {
                 Directory.CreateDirectory(PhoneState.CacheDirectory);
                 return PhoneState.CacheDirectory;
-            }
-        }
-
-        public static string AppDataDirectory
-        {
-            get
-            {
-                Directory.CreateDirectory(PhoneState.AppDataDirectory);
-                return PhoneState.AppDataDirectory;
             }
         }
     }

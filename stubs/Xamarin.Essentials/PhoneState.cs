@@ -14,7 +14,6 @@ namespace Xamarin.Essentials
         public static DeviceIdiom Idiom { get; set; } = DeviceIdiom.Phone;
         public static DisplayInfo Display { get; set; } = new DisplayInfo(1080, 2340, 2.75);
 
-        public static string AppDataDirectory { get; set; } = Path.Combine(Path.GetTempPath(), "phone", "data");
         public static string CacheDirectory { get; set; } = Path.Combine(Path.GetTempPath(), "phone", "cache");
 
         /// <summary>The user's answer when the app asks for a permission (by permission type name).</summary>

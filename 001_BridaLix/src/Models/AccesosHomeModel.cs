@@ -1108,8 +1108,6 @@ namespace BridaLix.Models
             // The values are placed in the body without encoding, so characters such as '&' or '='
             // in them would split the fields.
             var response = await service.PostPhpServiceDataModelAsync(RutaBase.phpCall, $"clienteId={Accesos[_selectIndex].ClienteId}&IdAcceso={Accesos[_selectIndex].Id}&puerta={puerta}&token={App.LoginUserStatus.TokenString}");
-            // Success is read from ResponseMessage while the no-connection check reads
-            // StatusServer.
             if (service.ResponseMessage.StatusCode == HttpStatusCode.OK)
             {
                 if (_qrsOffLine)
@@ -1123,7 +1121,7 @@ namespace BridaLix.Models
                     MessagingCenter.Send(this, "SwipeAccessEnabled", true);
                 }
             }
-            else if ((int)service.StatusServer.StatusCode == 0)
+            else if ((int)service.ResponseMessage.StatusCode == 0)
             {
                 await Dialog.ShowMessage(AppResources.NoConnection, AppResources.MessageDialogTitle);
             }

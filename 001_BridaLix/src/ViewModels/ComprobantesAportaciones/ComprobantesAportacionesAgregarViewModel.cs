@@ -208,9 +208,9 @@ namespace BridaLix.ViewModels.ComprobantesAportaciones
                     // Walks every row, selected or not, and gives every one TipoCargo 3.
                     foreach (var item in ListaAdeudos)
                     {
-                        if (item.EsCargo && item.EsMensualidad)
+                        if (item.EsCargo && item.EsMensualidad && !item.EditarCargo)
                         {
-                            // Existing monthly charges are cut by the monthly rate less the annual
+                            // Existing monthly charges are cut once by the monthly rate less the annual
                             // rate. Example: 500 monthly, 450 annual, a 500 charge becomes 450.
                             item.Cantidad -= (ComprobantesDatosTotales.AdvancedPaymentCofig.MonthDebit - ComprobantesDatosTotales.AdvancedPaymentCofig.AnnualDebit);
                             item.EditarCargo = true;

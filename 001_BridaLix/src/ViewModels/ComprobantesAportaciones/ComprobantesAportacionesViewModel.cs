@@ -107,6 +107,10 @@ namespace BridaLix.ViewModels.ComprobantesAportaciones
             // so that DeletBill, which takes only a bool, can also use it.
             MessagingCenter.Subscribe<RevisionComprobanteAportacionesModel, string>(this, "DeleteBill", async (sender, arg) =>
             {
+                if (ComprobantesPorRevisar == null || !ComprobantesPorRevisar.Contains(sender))
+                {
+                    return;
+                }
                 _selectedFolio = arg;
 
                 var result = await Dialog.ShowActionSheet(

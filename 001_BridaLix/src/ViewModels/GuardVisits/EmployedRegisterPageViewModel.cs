@@ -252,14 +252,14 @@ namespace BridaLix.ViewModels.GuardVisits
             // and remote-open flag.
             _openGateParameter = new OpenGateParameterModel
             {
-                FamilyEnabled = Visit.FamiliaMorosa,
+                FamilyEnabled = !Visit.FamiliaMorosa,
                 RFID = Visit.RFID,
                 Identificator = Accesos.Identificador,
                 OpenUserDebitVisit = userStatus.configsGenerales.AbrirVisitasDeResidentesConAdeudo
             };
 
-            // The debt notice is visible only when the family is not marked FamiliaMorosa.
-            IsFamilyDebitVisible = Visit.FamiliaMorosa ? false : true;
+            // The debt notice is visible only when the family is marked FamiliaMorosa.
+            IsFamilyDebitVisible = Visit.FamiliaMorosa;
             VerifyQrCommand = new Command(() => { VerifyQr(); });
             ItemSelectedCommand = new Command(()=>{ ItemSelected(); });
 

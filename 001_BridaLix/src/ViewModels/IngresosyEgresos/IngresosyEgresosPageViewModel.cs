@@ -144,14 +144,11 @@ namespace BridaLix.ViewModels.IngresosyEgresos
 
         #region MIS METODOS
         /// <summary>
-        /// Reloads only once a picker period has been chosen; before that the retry does nothing.
+        /// Reloads the period last chosen.
         /// </summary>
         public void Reconectar()
         {
-            if (SelectPeriod != null)
-            {
-                LoadData();
-            }
+            LoadData();
         }
 
         /// <summary>
