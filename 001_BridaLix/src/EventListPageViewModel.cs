@@ -109,9 +109,12 @@ namespace BridaLix
                 Reconectar();
             });
 
-            // NewEventPageViewModel sends "LoadEvents" after a successful save, so the list
-            // reloads without the user pulling it. The subscription is never removed here.
+            // NewEventPageViewModel and EditEventViewModel send "LoadEvents" after a successful save, so the list
+            // reloads without the user pulling it. The subscriptions are never removed here.
             MessagingCenter.Subscribe<NewEventPageViewModel,string>(this,"LoadEvents",(sender,arg) => {
+                LoadData();
+            });
+            MessagingCenter.Subscribe<EditEventViewModel, string>(this, "LoadEvents", (sender, arg) => {
                 LoadData();
             });
             

@@ -580,13 +580,13 @@ namespace BridaLix
 
         public void OnHandleNotificationOpened(OneSignalSDK.Xamarin.Core.NotificationOpenedResult result)
         {
-            // Only the groupKey is checked. Each additionalData key read below must exist, or the
-            // indexer throws inside the SDK callback.
-            if (result.notification.groupKey.Contains("PageType"))
+            // Each additionalData key read below must exist, or the indexer throws inside the SDK
+            // callback.
+            if (result.notification.additionalData != null && result.notification.additionalData.ContainsKey("PageType"))
             {
                 DateTime dtime = DateTime.Now;
                 _allowReciveNotification = false;
-                if (result.notification.groupKey.Contains("Date"))
+                if (result.notification.additionalData.ContainsKey("Date"))
                 {
                     // Convert.ToDateTime parses using the device's current culture.
                     dtime = Convert.ToDateTime(result.notification.additionalData["Date"].ToString());

@@ -191,7 +191,7 @@ namespace BridaLix
             });
             MessagingCenter.Subscribe<MainPageViewModel, string>(this, "DeleteLocalNotification", (sender, arg) =>
             {
-                if (_notifyRepository != null) { _notifyRepository.ClearAllData(); }
+                if (_notifyRepository != null) { _notifyRepository.ClearAllData(); RefreshList(); }
             });
             // get data from major source;
             LoadData();

@@ -9,8 +9,7 @@ using Xamarin.Forms;
 namespace BridaLix
 {
 	/// <summary>
-	/// View model for the regulation list; ReconectarCommand is never assigned here, so a retry
-	/// binding has no command.
+	/// View model for the regulation list; ReconectarCommand reloads it after a failed load.
 	/// </summary>
 	public class RegulationListPageViewModel : ObservableObject
 	{
@@ -87,6 +86,7 @@ namespace BridaLix
 			{
 				this.NavigateToRegulationViewer();
 			});
+			ReconectarCommand = new Command(() => LoadData());
 
 			LoadData();
 		}

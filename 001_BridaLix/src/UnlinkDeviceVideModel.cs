@@ -164,6 +164,7 @@ namespace BridaLix
 
                 if (host.Length == 1)
                 {
+                    TypeError = 1;
                     return false;
                 }
                 else if (host.Length > 1)

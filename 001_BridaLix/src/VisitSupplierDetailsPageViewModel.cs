@@ -142,6 +142,7 @@ namespace BridaLix
                     if (service.StatusServer.StatusCode == HttpStatusCode.OK)
                     {
                         await Dialog.ShowMessage("Visita borrada correctamente", "Aviso");
+                        MessagingCenter.Send(this, "RecargarVisitList", "List");
                         // Leaves the screen only on success, since the visit no longer exists.
                         await Navigation.PopAsync();
                     }

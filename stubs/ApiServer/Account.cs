@@ -396,6 +396,16 @@ namespace ApiServer
                         quitadas++;
                     }
                 }
+                // A modified item renames that home for the linked accounts.
+                foreach (var item in r.Body.AsArray().OfType<JsonObject>().Where(i => i.L("State") == 1 && !string.IsNullOrWhiteSpace(i.S("Direccion"))))
+                {
+                    var u = Linked(st, r.User).FirstOrDefault(x => x.L("Id") == item.L("ResidenteId"));
+                    if (u != null)
+                    {
+                        u["Alias"] = item.S("Direccion");
+                        quitadas++;
+                    }
+                }
                 return Req.Ok(new JsonObject { ["Error"] = false, ["Message"] = quitadas == 0 ? "Sin cambios" : "Cuentas actualizadas correctamente" });
             });
 
@@ -443,7 +453,7 @@ namespace ApiServer
                 ["IdentityUserId"] = u.S("Usuario"),
                 ["Agrupador"] = u.S("Agrupador"),
                 ["Fraccionamiento"] = st.Obj("Comunidad").S("Nombre"),
-                ["Direccion"] = f?.S("Direccion") ?? u.S("Usuario"),
+                ["Direccion"] = u.S("Alias") ?? f?.S("Direccion") ?? u.S("Usuario"),
                 ["CuentaActual"] = u.L("Id") == user.L("Id"),
                 ["Enabled"] = true,
                 ["State"] = 0

@@ -188,7 +188,7 @@ namespace ApiServer
             Func<Req, long, IResult> crearVisita = (r, tipo) =>
             {
                 var b = r.Body.AsObject();
-                if (string.IsNullOrWhiteSpace(b.S("Name")))
+                if (string.IsNullOrWhiteSpace(b.S("Name")) && (b.L("TipoVisita") != 4 || string.IsNullOrWhiteSpace(b.S("Empresa"))))
                 {
                     return Req.Ok(new JsonObject { ["Error"] = new JsonObject { ["ErrorCode"] = 1, ["Message"] = "El nombre de la visita es obligatorio" } });
                 }
@@ -270,9 +270,16 @@ namespace ApiServer
                 .OrderByDescending(e => e.T("FechaInicio")).Select(e => { var o = e.Copy(); o["ShowCreador"] = !r.User.B("IsMain") || e.L("CreadorId") != r.User.L("Id"); return (JsonNode)o; })));
             Func<JsonObject, JsonObject> ok = o => { o["Error"] = new JsonObject { ["ErrorCode"] = 0, ["Message"] = "" }; return o; };
             Func<string, JsonObject> err = m => new JsonObject { ["Error"] = new JsonObject { ["ErrorCode"] = 1, ["Message"] = m } };
+            // The app sends each date from a date picker and its time apart (Hora, HoraFin); the event keeps both joined.
+            Action<JsonObject> conHora = b =>
+            {
+                b["FechaInicio"] = (b.T("FechaInicio").Date + (TimeSpan.TryParse(b.S("Hora"), out var h) ? h : TimeSpan.Zero)).ToString("s");
+                b["FechaFin"] = (b.T("FechaFin").Date + (TimeSpan.TryParse(b.S("HoraFin"), out var hf) ? hf : TimeSpan.Zero)).ToString("s");
+            };
             api.Post("Evento/NuevoEventoV_2_0_7", r =>
             {
                 var b = r.Body;
+                conHora(b.AsObject());
                 if (string.IsNullOrWhiteSpace(b.S("Nombre")))
                 {
                     return Req.Ok(err("El nombre del evento es obligatorio"));
@@ -299,6 +306,7 @@ namespace ApiServer
                 {
                     return Req.Ok(err("No se encontró el evento"));
                 }
+                conHora(r.Body.AsObject());
                 if (r.Body.T("FechaFin") < r.Body.T("FechaInicio"))
                 {
                     return Req.Ok(err("La fecha de fin debe ser posterior al inicio"));
@@ -352,12 +360,12 @@ namespace ApiServer
             Func<Req, bool, JsonObject> verificar = (r, diaCompleto) =>
             {
                 var a = st.Find("Areas", r.Body.L("AreaCompartidaId"));
-                var ini = r.Body.T("FechaHoraInicio");
+                var ini = r.Body.T(diaCompleto ? "Fecha" : "FechaHoraInicio");
                 var fin = r.Body.T("FechaHoraFin");
                 if (diaCompleto)
                 {
                     ini = ini.Date;
-                    fin = fin.Date.AddDays(1);
+                    fin = ini.AddDays(1);
                 }
                 var res = new JsonObject { ["AreaCompartidaId"] = r.Body.L("AreaCompartidaId"), ["FechaHoraInicio"] = ini.ToString("s"), ["FechaHoraFin"] = fin.ToString("s") };
                 if (fin <= ini)

@@ -39,6 +39,46 @@ namespace ApiServer
             return null;
         }
 
+        // A QR or bar code as an 8-bit grayscale PNG (zlib-compressed rows, CRC-32 per chunk).
+        private static byte[] CodePng(string text, ZXing.BarcodeFormat format, int width, int height)
+        {
+            var m = new ZXing.MultiFormatWriter().encode(text, format, width, height);
+            var raw = new MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(raw, System.IO.Compression.CompressionLevel.Optimal, true))
+            {
+                for (int y = 0; y < m.Height; y++)
+                {
+                    z.WriteByte(0);
+                    for (int x = 0; x < m.Width; x++)
+                    {
+                        z.WriteByte(m[x, y] ? (byte)0 : (byte)255);
+                    }
+                }
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            Action<string, byte[]> chunk = (type, data) =>
+            {
+                var td = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+                uint crc = 0xFFFFFFFF;
+                foreach (var b in td)
+                {
+                    crc ^= b;
+                    for (int k = 0; k < 8; k++)
+                    {
+                        crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                    }
+                }
+                png.Write(BitConverter.GetBytes(IPAddress.HostToNetworkOrder(data.Length)));
+                png.Write(td);
+                png.Write(BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)~crc)));
+            };
+            chunk("IHDR", BitConverter.GetBytes(IPAddress.HostToNetworkOrder(m.Width)).Concat(BitConverter.GetBytes(IPAddress.HostToNetworkOrder(m.Height))).Concat(new byte[] { 8, 0, 0, 0, 0 }).ToArray());
+            chunk("IDAT", raw.ToArray());
+            chunk("IEND", new byte[0]);
+            return png.ToArray();
+        }
+
         private static JsonObject Session(State st, HttpContext c) => Auth.UserOfToken(st, c.Request.Cookies["sesion"]);
 
         private static JsonObject TokenUser(State st, HttpContext c, string salt)
@@ -95,6 +135,7 @@ namespace ApiServer
                         + "<h2>Aperturas</h2>" + Table(st.All("Comandos").TakeLast(20).Reverse(), "Fecha", "Tipo", "Identificador", "Puerta", "Usuario")
                         + "<h2>Registros de caseta</h2>" + Table(st.All("Registros").TakeLast(20).Reverse(), "Fecha", "Name", "Placas", "FamiliaId", "EntradaSalida")
                         + "<h2>Invitaciones</h2>" + Table(st.All("Visitas").TakeLast(20).Reverse(), "Fecha", "Name", "FamiliaId", "FechaCaducidad")
+                        + string.Concat(st.All("Visitas").TakeLast(20).Reverse().Select(v => $"<a href=\"/VisitasProgramadas/CodigoQR?id={v.L("Id")}\">QR {E(v.S("Name"))}</a> "))
                         + "<h2>Alertas</h2>" + Table(st.All("Alertas"), "AddedDate", "Menssage", "Address", "ResidenteName")
                         + "<h2>Familias</h2>" + Table(st.All("Familias").Select(f => { var o = f.Copy(); o["Saldo"] = Resident.Saldo(st, f.L("Id")); return o; }), "Id", "Nombre", "Direccion", "Saldo")
                         + "<p><a href=\"/Account/LogOff\">Cerrar sesión</a></p><script>function cerrarSesion(){location.href='/Account/LogOff';}</script>";
@@ -102,7 +143,7 @@ namespace ApiServer
                 }
             });
 
-            Func<string, Func<HttpContext, IResult>> mensajes = salt => c =>
+            Func<string, string, Func<HttpContext, IResult>> mensajes = (salt, campo) => c =>
             {
                 lock (st.Lock)
                 {
@@ -112,11 +153,11 @@ namespace ApiServer
                         return Page("Mensajes", "<p>Sesión no válida</p>", 401);
                     }
                     var posts = st.Where("Notificaciones", p => (p.S("Para") ?? "residentes") == (u.L("Rol") == 5 ? "guardias" : "residentes") && (p.L("FamiliaId") == 0 || p.L("FamiliaId") == u.L("FamiliaId")));
-                    return Page("Mensajes", Table(posts.OrderByDescending(p => p.T("When")), "When", "Title", "Body", "Author"));
+                    return Page("Mensajes", $"<input type=\"hidden\" id=\"{campo}\" value=\"{E(u.S("Usuario"))}\">" + Table(posts.OrderByDescending(p => p.T("When")), "When", "Title", "Body", "Author"));
                 }
             };
-            app.MapGet("/MensajesFracxam/Mensajes", mensajes(Auth.MessagesSalt));
-            app.MapGet("/MensajesPelletix/Mensajes", mensajes(Auth.TokenSalt));
+            app.MapGet("/MensajesFracxam/Mensajes", mensajes(Auth.MessagesSalt, "tokenFracxam"));
+            app.MapGet("/MensajesPelletix/Mensajes", mensajes(Auth.TokenSalt, "tokenPelletix"));
             app.MapGet("/PagosAutomaticos/PagosOpenpay", (HttpContext c) =>
             {
                 lock (st.Lock)
@@ -127,8 +168,18 @@ namespace ApiServer
                         return Page("Pagos automáticos", "<p>Sesión no válida</p>", 401);
                     }
                     var f = st.Find("Familias", u.L("FamiliaId"));
-                    return Page("Pagos automáticos", $"<p>{E(f?.S("Nombre"))} — {E(f?.S("Direccion"))}</p><p>Saldo: {Resident.Saldo(st, u.L("FamiliaId")).ToString("C2", Resident.Mx)}</p>"
-                        + Table(st.Where("Movimientos", m => m.L("FamiliaId") == u.L("FamiliaId")), "Fecha", "Descripcion", "Monto"));
+                    double saldo = Resident.Saldo(st, u.L("FamiliaId"));
+                    // Method 1 (store) or 3 (bank) shows a payment slip: a bar code of the home and the amount owed.
+                    string metodo = c.Request.Query["metodo"], ficha = "";
+                    if ((metodo == "1" || metodo == "3") && saldo < 0)
+                    {
+                        string referencia = $"BRX{u.L("FamiliaId"):D6}{(long)Math.Round(-saldo * 100):D10}";
+                        ficha = $"<p>Referencia {referencia}</p><img id=\"{(metodo == "1" ? "pagoTiendaOpenPay" : "pagoBancoOpenPay")}\" src=\"data:image/png;base64,{Convert.ToBase64String(CodePng(referencia, ZXing.BarcodeFormat.CODE_128, 400, 120))}\">";
+                    }
+                    return Page("Pagos automáticos", $"<input type=\"hidden\" id=\"token\" value=\"{E(c.Request.Query["token"])}\"><p>{E(f?.S("Nombre"))} — {E(f?.S("Direccion"))}</p><p>Saldo: {saldo.ToString("C2", Resident.Mx)}</p>"
+                        + Table(st.Where("Movimientos", m => m.L("FamiliaId") == u.L("FamiliaId")), "Fecha", "Descripcion", "Monto")
+                        + $"<form id=\"pago\" method=\"get\"><input type=\"hidden\" name=\"token\" value=\"{E(c.Request.Query["token"])}\"><input type=\"hidden\" name=\"tokenHash\" value=\"{E(c.Request.Query["tokenHash"])}\">"
+                        + $"<input id=\"selectorMetodo\" name=\"metodo\" value=\"{E(metodo)}\" placeholder=\"1 tienda, 3 banco\"><button>Generar ficha</button></form>" + ficha);
                 }
             });
             app.MapGet("/Evento/Preregistro", (HttpContext c) =>
@@ -171,6 +222,21 @@ namespace ApiServer
                     var n = Resident.Notify(st, "residentes", e.L("FamiliaId"), 12, "Nueva solicitud para " + e.S("Nombre"), form["NombreVisita"].ToString() + " solicita registro", "Eventos");
                     n["Id2"] = e.L("Id");
                     return Page(e.S("Nombre"), "<p>Solicitud enviada. El anfitrión recibirá su registro.</p>");
+                }
+            });
+            app.MapGet("/VisitasProgramadas/CodigoQR", (HttpContext c) =>
+            {
+                lock (st.Lock)
+                {
+                    var u = Session(st, c);
+                    if (u == null)
+                    {
+                        return Results.Redirect("/Account/Login");
+                    }
+                    long.TryParse(c.Request.Query["id"], out var id);
+                    var v = st.Find("Visitas", id);
+                    return v == null ? Page("Invitación", "<p>Invitación no encontrada</p>", 404)
+                        : Page("Invitación", $"<p>{E(v.S("Name"))}</p><img id=\"codigoQR\" src=\"data:image/png;base64,{Convert.ToBase64String(CodePng("V-" + v.S("Hash"), ZXing.BarcodeFormat.QR_CODE, 240, 240))}\">");
                 }
             });
             app.MapGet("/qr/{code}", (string code) =>

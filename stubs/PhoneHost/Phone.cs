@@ -267,18 +267,18 @@ namespace PhoneHost
             return shownNow;
         }
 
-        /// <summary>Waits until the main thread is idle and no web request is running, then brings the shown pages up to date.</summary>
+        /// <summary>Waits until the main thread, the web requests and the queued background work have been idle for a moment, then brings the shown pages up to date.</summary>
         public void Settle()
         {
             var limit = Stopwatch.StartNew();
             var quiet = Stopwatch.StartNew();
             while (limit.Elapsed < SettleTimeout)
             {
-                if (Ui.Busy || HttpTracker.InFlight > 0 || Volatile.Read(ref webLoads) > 0)
+                if (Ui.Busy || HttpTracker.InFlight > 0 || Volatile.Read(ref webLoads) > 0 || ThreadPool.PendingWorkItemCount > 0)
                 {
                     quiet.Restart();
                 }
-                else if (quiet.ElapsedMilliseconds >= 150)
+                else if (quiet.ElapsedMilliseconds >= 200)
                 {
                     if (!Ui.Invoke(SyncShownPages))
                     {
@@ -354,6 +354,8 @@ namespace PhoneHost
             }
         }
 
+        private readonly HashSet<NavigationPage> navigationPages = new HashSet<NavigationPage>();
+
         /// <summary>Sends Appearing/Disappearing as the platform would, lays out newly shown pages and hooks up web views. Returns whether anything changed.</summary>
         private bool SyncShownPages()
         {
@@ -390,6 +392,17 @@ namespace PhoneHost
                 {
                     changed = true;
                 }
+            }
+            foreach (var nav in now.Select(p => p.Parent).OfType<NavigationPage>().Where(n => navigationPages.Add(n)))
+            {
+                // As the phone's renderer: a popped page leaves the stack once its animation has
+                // run (one main-loop turn), so a second pop asked meanwhile is queued behind it.
+                ((INavigationPageController)nav).PopRequested += (o, a) =>
+                {
+                    var done = new TaskCompletionSource<bool>();
+                    Device.BeginInvokeOnMainThread(() => done.SetResult(true));
+                    a.Task = done.Task;
+                };
             }
             return changed;
         }

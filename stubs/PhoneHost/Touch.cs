@@ -10,14 +10,16 @@ namespace PhoneHost
         private static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
             .GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
 
-        /// <summary>Types into the entry, editor or search bar with this placeholder or x:Name (a picker chooses the item with that text; date and time pickers take the value).</summary>
+        /// <summary>Types into the entry, editor or search bar with this placeholder or x:Name, or the first one after this text (a picker chooses the item with that text; date and time pickers take the value).</summary>
         public void Type(string field, string text)
         {
             Settle();
             Ui.Invoke(() =>
             {
                 var nodes = Read();
-                var node = Find(nodes, field, n => n.Element is InputView || n.Element is Picker || n.Element is DatePicker || n.Element is TimePicker || n.Element is EntryCell)
+                Func<Node, bool> isField = n => n.Element is InputView || n.Element is Picker || n.Element is DatePicker || n.Element is TimePicker || n.Element is EntryCell;
+                var label = Find(nodes, field, isField) == null ? Find(nodes, field, n => true) : null;
+                var node = (label == null ? Find(nodes, field, isField) : nodes.Skip(nodes.IndexOf(label)).FirstOrDefault(isField))
                     ?? throw new InvalidOperationException("No field '" + field + "' on screen.\n" + Lines(nodes));
                 switch (node.Element)
                 {

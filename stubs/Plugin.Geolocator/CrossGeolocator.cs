@@ -58,6 +58,8 @@ namespace Plugin.Geolocator
                 }
                 await Task.Delay(50, cancel).ConfigureAwait(false);
             }
+            // A fresh fix takes the receiver a moment, so a reading is never ready at once.
+            await Task.Delay(200, cancel).ConfigureAwait(false);
             return position;
         }
     }

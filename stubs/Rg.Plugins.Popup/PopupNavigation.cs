@@ -64,7 +64,8 @@ namespace Rg.Plugins.Popup.Services
             if (page.Parent == null && Application.Current != null)
                 page.Parent = Application.Current;
             page.SendAppearing();
-            await Task.CompletedTask;
+            // As on a phone, the push completes after the platform has shown the popup, not within the caller's turn.
+            await Task.Yield();
         }
 
         public async Task PopAsync(bool animate = true)

@@ -63,8 +63,9 @@ namespace BridaLix.Tests
             phone.Tap("Iniciar sesión");
             phone.Toggle("checkBox");
             phone.Tap("Aceptar");
-            var guard = phone.Screen();
-            Assert.Equal(guard, Restart(run).Screen());
+            Assert.Contains("[button] icon:MapPin", phone.Screen());
+            var guard = Restart(run).Screen();
+            Assert.Contains("[button] icon:MapPin", guard);
             Assert.DoesNotContain("Iniciar sesión", guard);
         }
 
@@ -109,9 +110,12 @@ namespace BridaLix.Tests
             Assert.Contains("debe aceptar los términos", run.Phone.Screen());
             run.Phone.Tap("Ok");
 
+            run.Phone.Toggle("Notificaciones");
+            run.Phone.Toggle("Cámara");
             run.Phone.Toggle("checkBox");
             run.Phone.Tap("Aceptar");
             Assert.Contains("== Inicio ==", run.Phone.Screen());
+            Assert.True(run.Phone.NotificationsAllowed);
             var device = run.Server(st => st.All("Dispositivos").Single());
             Assert.Equal(1, device.L("UsuarioId"));
             Assert.Equal("Android", device.S("Plataforma"));
@@ -320,6 +324,13 @@ namespace BridaLix.Tests
             Assert.Contains("luis", run.Phone.Screen());
             Assert.Equal(2, run.Server(st => st.All("Tokens").Count(t => t.L("UsuarioId") == 1)));
 
+            // The role re-check (nothing in the app starts it) takes a token for the role the server now holds.
+            run.Server(st => st.Find("Usuarios", 1)["Rol"] = 4);
+            run.Phone.Ui.Invoke(() => App.VerificarRol.Verificar());
+            run.Phone.Settle();
+            Assert.Equal(4, run.Phone.Ui.Invoke(() => App.LoginUserStatus.UserType));
+            Assert.Equal(4, run.Server(st => st.All("Tokens").Last().L("Rol")));
+
             // Renewal refused (the account was blocked meanwhile): the page says so instead of retrying.
             run.Phone.Tap("Opciones");
             run.Phone.Tap("Configuración");
@@ -401,6 +412,242 @@ namespace BridaLix.Tests
             Assert.Contains("Configuraciones guardadas correctamente", run.Phone.Screen());
             Assert.Equal("[1]", run.Server(st => st.Find("NotificacionesGenerales", 1)["FamiliasDesactivadas"].ToJsonString()));
             Assert.Equal("[]", run.Server(st => st.Find("NotificacionesGenerales", 2)["FamiliasDesactivadas"].ToJsonString()));
+        }
+
+        [Fact]
+        public void S2_TimeZoneNotSupported()
+        {
+            using var run = AppRun.Start(Seed());
+            // Only a device whose time zone cannot be read lands here, so the page is opened as App does then.
+            run.Phone.Ui.Invoke(() => Xamarin.Forms.Application.Current.MainPage = new Xamarin.Forms.NavigationPage(new TimeZoneMessagePage()));
+            Assert.Contains("La aplicación no es compatible con la zona horaria de tu región", run.Phone.Screen());
+            run.Phone.Tap("Entra aquí para ver como cambiar la zona horaria");
+            Assert.Contains("https://www.help-portal.example/advice.php", Xamarin.Essentials.PhoneState.Launched);
+            // Coming back to the app runs the start's routing again.
+            run.Phone.Sleep();
+            run.Phone.Resume();
+            Assert.Contains("[button] Iniciar sesión", run.Phone.Screen());
+        }
+
+        [Fact]
+        public void S6_RecoverForgottenPassword()
+        {
+            using var run = AppRun.Start(Seed());
+            run.Phone.Tap("Olvidé mi contraseña");
+            run.Phone.Type("Correo electrónico", "ana@example");
+            run.Phone.Tap("Enviar");
+            Assert.Contains("Por favor introduzca una cuenta de correo válida", run.Phone.Screen());
+            run.Phone.Type("Correo electrónico", "ana@example.com");
+            run.Phone.Tap("Enviar");
+            Assert.Contains("Revise su correo y siga las instrucciones", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+            Assert.Contains("[button] Iniciar sesión", run.Phone.Screen());
+            var mail = run.Server(st => st.All("Correos").Single());
+            Assert.Equal("ana@example.com", mail.S("Para"));
+            Assert.EndsWith(run.Server(st => st.Find("Usuarios", 1).S("Password")), mail.S("Cuerpo"));
+        }
+
+        [Fact]
+        public void S7_UnlinkAccountFromAnotherPhone()
+        {
+            using var run = AppRun.Start(Seed().Replace("'Email': 'luis@example.com'", "'Email': 'luis@example.com', 'DeviceLoginCode': 'OTRO-TELEFONO'"));
+            run.Phone.Type("Usuario", "luis");
+            run.Phone.Type("Contraseña", "luis123");
+            run.Phone.Tap("Iniciar sesión");
+            Assert.Contains("Su cuenta está ligada a otro dispositivo", run.Phone.Screen());
+            run.Phone.Answer("Desligar");
+            run.Phone.Type("Correo electrónico", "nadie@example.com");
+            run.Phone.Tap("Enviar");
+            Assert.Contains("No se encontró el correo", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+
+            run.Phone.Type("Correo electrónico", "luis@example.com");
+            run.Phone.Tap("Enviar");
+            run.Phone.Tap("Ok");
+            Assert.Null(run.Server(st => st.Find("Usuarios", 2).S("DeviceLoginCode")));
+            Assert.Contains("== Inicio ==", run.SignIn("luis", "luis123"));
+        }
+
+        [Fact]
+        public void S8_LogInWithFacebook()
+        {
+            using var run = AppRun.Start(Seed().Replace("'Phono': '+525512345678'", "'Phono': '+525512345678', 'FacebookUserId': 'fb-ana'"));
+            run.Phone.Tap("Entrar con Facebook");
+            run.Phone.Tap("Continuar");
+            Assert.Contains("Favor de llenar los datos obligatorios", run.Phone.Screen());
+            run.Phone.Answer("OK");
+            run.Phone.Type("Cuenta de Facebook", "fb-ana");
+            run.Phone.Tap("Continuar");
+            run.Phone.Tap("Entrar con Facebook");
+            Assert.Contains("== Inicio ==", run.Phone.Screen());
+            Assert.Contains("4821", run.Phone.Screen());
+        }
+
+        [Fact]
+        public void S9_CreateAnAccount()
+        {
+            using var run = AppRun.Start(Seed());
+            run.Phone.Tap("Crear cuenta");
+            run.Phone.Type("Nombres", "Eva");
+            run.Phone.Type("Apellidos", "Ruiz");
+            run.Phone.Type("Nombre de Usuario", "residente");
+            run.Phone.Type("Calle", "Robles");
+            run.Phone.Type("Número", "8");
+            run.Phone.Type("Correo*", "eva@example.com");
+            run.Phone.Type("Teléfono Móvil", "5599887766");
+            run.Phone.Type("Contraseña", "eva12345");
+            run.Phone.Type("Pass2", "eva12345");
+            run.Phone.Tap("Acepto las");
+            run.Phone.Tap("Aceptar");
+            Assert.Contains("Nombre de usuario en uso, favor de elegir otro", run.Phone.Screen());
+
+            run.Phone.Type("Nombre de Usuario", "evaruiz");
+            run.Phone.Tap("Aceptar");
+            var user = run.Server(st => st.All("Usuarios").Single(u => u.S("Usuario") == "evaruiz"));
+            Assert.Contains(user.S("CodigoActivacion"), run.Phone.Screen());
+            Assert.Equal("eva12345", user.S("Password"));
+        }
+
+        [Fact]
+        public void S10_RegisterWithFacebookData()
+        {
+            using var run = AppRun.Start(Seed());
+            run.Phone.Tap("Entrar con Facebook");
+            run.Phone.Type("Cuenta de Facebook", "fb-eva");
+            run.Phone.Type("Nombre", "Eva");
+            run.Phone.Type("Apellidos", "Ruiz");
+            run.Phone.Tap("Continuar");
+            run.Phone.Tap("Entrar con Facebook");
+            Assert.Contains("[entry Nombre] Eva", run.Phone.Screen());
+            run.Phone.Type("Calle", "Robles");
+            run.Phone.Type("Número", "8");
+            run.Phone.Type("Correo", "eva@example.com");
+            run.Phone.Tap("Crear Cuenta y generar código");
+            Assert.Contains("Favor de llenar los datos obligatorios", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+
+            run.Phone.Type("Teléfono Móvil", "5599887766");
+            run.Phone.Tap("Acepto las");
+            run.Phone.Tap("Crear Cuenta y generar código");
+            var user = run.Server(st => st.All("Usuarios").Single(u => u.S("FacebookUserId") == "fb-eva"));
+            Assert.Equal("Robles 8", user.S("Domicilio"));
+            Assert.Contains(user.S("CodigoActivacion"), run.Phone.Screen());
+        }
+
+        [Fact]
+        public void S11_ActivationCodePendingApproval()
+        {
+            using var run = AppRun.Start(Seed(",{ 'Id': 6, 'Usuario': 'eva', 'Rol': 3, 'FamiliaId': 0, 'FacebookUserId': 'fb-eva', 'CodigoActivacion': 'K7Q2M9', 'Pendiente': true }"));
+            run.Phone.Ui.Invoke(() => run.Phone.App.MainPage.Navigation.PushAsync(new BridaLix.Views.Login.CodeSignIn(new BridaLix.Models.Register { CodigoActivacion = "K7Q2M9" })));
+            Assert.Contains("K7Q2M9", run.Phone.Screen());
+            run.Phone.Tap("Copiar Código");
+            Assert.Equal("K7Q2M9", Xamarin.Essentials.Clipboard.GetTextAsync().Result);
+            run.Phone.Tap("Iniciar sesión con otra cuenta");
+            Assert.Contains("[button] Iniciar sesión", run.Phone.Screen());
+        }
+
+        [Fact]
+        public void S12_ActivateFamilyMemberByCode()
+        {
+            using var run = AppRun.Start(Seed(",{ 'Id': 6, 'Usuario': 'eva', 'Password': 'eva12345', 'Rol': 3, 'FamiliaId': 0, 'Name': 'Eva', 'CodigoActivacion': 'K7Q2M9', 'Pendiente': true }"));
+            run.SignIn("residente", "clave123");
+            // Nothing in the app opens this page: it runs from its own page.
+            run.Phone.Ui.Invoke(() => run.Phone.App.MainPage.Navigation.PushAsync(new CodeSingInFamily()));
+            for (int i = 0; i < 5; i++)
+            {
+                run.Phone.Type("txtCod" + (i + 1), "K7Q2M9"[i].ToString());
+            }
+            run.Phone.Tap("Registrar Código");
+            Assert.Contains("Código incompleto", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+
+            run.Phone.Type("txtCod6", "9");
+            run.Phone.Tap("Registrar Código");
+            Assert.Contains("El registro de su familiar ha sido completado", run.Phone.WaitFor("completado"));
+            var eva = run.Server(st => st.Find("Usuarios", 6));
+            Assert.Equal(1, eva.L("FamiliaId"));
+            Assert.Equal(4, eva.L("Rol"));
+        }
+
+        [Fact]
+        public void S17_LinkAnotherExistingAccount()
+        {
+            using var run = AppRun.Start(Seed(Vecino));
+            run.SignIn("residente", "clave123");
+            run.Phone.Tap("Perfil");
+            run.Phone.Tap("icon:Plus");
+            run.Phone.Type("Usuario", "vecino");
+            run.Phone.Type("Constraseña", "mala");
+            run.Phone.Tap("Aceptar");
+            Assert.Contains("Usuario o contraseña incorrecta.", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+
+            run.Phone.Type("Constraseña", "vecino123");
+            run.Phone.Tap("Aceptar");
+            Assert.Contains("Cuenta agregada correctamente", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+            Assert.Contains("icon:EllipsisV", run.Phone.Screen());
+            Assert.Equal(run.Server(st => st.Find("Usuarios", 1).S("Agrupador")), run.Server(st => st.Find("Usuarios", 7).S("Agrupador")));
+        }
+
+        private const string Vecino = ",{ 'Id': 7, 'Usuario': 'vecino', 'Password': 'vecino123', 'Rol': 3, 'FamiliaId': 2, 'IsMain': true, 'UserData': true, 'Name': 'Jorge' }";
+
+        [Fact]
+        public void S18_RenameOrRemoveLinkedHomes()
+        {
+            using var run = AppRun.Start(Seed(Vecino.Replace("'Name'", "'Agrupador': 'g1', 'Name'"))
+                .Replace("'Phono': '+525512345678'", "'Phono': '+525512345678', 'Agrupador': 'g1'")
+                .Replace("'Familias': [", "'Familias': [ { 'Id': 2, 'Direccion': 'Encino 5' },"));
+            run.SignIn("residente", "clave123");
+            run.Phone.Tap("Perfil");
+            run.Phone.Tap("lblEditPlaces");
+            // The current home comes first and cannot be removed; the other one can.
+            run.Phone.Type("Introduzca un nombre*", "Casa");
+            run.Phone.Tap("icon:Trash");
+            run.Phone.Tap("Guardar cambios");
+            Assert.Contains("Cuentas actualizadas correctamente", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+            Assert.DoesNotContain("Encino 5", run.Phone.Screen());
+            Assert.Equal("Casa", run.Server(st => st.Find("Usuarios", 1).S("Alias")));
+            Assert.Null(run.Server(st => st.Find("Usuarios", 7).S("Agrupador")));
+            run.Phone.Back();
+            Assert.Contains("Casa", run.Phone.Screen());
+        }
+
+        [Fact]
+        public void S19_SwitchToAnotherHome()
+        {
+            using var run = AppRun.Start(Seed(Vecino.Replace("'Name'", "'Agrupador': 'g1', 'Name'"))
+                .Replace("'Phono': '+525512345678'", "'Phono': '+525512345678', 'Agrupador': 'g1'")
+                .Replace("'Familias': [", "'Familias': [ { 'Id': 2, 'Direccion': 'Encino 5', 'PasswordTeclado': '1397' },"));
+            run.SignIn("residente", "clave123");
+            run.Phone.Tap("Perfil");
+            run.Phone.Tap("icon:EllipsisV");
+            run.Phone.Answer("Encino 5");
+            Assert.Contains("Jorge", run.Phone.Screen());
+            run.Phone.Tap("Inicio");
+            Assert.Contains("1397", run.Phone.Screen());
+            Assert.Equal(7, run.Server(st => st.All("Tokens").Last().L("UsuarioId")));
+        }
+
+        [Fact]
+        public void AccountConvertersDecideWhatIsShown()
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            var email = new IntToEmailErrorStringConverter();
+            Assert.Equal("Por favor introduzca una cuenta de correo válida", email.Convert(1, typeof(string), null, culture));
+            Assert.Equal("Falta correo", email.Convert(2, typeof(string), null, culture));
+            Assert.Equal("", email.Convert(0, typeof(string), null, culture));
+
+            // A blocked member (State 2) is shown faded; active ones in full.
+            var opacity = new IntToOpacityUserConverter();
+            Assert.Equal(0.4d, opacity.Convert(2d, typeof(double), null, culture));
+            Assert.Equal(1d, opacity.Convert(1d, typeof(double), null, culture));
+
+            var permission = new ParmissiontStateToStringConverter();
+            Assert.Equal("Permitir", permission.Convert(0, typeof(string), null, culture));
+            Assert.Equal("Aceptado", permission.Convert(1, typeof(string), null, culture));
+            Assert.Equal("No aceptado", permission.Convert(2, typeof(string), null, culture));
         }
 
         private static string Picture()

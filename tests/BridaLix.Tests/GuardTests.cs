@@ -96,9 +96,16 @@ namespace BridaLix.Tests
         public void G1_OpenGuardHome()
         {
             using var run = Guard();
-            var screen = run.Phone.WaitFor("Camión de basura");
-            Assert.Contains("== Anuncios generles ==", screen);
-            Assert.Contains("3.0.0", run.Server(st => st.Find("Usuarios", 3).S("AppVersion")));
+            var p = run.Phone;
+            Assert.Contains("== Anuncios generles ==", p.WaitFor("Camión de basura"));
+            Assert.Equal("3.0.0", run.Server(st => st.Find("Usuarios", 3).S("AppVersion")));
+            Assert.NotNull(run.Server(st => st.Find("Usuarios", 3).S("OneSignal")));
+            Notice(run, 1, "Cambio de turno", 0);
+            p.Push("{'title':'Aviso','body':'Cambio de turno','additionalData':{}}".Replace('\'', '"'));
+            Assert.Equal("1", p.Ui.Invoke(() => ((NavigationPage)Application.Current.MainPage).RootPage.FindByName<UXDivers.Grial.TabControl>("TabMainSecurity").Tabs[3].BadgeText));
+            p.Push("{'title':'Aviso','body':'Otro','additionalData':{'PageType':'Main','Page':'Notifications','Category':'1','ContentType':'1','ContentId':'0'}}".Replace('\'', '"'), true);
+            var screen = p.WaitFor("Centro de notificaciones");
+            Assert.Contains("Cambio de turno", screen);
         }
 
         [Fact]
@@ -108,6 +115,10 @@ namespace BridaLix.Tests
             var screen = Visits(run);
             Assert.Contains("Lucía Vega", screen);
             Assert.Contains("[toolbar] QrNavIcon2", screen);
+            run.Phone.Type("Buscar visita", "Ortega");
+            Assert.DoesNotContain("Lucía Vega", run.Phone.Screen());
+            run.Phone.Type("Buscar visita", "");
+            Assert.Contains("Lucía Vega", run.Phone.Screen());
         }
 
         [Fact]
@@ -131,6 +142,12 @@ namespace BridaLix.Tests
             var reg = run.Server(st => st.All("Registros").Last());
             Assert.Equal("Juan Pérez", reg.S("Name"));
             Assert.Equal(1, reg.L("EntradaSalida"));
+
+            // The phone remembers the plate: typed again in another form, it fills the visitor in.
+            p.Tap("icon:Close");
+            p.Tap("CarNavIcon2");
+            p.Type("Placas", "abc 123");
+            Assert.Contains("[entry Nombre de la visita] Juan Pérez", p.Screen());
         }
 
         [Fact]
@@ -188,6 +205,11 @@ namespace BridaLix.Tests
             Assert.True(report.Contains("Aviso enviado al residente correctamente"), report);
             Assert.Equal(2, run.Server(st => st.Find("Registros", 1).L("EntradaSalida")));
             Assert.Equal("2", run.Server(st => st.Commands("AbrirPuerta").Last().S("Puerta")));
+
+            p.Tap("icon:Close");
+            p.Tap("Lucía Vega");
+            p.Tap("Verificar salida");
+            Assert.Contains("Esta visita ya registro su salida", p.Screen());
         }
 
         [Fact]
@@ -355,7 +377,8 @@ namespace BridaLix.Tests
         [Fact]
         public void G17_FollowUpIncident()
         {
-            using var run = Guard(Booth(@", 'Incidencias': [ { 'Id': 1, 'Titulo': 'Lámpara fundida', 'Tipo': 1, 'Descripcion': 'No enciende', 'Atendida': 0, 'FamiliaId': 1, 'UsuarioId': 1, 'ModifiedDate': 'hoy-2' } ]"));
+            using var run = Guard(Booth(@", 'Incidencias': [ { 'Id': 1, 'Titulo': 'Lámpara fundida', 'Tipo': 1, 'Descripcion': 'No enciende', 'Atendida': 0, 'FamiliaId': 1, 'UsuarioId': 1, 'ModifiedDate': 'hoy-2' } ],
+                'Comentarios': [ { 'Id': 1, 'IncidenciasId': 1, 'Comentario': 'Recibido', 'TipoAutor': 2, 'AddedDate': 'hoy-1', 'Enabled': true } ]"));
             Notice(run, 7, "Nueva incidencia", 1);
             var p = run.Phone;
             p.Tap("icon:Bell");
@@ -364,10 +387,15 @@ namespace BridaLix.Tests
             Assert.True(screen.Contains("No enciende"), screen);
             p.Type("Cambiar estado", "Finalizado");
             p.Type("Agregar comentario", "Se cambió el foco");
+            p.Photo(QrPicture("foco"));
+            p.Tap("icon:Camera");
             p.Tap("Guardar cambios");
             Assert.Contains("Estado actualizado correctamente", p.Screen());
             Assert.Equal(2, run.Server(st => st.Find("Incidencias", 1).L("Atendida")));
-            Assert.Equal("Se cambió el foco", run.Server(st => st.All("Comentarios").Last().S("Comentario")));
+            var nuevo = run.Server(st => st.All("Comentarios").Last());
+            Assert.Equal("Se cambió el foco", nuevo.S("Comentario"));
+            Assert.NotNull(nuevo.S("Imagen"));
+            Assert.Null(run.Server(st => st.Find("Comentarios", 1).S("Imagen")));
         }
 
         [Fact]
@@ -436,6 +464,89 @@ namespace BridaLix.Tests
             p.Tap("Enviar mensaje");
             Assert.Contains("Mensaje enviado", p.Screen());
             Assert.Equal(0, run.Server(st => st.Where("Notificaciones", n => n.S("Body") == "¡La basura ha llegado!").Single().L("FamiliaId")));
+        }
+
+        [Fact]
+        public void G18_CallResident()
+        {
+            using var run = Guard(Booth());
+            Visits(run);
+            var p = run.Phone;
+            p.Tap("CarNavIcon2");
+            p.Tap("Buscar vecino");
+            p.Tap("Ana García");
+            p.Tap("Llamar");
+            Assert.Contains("Microphone", p.PermissionPrompts);
+            Assert.Contains("icon:ArrowLeft", p.Screen());
+            p.Tap("icon:ArrowLeft");
+            Assert.Contains("== Registro vehicular manual ==", p.Screen());
+        }
+
+        [Fact]
+        public void G20_PatrolRound()
+        {
+            using var run = Guard(Booth(@", 'Rondas': [ { 'Id': 1, 'Nombre': 'Perímetro norte', 'Enabled': true, 'Latitud': '19.432600', 'Longitud': '-99.133200', 'Radio': '150', 'PinAreaRadio': 10,
+                'RondaPoints': [ { 'Id': 1, 'Punto': 'Portón norte', 'Latitud': '19.433000', 'Longitud': '-99.133000', 'Index': 1 },
+                    { 'Id': 2, 'Punto': 'Alberca', 'Latitud': '19.432400', 'Longitud': '-99.133500', 'Index': 2 } ], 'RondaSchedules': [] } ]"));
+            var p = run.Phone;
+            p.SetPosition(19.434, -99.133);
+            p.Tap("icon:MapPin");
+            p.Tap("PlusIcon1x");
+            p.Tap("Perímetro norte");
+            p.Tap("Checar punto");
+            p.WaitFor("dentro del área marcada");
+            p.Tap("Ok");
+            p.SetPosition(19.433, -99.133);
+            p.Tap("Checar punto");
+            Assert.Contains("50%", p.WaitFor("50%"));
+            p.SetPosition(19.4324, -99.1335);
+            p.Tap("Checar punto");
+            p.WaitFor("100%");
+            p.Tap("Terminar");
+            Assert.Contains("== Seleccionar ronda ==", p.Screen());
+            var h = run.Server(st => st.All("HistorialRondas").Last());
+            Assert.Equal(2, h.L("Puntos"));
+            Assert.Equal(1, h.L("Estado"));
+            Assert.NotNull(h.S("ImagenRecorrido"));
+        }
+
+        [Fact]
+        public void QrInvitationsRefused()
+        {
+            using var run = Guard(Booth(@", 'Visitas': [
+                { 'Id': 1, 'Name': 'Cancelada', 'TipoVisita': 1, 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'Hash': 'c1', 'EntradasRestantes': 1, 'SalidasRestantes': 1, 'EstadoCancelar': 1 },
+                { 'Id': 2, 'Name': 'Vencida', 'TipoVisita': 1, 'Fecha': 'hoy-3', 'FechaCaducidad': 'hoy-1', 'FamiliaId': 1, 'Hash': 'c2', 'EntradasRestantes': 1, 'SalidasRestantes': 1, 'EstadoCancelar': 0 },
+                { 'Id': 3, 'Name': 'Usada', 'TipoVisita': 1, 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'Hash': 'c3', 'EntradasRestantes': 0, 'SalidasRestantes': 0,
+                    'UsoEntrada': true, 'UsoSalida': true, 'FechaEntrada': 'hoy', 'EstadoCancelar': 0 } ]"));
+            Visits(run);
+            var p = run.Phone;
+            foreach (var (hash, text) in new[] { ("c1", "cancelada por el residente"), ("c2", "expiró"), ("c3", "ya fue utilizada") })
+            {
+                p.Tap("QrNavIcon2");
+                p.Photo(QrPicture("V-" + hash));
+                var screen = p.Screen();
+                Assert.True(screen.Contains(text), screen);
+                p.Tap("Ok");
+            }
+            Assert.Empty(run.Server(st => st.All("Registros").ToList()));
+        }
+
+        [Fact]
+        public void GateRetryWhenPanelUnreachable()
+        {
+            using var run = Guard(Booth().Replace("'EnLinea': true", "'EnLinea': false"));
+            Visits(run);
+            var p = run.Phone;
+            p.Tap("WalkNavIcon2");
+            p.Tap("Buscar vecino");
+            p.Tap("Ana García");
+            p.Type("Nombre de la visita*", "Rosa Ortiz");
+            p.Tap("Aceptar");
+            Assert.Contains("No fue posible establecer comunicación con el panel", p.Screen());
+            run.Server(st => st.Find("Accesos", 1)["EnLinea"] = true);
+            p.Tap("Volver a intentar");
+            Assert.Contains("Apertura remota realizada correctamente", p.Screen());
+            Assert.Single(run.Server(st => st.Commands("AbrirPuerta").ToList()));
         }
     }
 }

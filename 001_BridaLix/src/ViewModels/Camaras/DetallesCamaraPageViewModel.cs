@@ -129,7 +129,6 @@ namespace BridaLix.ViewModels.Camaras
                     ShowBadRequest = false;
                     timer.Stop();
                     timer.Start();
-                    LoadData();
                 }
                 else
                 {

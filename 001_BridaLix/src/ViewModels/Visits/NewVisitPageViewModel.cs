@@ -359,7 +359,7 @@ namespace BridaLix.ViewModels.Visits
                     }
                     else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        App.Logout.CheckToken(SaveVisit, ErrorToken);
+                        App.Logout.CheckToken(SaveEmployedData, ErrorToken);
                     }
                     else if (service.StatusServer.StatusCode == default(HttpStatusCode))
                     {
@@ -421,7 +421,7 @@ namespace BridaLix.ViewModels.Visits
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    App.Logout.CheckToken(SaveVisit, ErrorToken);
+                    App.Logout.CheckToken(SaveEmployedData, ErrorToken);
                 }
                 else if (service.StatusServer.StatusCode == default(HttpStatusCode))
                 {

@@ -273,6 +273,7 @@ namespace BridaLix.ViewModels.Visits
                     {
                         //exito
                         await Dialog.ShowMessage("Visita borrada correctamente", "Aviso");
+                        MessagingCenter.Send(this, "RecargarVisitList", "List");
                         await Navigation.PopAsync();
                     }
                     else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)

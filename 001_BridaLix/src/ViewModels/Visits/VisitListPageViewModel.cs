@@ -204,8 +204,18 @@ namespace BridaLix.ViewModels.Visits
             ReconectarCommand = new Command(() => Reconectar());
 
             // MessagingCenter only delivers to subscriptions whose sender type matches, so each of
-            // the three senders of "RecargarVisitList" needs its own subscription. Each one waits
+            // the senders of "RecargarVisitList" needs its own subscription. Each one waits
             // 1.5 s before reloading.
+            MessagingCenter.Subscribe<VisitSupplierDetailsPageViewModel, string>(this, "RecargarVisitList", async (sender, arg) =>
+            {
+                await Task.Delay(1500);
+                LoadData();
+            });
+            MessagingCenter.Subscribe<VisitEmployedDetailsViewModel, string>(this, "RecargarVisitList", async (sender, arg) =>
+            {
+                await Task.Delay(1500);
+                LoadData();
+            });
             MessagingCenter.Subscribe<VisitTransportDetailsViewModel, string>(this, "RecargarVisitList", async (sender, arg) =>
             {
 

@@ -95,10 +95,6 @@ namespace BridaLix.Views.PagosAutomaticos
             try
             {
                 string conexion = await Navegador.EvaluateJavaScriptAsync("document.getElementById('token').value");
-                // conexion is overwritten with "1" right after the script runs, so the null branch
-                // and the contador > 10 check below never fire as written; the first timer tick
-                // always hides the spinner and shows the page.
-                conexion = "1";
                 if (conexion == null)
                 {
                     Indicador.IsVisible = true;
@@ -108,7 +104,6 @@ namespace BridaLix.Views.PagosAutomaticos
                 {
 
                     timerNoconexion.Stop();
-                    timerDescarga.Stop();
                     Indicador.IsVisible = false;
                     Noconexion.IsVisible = false;
                     Navegador.IsVisible = true;
