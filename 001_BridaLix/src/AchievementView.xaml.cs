@@ -236,7 +236,7 @@ namespace BridaLix
                     break;
             }
             // Choosing an option that is already selected still reloads.
-            if (action != "Cancelar")
+            if (action != "Cancelar" && action != null)
             {
                 SelectPeriodString = action;
                 LoadData();

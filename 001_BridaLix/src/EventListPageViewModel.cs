@@ -298,11 +298,11 @@ namespace BridaLix
         }
 
         /// <summary>
-        /// The retry through CheckToken calls CancelEvent again. That retry only works while
-        /// SelectedEvent is set.
+        /// The retry through CheckToken calls CancelEvent again with the event it was started for.
         /// </summary>
         public async void CancelEvent()
         {
+            var evento = SelectedEvent;
             if (SelectedEvent != null)
             {
                 IsLoading = true;
@@ -318,7 +318,7 @@ namespace BridaLix
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    App.Logout.CheckToken(CancelEvent, ErrorToken);
+                    App.Logout.CheckToken(() => { _selectedEvent = evento; CancelEvent(); }, ErrorToken);
                 }
                 else
                 {

@@ -227,9 +227,8 @@ namespace BridaLix
                 default: break;
             }
 
-            // A dismissed sheet can return null. null is not "Cancelar", so it reaches this block,
-            // sets the label to null and reloads.
-            if (parameter != "Cancelar")
+            // A dismissed sheet returns null and, like "Cancelar", changes nothing.
+            if (parameter != "Cancelar" && parameter != null)
             {
                 SelectTypeOfRegister = parameter;
                 LoadData();
@@ -257,7 +256,7 @@ namespace BridaLix
                 default: break;
             }
 
-            if (parameter != "Cancelar")
+            if (parameter != "Cancelar" && parameter != null)
             {
                 SelectPeriodString = parameter;
                 LoadData();

@@ -200,7 +200,7 @@ namespace BridaLix
             }
             // "Cancelar" leaves both the period and the list unchanged. Any other choice becomes
             // the visible label and triggers a reload.
-            if(action != "Cancelar")
+            if(action != "Cancelar" && action != null)
             {
                 SelectPeriodString = action;
                 LoadData();

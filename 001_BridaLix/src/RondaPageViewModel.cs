@@ -361,6 +361,7 @@ namespace BridaLix
 
         public async void OnCloseButton()
         {
+            _allowLoopRide = false;
             await Navigation.PopModalAsync();
         }
 
@@ -426,7 +427,7 @@ namespace BridaLix
                         }
                         else
                         {
-                            await _DialogService.ShowMessage("Aviso", "Aún está lejos del punto, por favor verifique que esté dentro del área marcada");
+                            await _DialogService.ShowMessage("Aún está lejos del punto, por favor verifique que esté dentro del área marcada", "Aviso");
                             CheckPoint = false;
                             PinCount = ((_pinIndex)).ToString();
                         }
@@ -503,6 +504,7 @@ namespace BridaLix
                     var response = await service.PostServiceStreamFileAsync($"Rondas/ImagenRecorrido/{result_hitory.Id.ToString()}", stream, "RondaImage.jpg");
                     if (service.ResponseMessage.StatusCode == System.Net.HttpStatusCode.OK)
                     {
+                        _allowLoopRide = false;
                         await Navigation.PopModalAsync();
                     }
                     else if ((int)service.ResponseMessage.StatusCode == 0)

@@ -115,7 +115,7 @@ namespace ApiServer
             o["Calle"] = f?.S("Calle");
             o["ApellidosFamilia"] = f?.S("Nombre");
             o["FamiliaMorosa"] = !AlCorriente(r.St, f);
-            o["TokenHash"] = v.S("Hash");
+            o["TokenHash"] = baseUrl + "qr/V-" + v.S("Hash");
             return o;
         }
 

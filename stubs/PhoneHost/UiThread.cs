@@ -94,6 +94,10 @@ namespace PhoneHost
             {
                 throw new ObjectDisposedException("phone-main", "This phone was shut down.");
             }
+            if (!((IAsyncResult)done.Task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(60)))
+            {
+                throw new TimeoutException("The phone's main thread has been blocked for a minute (the app waits on itself).");
+            }
             return done.Task.GetAwaiter().GetResult();
         }
 

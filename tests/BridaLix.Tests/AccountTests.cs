@@ -364,6 +364,10 @@ namespace BridaLix.Tests
             Assert.DoesNotContain("Ingresos y egresos", menu);
             run.Phone.Tap("Configuración");
             Assert.Contains("== Configuraciones ==", run.Phone.Screen());
+            run.Phone.Back();
+            // No booth announcements in the community: the page says so (204).
+            run.Phone.Tap("Avisos de caseta");
+            Assert.Contains("No se encontro ninguna Aviso general", run.Phone.Screen());
         }
 
         [Fact]

@@ -10,32 +10,7 @@ namespace BridaLix.Tests
     [Collection("Phone")]
     public class GuardTests
     {
-        private const string Seed = @"{
-            'Comunidad': { 'Nombre': 'Los Pinos', 'ClienteId': 1 },
-            'ConfigsGenerales': { 'UtilizarQrGuardia': true, 'UsarRegistroManual': true, 'AbrirVisitasDeResidentesConAdeudo': false,
-                'ActivarBotonEmergenciaGuardia': true, 'PermitirNotificacionesCasetaSinRegistro': true },
-            'Usuarios': [
-                { 'Id': 1, 'Usuario': 'ana', 'Password': 'ana123', 'Rol': 3, 'FamiliaId': 1, 'IsMain': true, 'UserData': true, 'Name': 'Ana', 'LastName': 'García', 'Phono': '+525512345678' },
-                { 'Id': 2, 'Usuario': 'jorge', 'Password': 'jorge123', 'Rol': 3, 'FamiliaId': 2, 'IsMain': true, 'UserData': true, 'Name': 'Jorge', 'LastName': 'Torres' },
-                { 'Id': 3, 'Usuario': 'guardia', 'Password': 'guardia123', 'Rol': 5, 'Name': 'Pedro', 'LastName': 'Ramírez', 'Turno': 'Matutino', 'Empresa': 'Seguridad del Valle' } ],
-            'Familias': [
-                { 'Id': 1, 'Nombre': 'García', 'Direccion': 'Pinos 12', 'Habilitado': true, 'ConfigFamilia': { 'Visitas': true, 'MensajesGuardia': true } },
-                { 'Id': 2, 'Nombre': 'Torres', 'Direccion': 'Encino 5', 'Habilitado': true } ],
-            'Movimientos': [ { 'Id': 1, 'FamiliaId': 2, 'Descripcion': 'Cuota', 'Fecha': 'hoy-1', 'Monto': -850, 'Tipo': 1 } ],
-            'Accesos': [ { 'Id': 1, 'ClienteId': 1, 'Nombre': 'Caseta norte', 'Identificador': 'PANEL-01', 'EnLinea': true,
-                'ConfiguracionPuertas': [
-                    { 'Nombre': 'E', 'Descripcion': 'Entrada vehicular', 'NumeroPuerta': 1, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 1 },
-                    { 'Nombre': 'S', 'Descripcion': 'Salida vehicular', 'NumeroPuerta': 2, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 2 },
-                    { 'Nombre': 'P', 'Descripcion': 'Peatonal', 'NumeroPuerta': 3, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 3 } ] } ],
-            'Visitas': [ { 'Id': 1, 'Name': 'Carlos Méndez', 'Placas': 'QRS-100', 'TipoVisita': 1, 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'ResidenteId': 1,
-                'Hash': 'abc123hash', 'NumeroUsosQR': 1, 'NumeroMaximoUsos': 1, 'EntradasRestantes': 1, 'SalidasRestantes': 1, 'EstadoCancelar': 0 } ],
-            'Registros': [ { 'Id': 1, 'Name': 'Lucía Vega', 'Placas': 'LUV-321', 'FamiliaId': 1, 'ResidenteId': 1, 'TipoRegistro': 1, 'TipoVisita': 0, 'EntradaSalida': 1,
-                'Fecha': 'hoy', 'FechaEntrada': 'hoy', 'RFID': 'AB12CD34', 'Guardia': 'guardia' } ],
-            'AvisosGenerales': [ { 'Id': 1, 'Nombre': 'Basura', 'Asunto': 'Camión de basura', 'Mensaje': 'El camión está aquí', 'ClienteId': 1, 'Activo': true } ],
-            'Notificaciones': [ { 'Id': 1, 'NotifyId': 1, 'Para': 'guardias', 'FamiliaId': 0, 'Category': 3, 'Title': 'Cambio de turno', 'Body': 'Turno nocturno a las 20:00',
-                'Author': 'Supervisión', 'When': 'hoy-1T08:00' } ]
-        }";
-
+        /// <summary>A booth (doors E, S, P) and three homes: García al corriente, Torres owing, Luna with booth registration off.</summary>
         private static string Booth(string extra = "", bool manual = true) => @"{
             'Comunidad': { 'Nombre': 'Los Pinos', 'ClienteId': 1 },
             'ConfigsGenerales': { 'UtilizarQrGuardia': true, 'UsarRegistroManual': " + (manual ? "true" : "false") + @", 'AbrirVisitasDeResidentesConAdeudo': false,
@@ -43,19 +18,30 @@ namespace BridaLix.Tests
             'Usuarios': [
                 { 'Id': 1, 'Usuario': 'ana', 'Password': 'ana123', 'Rol': 3, 'FamiliaId': 1, 'IsMain': true, 'UserData': true, 'Name': 'Ana', 'LastName': 'García', 'Phono': '+525512345678' },
                 { 'Id': 2, 'Usuario': 'jorge', 'Password': 'jorge123', 'Rol': 3, 'FamiliaId': 2, 'IsMain': true, 'UserData': true, 'Name': 'Jorge', 'LastName': 'Torres' },
-                { 'Id': 3, 'Usuario': 'guardia', 'Password': 'guardia123', 'Rol': 5, 'Name': 'Pedro', 'LastName': 'Ramírez', 'Turno': 'Matutino', 'Empresa': 'Seguridad del Valle' } ],
+                { 'Id': 3, 'Usuario': 'guardia', 'Password': 'guardia123', 'Rol': 5, 'Name': 'Pedro', 'LastName': 'Ramírez', 'Turno': 'Matutino', 'Empresa': 'Seguridad del Valle' },
+                { 'Id': 4, 'Usuario': 'rita', 'Password': 'rita123', 'Rol': 3, 'FamiliaId': 3, 'IsMain': true, 'UserData': true, 'Name': 'Rita', 'LastName': 'Luna' } ],
             'Familias': [
                 { 'Id': 1, 'Nombre': 'García', 'Direccion': 'Pinos 12', 'Habilitado': true, 'ConfigFamilia': { 'Visitas': true, 'MensajesGuardia': true } },
-                { 'Id': 2, 'Nombre': 'Torres', 'Direccion': 'Encino 5', 'Habilitado': true, 'ConfigFamilia': { 'Visitas': false } } ],
+                { 'Id': 2, 'Nombre': 'Torres', 'Direccion': 'Encino 5', 'Habilitado': true },
+                { 'Id': 3, 'Nombre': 'Luna', 'Direccion': 'Cedro 8', 'Habilitado': true, 'ConfigFamilia': { 'Visitas': false } } ],
+            'Movimientos': [ { 'Id': 1, 'FamiliaId': 2, 'Descripcion': 'Cuota', 'Fecha': 'hoy-1', 'Monto': -850, 'Tipo': 1 } ],
             'Accesos': [ { 'Id': 1, 'ClienteId': 1, 'Nombre': 'Caseta norte', 'Identificador': 'PANEL-01', 'EnLinea': true,
                 'ConfiguracionPuertas': [
                     { 'Nombre': 'E', 'Descripcion': 'Entrada vehicular', 'NumeroPuerta': 1, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 1 },
-                    { 'Nombre': 'S', 'Descripcion': 'Salida vehicular', 'NumeroPuerta': 2, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 2 } ] } ]" + extra + @"
+                    { 'Nombre': 'S', 'Descripcion': 'Salida vehicular', 'NumeroPuerta': 2, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 2 },
+                    { 'Nombre': 'P', 'Descripcion': 'Peatonal', 'NumeroPuerta': 3, 'AperturaRemotaGuardia': 1, 'BotonGuardia': 1, 'Indice': 3 } ] } ]" + extra + @"
         }";
 
-        private static AppRun Guard(string seed = Seed)
+        /// <summary>Today at the booth: an invitation, a visitor inside, an announcement.</summary>
+        private const string Today = @", 'Visitas': [ { 'Id': 1, 'Name': 'Carlos Méndez', 'Placas': 'QRS-100', 'TipoVisita': 1, 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'ResidenteId': 1,
+                'Hash': 'abc123hash', 'NumeroUsosQR': 1, 'NumeroMaximoUsos': 1, 'EntradasRestantes': 1, 'SalidasRestantes': 1, 'EstadoCancelar': 0 } ],
+            'Registros': [ { 'Id': 1, 'Name': 'Lucía Vega', 'Placas': 'LUV-321', 'FamiliaId': 1, 'ResidenteId': 1, 'TipoRegistro': 1, 'TipoVisita': 0, 'EntradaSalida': 1,
+                'Fecha': 'hoy', 'FechaEntrada': 'hoy', 'RFID': 'AB12CD34', 'Guardia': 'guardia' } ],
+            'AvisosGenerales': [ { 'Id': 1, 'Nombre': 'Basura', 'Asunto': 'Camión de basura', 'Mensaje': 'El camión está aquí', 'ClienteId': 1, 'Activo': true } ]";
+
+        private static AppRun Guard(string seed = null)
         {
-            var run = AppRun.Start(seed);
+            var run = AppRun.Start(seed ?? Booth(Today));
             run.SignIn("guardia", "guardia123");
             return run;
         }
@@ -341,10 +327,10 @@ namespace BridaLix.Tests
             var p = run.Phone;
             p.Tap("CarNavIcon2");
             p.Tap("Buscar vecino");
-            p.Type("Buscar residente o dirección", "Encino");
+            p.Type("Buscar residente o dirección", "Cedro");
             var screen = p.Screen();
             Assert.DoesNotContain("Ana García", screen);
-            p.Tap("Jorge Torres");
+            p.Tap("Rita Luna");
             Assert.Contains("desactivado el registro de visitas", p.Screen());
         }
 
@@ -360,7 +346,7 @@ namespace BridaLix.Tests
             p.Tap("Basura");
             p.Tap("Enviar mensaje");
             Assert.Contains("Mensaje enviado", p.Screen());
-            Assert.Equal(2, run.Server(st => st.Where("Notificaciones", n => n.S("Body") == "El camión está aquí").Count()));
+            Assert.Equal(3, run.Server(st => st.Where("Notificaciones", n => n.S("Body") == "El camión está aquí").Count()));
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace BridaLix.Tests
     [Collection("Phone")]
     public class MoneyAdminTests
     {
-        // One home with a resident; {0} = extra community settings, {1} = extra collections.
+        // One home with a resident and a supervisor; configs = extra community settings, extra = extra collections.
         private static string Seed(string configs = "", string extra = "") => @"{
             'Comunidad': { 'Nombre': 'Los Pinos', 'ClienteId': 1 },
             'ConfigsGenerales': { 'IngresosEgresosResidente': true, 'TomarEnCuentaCargosAnteriores': true" + configs + @" },
@@ -21,7 +21,7 @@ namespace BridaLix.Tests
         private const string Movimientos = @",
             'Movimientos': [
                 { 'Id': 1, 'FamiliaId': 1, 'Descripcion': 'Cuota de noviembre', 'Fecha': 'hoy-40', 'Monto': -850, 'Tipo': 1 },
-                { 'Id': 2, 'FamiliaId': 1, 'Descripcion': 'Pago en banco', 'Fecha': 'hoy-35', 'Monto': 850, 'Tipo': 2 },
+                { 'Id': 2, 'FamiliaId': 1, 'Descripcion': 'Pago en banco', 'Fecha': 'hoy-40', 'Monto': 850, 'Tipo': 2 },
                 { 'Id': 3, 'FamiliaId': 1, 'Descripcion': 'Cuota de diciembre', 'Fecha': 'hoy', 'Monto': -850, 'Tipo': 1 },
                 { 'Id': 4, 'FamiliaId': 1, 'Descripcion': 'Tarjeta extra', 'Fecha': 'hoy', 'Monto': -150, 'Tipo': 1, 'Principal': false } ]";
 
@@ -72,10 +72,10 @@ namespace BridaLix.Tests
         public void M3_HistoryByMonth()
         {
             using var run = Resident("", Movimientos, "Pagos");
-            string mes = Resident_Mes(DateTime.Now);
+            string mes = Mes(DateTime.Now);
             string screen = Tap(run, "Ver historial");
             Assert.Contains(mes, screen);
-            screen = Tap(run, Resident_Mes(DateTime.Now.AddDays(-40)));
+            screen = Tap(run, Mes(DateTime.Now.AddDays(-40)));
             Assert.Contains("Cuota de noviembre", screen);
             Assert.Contains("Pago en banco", screen);
             Assert.DoesNotContain("Cuota de diciembre", screen);
@@ -220,6 +220,11 @@ namespace BridaLix.Tests
             Assert.Contains("== Pago de cuota ==", screen);
             Assert.Contains("850.00", screen);
             Assert.Contains("Monto distinto", screen);
+            Assert.DoesNotContain("Aprobado", screen);
+            // The administration approves it; the push that tells so reloads the open receipt.
+            run.Server(st => st.Find("Comprobantes", 1)["Estado"] = 1);
+            run.Phone.Push("{'title':'Comprobante','body':'Su comprobante fue aprobado','additionalData':{'PageType':'NoMain','Page':'NotificationBillsPage','Category':'8','ContentType':'','ContentId':'','Date':''}}".Replace('\'', '"'));
+            Assert.Contains("Aprobado", run.Phone.WaitFor("Aprobado"));
         }
 
         [Fact]
@@ -356,6 +361,9 @@ namespace BridaLix.Tests
             Assert.Contains("- Egresos · $8,000.00", screen);
             Assert.Contains("- Utilidad · $34,500.00", screen);
             run.Phone.Tap("Periodo");
+            run.Phone.Answer("Cancelar");
+            Assert.Contains("- Egresos · $8,000.00", run.Phone.Screen());
+            run.Phone.Tap("Periodo");
             run.Phone.Answer("Desde el inicio");
             screen = run.Phone.Screen();
             Assert.Contains("- Egresos · $29,000.00", screen);
@@ -436,7 +444,7 @@ namespace BridaLix.Tests
         public void A2_AdminPanelBackForwardRefresh()
         {
             using var run = AppRun.Start(Seed());
-            run.SignIn("supervisor", "super123");
+            Assert.Contains("[button] icon:ArrowLeft (off)", run.SignIn("supervisor", "super123"));
             var web = run.Phone.WebViews.Single();
             run.Phone.Ui.Invoke(() => web.View.Source = run.Api.BaseUrl + "qr/V-desconocido");
             string screen = run.Phone.WaitFor("qr/V-desconocido");
@@ -507,8 +515,14 @@ namespace BridaLix.Tests
             using var run = Resident("", "", "Pagos");
             Assert.Contains("No hay detalles", Tap(run, "Ver detalles"));
             run.Phone.Back();
+            Assert.Contains("No hay pagos", Tap(run, "Ver historial"));
+            run.Phone.Back();
             run.Phone.Back();
             Assert.Contains("No hay tarifas", Tap(run, "Tarifas"));
+            run.Phone.Back();
+            Assert.Contains("No hay cuenta de banco", Tap(run, "Cuentas de depósito"));
+            run.Phone.Back();
+            Assert.Contains("No hay comprobantes", Tap(run, "Comprobantes"));
             run.Phone.Back();
             // With the server gone, the income/expense page offers a retry that reloads the period
             // once the server is back.
@@ -546,6 +560,6 @@ namespace BridaLix.Tests
             return run.Phone.Screen();
         }
 
-        private static string Resident_Mes(DateTime d) => d.ToString("MMMM yyyy", new System.Globalization.CultureInfo("es-MX"));
+        private static string Mes(DateTime d) => d.ToString("MMMM yyyy", new System.Globalization.CultureInfo("es-MX"));
     }
 }

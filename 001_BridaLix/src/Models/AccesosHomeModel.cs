@@ -959,6 +959,7 @@ namespace BridaLix.Models
                         AperturasRestantes = chck.Aperturas;
                         MessagingCenter.Send(this, "UpdateOpens", AperturasRestantes);
                         Enabled = true;
+                        IsLoading = false;
                         ShowRemoteOpenLoadingView = false;
                         MessagingCenter.Send(this, "SwipeAccessEnabled", true);
 

@@ -616,11 +616,19 @@ namespace BridaLix.ViewModels.Main
             });
         }
 
+        static MainPageViewModel _notificationsOwner;
+
         public void InitNotifications()
         {
             // The handlers are attached after Initialize and then the device id is registered;
-            // each call to this method adds the handlers again.
+            // a shell built after signing in again takes them over from the earlier one.
             OneSignal.Default.Initialize("YOUR_ONESIGNAL_APP_ID");
+            if (_notificationsOwner != null)
+            {
+                OneSignal.Default.NotificationOpened -= _notificationsOwner.OnHandleNotificationOpened;
+                OneSignal.Default.NotificationWillShow -= _notificationsOwner.OnHandleNotificationReceived;
+            }
+            _notificationsOwner = this;
             OneSignal.Default.NotificationOpened += OnHandleNotificationOpened;
             OneSignal.Default.NotificationWillShow += OnHandleNotificationReceived;
             GetOneSignalPlayerId();

@@ -430,7 +430,7 @@ namespace BridaLix.ViewModels.Visits
             {
                 /*Aquí pasa la misma información de la visita para reutilizarla*/
                 await Navigation.PushAsync(new NewVisitPage(DatosVisita));
-                RemovePage(typeof(VisitDetailPage));
+                RemovePage(typeof(BridaLix.Views.Visits.VisitEmployedDetails));
             }
             catch
             {
