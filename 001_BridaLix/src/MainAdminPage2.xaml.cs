@@ -23,6 +23,7 @@ using System.Security.Principal;
 using BridaLix.Resx;
 using BridaLix.Views;
 using System.IdentityModel.Tokens.Jwt;
+using Enums = BridaLix.Helpers.Enums;
 namespace BridaLix
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -32,7 +33,7 @@ namespace BridaLix
         public DialogService Dialog { get; set; }
         private string currentUrl = "";
         private int contadorDeIntentosLogin = 0;
-        private Helpers.Enums.LoginState state = Helpers.Enums.LoginState.NoEntro;
+        private Enums.LoginState state = Enums.LoginState.NoEntro;
         private string oneSignal = "";
         private string existeQr = "";
         private bool webViewActivado = false;
@@ -51,7 +52,7 @@ namespace BridaLix
         {
             InitializeComponent();
             Dialog = new DialogService();
-            state = Helpers.Enums.LoginState.NoEntro;
+            state = Enums.LoginState.NoEntro;
             _notifyRepository = new NotifyRepository();
             _badgeRepository = new NotifyBadgeRepository();
             App.CurrentStringPage = BridaLix.Helpers.AppPages.MainPage;
@@ -81,7 +82,7 @@ namespace BridaLix
             if (currentUrl != "")
             {
                 if (currentUrl == RutaBase.rutaServidorBridalix + "Account/Login" &&
-                    state == Helpers.Enums.LoginState.NoEntro)
+                    state == Enums.LoginState.NoEntro)
                 {
                     btnBack.IsEnabled = false;
                     IndicadorMainPage.IsRunning = true;
@@ -95,7 +96,7 @@ namespace BridaLix
                     {
                         #region Se inicia session por el APP
                         string key = "YOUR_TOKEN_LOGIN_KEY";
-                        string password2 = GenerarHash.GenerarHashSha256(tokenStr + key);
+                        string password2 = GenerarHashSha256(tokenStr + key);
                         Navegador.Eval("setOnesignalId('" + oneSignal + "')");
                         Navegador.Eval("login('" + tokenStr + "~" + password2 + "~3~" + deviceLoginCode + "~2')");
                         #endregion
@@ -132,15 +133,15 @@ namespace BridaLix
                     }
                     primeraCarga = true;
                 }
-                else if (state == Helpers.Enums.LoginState.CambiarInterfaz && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
+                else if (state == Enums.LoginState.CambiarInterfaz && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
                 {
                     Application.Current.MainPage = new NavigationPage(new MainPage());
                 }
-                else if (state == Helpers.Enums.LoginState.Entro && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
+                else if (state == Enums.LoginState.Entro && currentUrl == RutaBase.rutaServidorBridalix + "Account/Login")
                 {
                     await LogoutWebView();
                 }
-                else if (state == Helpers.Enums.LoginState.Entro && currentUrl.Contains(RutaBase.rutaServidorBridalix + "Account/Login?ReturnUrl"))
+                else if (state == Enums.LoginState.Entro && currentUrl.Contains(RutaBase.rutaServidorBridalix + "Account/Login?ReturnUrl"))
                 {
                     await LogoutWebView();
                 }
@@ -148,7 +149,7 @@ namespace BridaLix
                 {
                     IndicadorMainPage.IsRunning = true;
                     Navegador.IsVisible = true;
-                    state = Helpers.Enums.LoginState.Entro;
+                    state = Enums.LoginState.Entro;
                     Navegador.Eval("verificarOneSignalId('" + oneSignal + "')");
                 }
 
@@ -283,11 +284,11 @@ namespace BridaLix
                                                         multicuenta2.CuentaActual = false;
                                                     }
                                                 }
-                                                state = Helpers.Enums.LoginState.NoEntro;
+                                                state = Enums.LoginState.NoEntro;
                                                 break;
                                             case 3:
                                             case 4:
-                                                state = Helpers.Enums.LoginState.CambiarInterfaz;
+                                                state = Enums.LoginState.CambiarInterfaz;
                                                 break;
                                         }
 
@@ -504,6 +505,13 @@ namespace BridaLix
                 sb.Append(txtCod_md5[i].ToString("x2"));
             }
             return sb.ToString();
+        }
+        private static string GenerarHashSha256(string cadena)
+        {
+            using (var sha256 = SHA256.Create())
+            {
+                return BitConverter.ToString(sha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(cadena))).Replace("-", "");
+            }
         }
         private async Task LogoutWebView()
         {

@@ -62,14 +62,5 @@ namespace BridaLix
         {
             await viewmodel.NavigateToCodeSingInFamily();
         }
-
-        /// <summary>
-        /// The factory lambda builds a fresh VerticalFamilyMembersTemplate for each family member
-        /// item, so items never share a view.
-        /// </summary>
-        private DataTemplate CreateFamilyMembersTemplate()
-        {
-            return new DataTemplate(() => new VerticalFamilyMembersTemplate());
-        }
     }
 }

@@ -77,7 +77,7 @@ namespace BridaLix.Data
                         if (model.RolCorrecto == false)
                         {
                             string key = "<ROLE_HASH_KEY>";
-                            if (GenerarHash.GenerarHashSha256(model.Token + key) == model.TokenHash)
+                            if (GenerarHashSha256(model.Token + key) == model.TokenHash)
                             {
                                 int tipoRol = ObtainUserType.ObtainRole(model.Token);
                                 tokenBridalix.UserType = tipoRol;
@@ -99,6 +99,23 @@ namespace BridaLix.Data
                 }
             }
             catch { }
+        }
+        private string GenerarHashSha256(string cadena)
+        {
+            try
+            {
+                using (SHA256 sha256 = SHA256.Create())
+                {
+                    byte[] hashBytes = sha256.ComputeHash(Encoding.UTF8.GetBytes(cadena));
+                    // Produces uppercase hex with no dashes, so TokenHash must use the same
+                    // format. "Error" never matches a real 64-character hash.
+                    return BitConverter.ToString(hashBytes).Replace("-", "");
+                }
+            }
+            catch
+            {
+                return "Error";
+            }
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using BridaLix;
 using BridaLix.Helpers;
+using Enums = BridaLix.Helpers.Enums;
 
 namespace BridaLix.Services
 {
@@ -28,11 +29,11 @@ namespace BridaLix.Services
 
         public async Task ShowMessage(string message, string title)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, null, Helpers.Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, null, Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
 
-        public async Task ShowMessage(string message, string title, Helpers.Enums.DialogType type)
+        public async Task ShowMessage(string message, string title, Enums.DialogType type)
         {
             var Mdialog = new SimpleDialogNoTitle(title, message, null, type);
             await PopupNavigation.Instance.PushAsync(Mdialog);
@@ -40,7 +41,7 @@ namespace BridaLix.Services
 
         public async Task ShowMessage(string message, string title, string buttonText, Action afterHideCallback)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, buttonText, Helpers.Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, buttonText, Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
             // PushAsync completes once the popup is pushed, so this callback can run while the
             // dialog is still open.
@@ -58,13 +59,13 @@ namespace BridaLix.Services
 
         public async Task ShowMessageBox(string message, string title)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, null, Helpers.Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, null, Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
 
         public async Task Message(string title, string message)
         {
-            var Mdialog = new SimpleDialogNoTitle(title, message, null, Helpers.Enums.DialogType.Nomral);
+            var Mdialog = new SimpleDialogNoTitle(title, message, null, Enums.DialogType.Nomral);
             await PopupNavigation.Instance.PushAsync(Mdialog);
         }
 
