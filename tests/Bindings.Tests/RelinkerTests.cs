@@ -90,14 +90,9 @@ namespace Bindings.Tests
             var parser = new ElfParser(new Java.IO.File(SharedLibrary));
             var needed = parser.ParseNeededDependencies();
             parser.Close();
-
             Assert.Contains(needed, n => n.StartsWith("libc."));
-        }
 
-        [Fact]
-        public void L4_ParseNeededDependenciesOfA32BitBigEndianFile()
-        {
-            // ELF header, PT_LOAD and PT_DYNAMIC at 52, dynamic section at 116, string table at 148.
+            // A 32-bit big-endian file: ELF header, PT_LOAD and PT_DYNAMIC at 52, dynamic section at 116, string table at 148.
             var elf = new byte[170];
             new byte[] { 0x7f, (byte)'E', (byte)'L', (byte)'F', 1, 2, 1 }.CopyTo(elf, 0);
             void Half(int at, int v) => System.Buffers.Binary.BinaryPrimitives.WriteUInt16BigEndian(elf.AsSpan(at), (ushort)v);
@@ -110,7 +105,7 @@ namespace Bindings.Tests
             var path = Path.Combine(folder, "libbe32.so");
             File.WriteAllBytes(path, elf);
 
-            var parser = new ElfParser(new Java.IO.File(path));
+            parser = new ElfParser(new Java.IO.File(path));
             Assert.Equal(new[] { "libfoo.so", "libbar.so" }, parser.ParseNeededDependencies());
             Assert.True(Assert.IsType<Elf32Header>(parser.ParseHeader()).BigEndian);
             parser.Close();

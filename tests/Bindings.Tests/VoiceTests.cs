@@ -44,17 +44,17 @@ namespace Bindings.Tests
         }
 
         [Fact]
-        public void V1_BuildConnectOptionsAndReadBack()
+        public void V1_V3_BuildConnectOptionsWithChosenCodecsAndReadBack()
         {
             var builder = new ConnectOptions.Builder("token-1");
-            var same = builder.Params(new Dictionary<string, string> { { "to", "residente" } }).Region("us1").EnableInsights(false).PreferAudioCodecs(new List<AudioCodec> { new OpusCodec() });
+            var same = builder.Params(new Dictionary<string, string> { { "to", "residente" } }).Region("us1").EnableInsights(false).PreferAudioCodecs(new List<AudioCodec> { new PcmuCodec(), new OpusCodec() });
             var options = builder.Build();
 
             Assert.Same(builder, same);
             Assert.Equal("token-1", options.AccessToken);
             Assert.Equal("residente", options.Params["to"]);
             Assert.Equal("us1", options.Region);
-            Assert.Equal("opus", Assert.Single(options.PreferredAudioCodecs).Name);
+            Assert.Equal(new[] { "PCMU", "opus" }, options.PreferredAudioCodecs.Select(c => c.Name));
             Assert.Null(options.IceOptions);
         }
 
@@ -65,14 +65,6 @@ namespace Bindings.Tests
 
             Assert.Equal("ie1", options.Region);
             Assert.Equal("PCMU", Assert.Single(options.PreferredAudioCodecs).Name);
-        }
-
-        [Fact]
-        public void V3_ChooseCodecs()
-        {
-            var options = new ConnectOptions.Builder("t").PreferAudioCodecs(new List<AudioCodec> { new PcmuCodec(), new OpusCodec() }).Build();
-
-            Assert.Equal(new[] { "PCMU", "opus" }, options.PreferredAudioCodecs.Select(c => c.Name));
         }
 
         [Fact]

@@ -220,12 +220,17 @@ namespace BridaLix.Tests
         [Fact]
         public void G13_VisitLog()
         {
-            using var run = Guard();
+            // Yesterday's visit is in the log only, not in today's list behind it.
+            using var run = Guard(Booth(@", 'Registros': [ { 'Id': 1, 'Name': 'Lucía Vega', 'Placas': 'LUV-321', 'FamiliaId': 1, 'ResidenteId': 1, 'TipoRegistro': 1, 'TipoVisita': 0,
+                'EntradaSalida': 2, 'Fecha': 'hoy-1T09:15', 'FechaEntrada': 'hoy-1T09:15', 'FechaSalida': 'hoy-1T18:40', 'Guardia': 'guardia' } ]"));
             Visits(run);
             var p = run.Phone;
             p.Tap("RecordIcon7");
-            var screen = p.WaitFor("Lucía Vega");
-            Assert.Contains("== Bitacora ==", screen);
+            string visita = p.WaitFor("Lucía Vega").Split('\n').FirstOrDefault(l => l.Contains("Lucía Vega")) ?? "";
+            var registro = run.Server(st => st.Find("Registros", 1).Copy());
+            var es = new System.Globalization.CultureInfo("es-MX");
+            Assert.Contains("Entrada: · " + registro.T("Fecha").ToString("dd MMM hh:mm", es), visita);
+            Assert.Contains("Salida: · " + registro.T("FechaSalida").ToString("dd MMM hh:mm", es), visita);
         }
 
         [Fact]
@@ -357,7 +362,11 @@ namespace BridaLix.Tests
             var p = run.Phone;
             p.Tap("icon:Bell");
             p.Tap("Cambio de turno");
-            Assert.Contains("Detalle de Cambio de turno", p.Screen());
+            // The open notice shows its author and text each on a line (the list joins them on one).
+            var lines = p.Screen().Split('\n').Select(l => l.Trim()).ToList();
+            var aviso = run.Server(st => st.All("Notificaciones").Last().Copy());
+            Assert.Contains(aviso.S("Author"), lines);
+            Assert.Contains(aviso.S("Body"), lines);
         }
 
         [Fact]
@@ -417,13 +426,18 @@ namespace BridaLix.Tests
         public void G21_PastRounds()
         {
             using var run = Guard(Booth(@", 'Rondas': [ { 'Id': 1, 'Nombre': 'Perímetro norte', 'Enabled': true, 'Latitud': '19.4326', 'Longitud': '-99.1332', 'Radio': '150', 'PinAreaRadio': 10, 'RondaPoints': [] } ],
-                'HistorialRondas': [ { 'Id': 1, 'RondaId': 1, 'Nombre': 'Perímetro norte', 'NombreGuardia': 'Pedro Ramírez', 'GuardiaId': 3, 'DistanciaRecorrida': 420.5, 'Puntos': 2, 'TotalPuntos': 2,
+                'HistorialRondas': [ { 'Id': 1, 'RondaId': 1, 'Nombre': 'Perímetro norte', 'NombreGuardia': 'Pedro Ramírez', 'GuardiaId': 3, 'DistanciaRecorrida': 420.5, 'Puntos': 2, 'TotalPuntos': 3,
                     'Estado': 1, 'FechaInicio': 'hoy-1T22:00', 'FechaFin': 'hoy-1T22:25' } ]"));
             var p = run.Phone;
             p.Tap("icon:MapPin");
             p.Tap("Perímetro norte");
             var screen = p.Screen();
-            Assert.True(screen.Contains("Detalles ronda"), screen);
+            var ronda = run.Server(st => st.Find("HistorialRondas", 1).Copy());
+            var es = new System.Globalization.CultureInfo("es-MX");
+            Assert.Contains(ronda.T("FechaInicio").ToString(es), screen);
+            Assert.Contains(ronda.D("DistanciaRecorrida").ToString(es) + "m", screen);
+            // Whole percent: 2 of 3 points is 66%.
+            Assert.Contains(ronda.L("Puntos") * 100 / ronda.L("TotalPuntos") + "%", screen);
         }
 
         [Fact]

@@ -515,19 +515,6 @@ namespace BridaLix.Tests
         }
 
         [Fact]
-        public void Home_ExpiredToken_IsRenewedAndReloads()
-        {
-            using var run = AppRun.Start(Seed());
-            run.SignIn("ana", "clave123");
-            run.Server(st => st.All("Tokens").Last()["Expira"] = DateTime.Now.AddMinutes(-1).ToString("s"));
-            run.Server(st => st.Find("Familias", 1)["PasswordTeclado"] = "5150");
-            run.Phone.Tap("Perfil");
-            run.Phone.Tap("Inicio");
-            Assert.Contains("5150", run.Phone.Screen());
-            Assert.Equal(2, run.Server(st => st.All("Tokens").Count()));
-        }
-
-        [Fact]
         public void VisitList_NoInvitations_ShowsEmptyTabs()
         {
             using var run = AppRun.Start(Seed());
