@@ -324,9 +324,9 @@ namespace BridaLix
                 {
                     if (dumy.IncidenciasComentarios != null)
                     {
-                        // The photo is uploaded in a second request, linked to the newest comment
+                        // The photo is uploaded in a second request, linked to the first comment
                         // in the server's reply, by that comment's Id.
-                        IncidenciasComentariosModel _dummy = dumy.IncidenciasComentarios[dumy.IncidenciasComentarios.Count - 1];
+                        IncidenciasComentariosModel _dummy = dumy.IncidenciasComentarios[0];
 
                         await service.PostServiceFileAsync("Incidencias/ImagenNuevoComentario/" + _dummy.Id.ToString(), _file);
 

@@ -533,18 +533,19 @@ namespace ApiServer
             });
             api.Get("botonEmergencia/Alerta/{id}", r => st.Find("Alertas", r.Id("id")) is JsonObject a ? Req.Ok(a) : Req.NoContent());
 
-            // Incidents reported by the resident.
+            // Incidents reported by the resident; their comments newest first, as both incident pages read them.
+            Func<long, IEnumerable<JsonObject>> comentarios = id => st.Where("Comentarios", c => c.L("IncidenciasId") == id).OrderByDescending(c => c.T("AddedDate")).ThenByDescending(c => c.L("Id"));
             Func<Req, JsonObject, JsonObject> incOut = (r, i) =>
             {
                 var o = i.Copy();
-                o["IncidenciasComentarios"] = st.Where("Comentarios", c => c.L("IncidenciasId") == i.L("Id")).Select(c => (JsonNode)c.Copy()).ToJsonArray();
+                o["IncidenciasComentarios"] = comentarios(i.L("Id")).Select(c => (JsonNode)c.Copy()).ToJsonArray();
                 return o;
             };
             api.Get("incidencias/V2_0_8", r => Req.List(st.Where("Incidencias", i => i.L("FamiliaId") == r.FamiliaId && !i.B("Borrada")).OrderByDescending(i => i.T("ModifiedDate")).Select(i => (JsonNode)incOut(r, i))));
             Func<Req, long, JsonObject> incidencia = (r, id) => st.Find("Incidencias", id) is JsonObject i && (r.User.L("Rol") == 5 || i.L("FamiliaId") == r.FamiliaId) ? i : null;
             api.Get("Incidencias/Incidencia/{id}", r => incidencia(r, r.Id("id")) is JsonObject i ? Req.Ok(incOut(r, i)) : Req.NotFound());
             api.Get("Incidencias/IncidenciaV2_0_8/{id}", r => incidencia(r, r.Id("id")) is JsonObject i ? Req.Ok(incOut(r, i)) : Req.NotFound());
-            api.Get("Incidencias/Comentarios/{id}", r => incidencia(r, r.Id("id")) == null ? Req.NotFound() : Req.List(st.Where("Comentarios", c => c.L("IncidenciasId") == r.Id("id"))));
+            api.Get("Incidencias/Comentarios/{id}", r => incidencia(r, r.Id("id")) == null ? Req.NotFound() : Req.List(comentarios(r.Id("id"))));
             api.Post("Incidencias/NuevoIncidente", r =>
             {
                 var i = new JsonObject().Set(r.Body, "Titulo", "Tipo", "Descripcion");
