@@ -82,7 +82,7 @@ namespace ApiServer
                 ["ColorTotalAdicional"] = ta < 0 ? "#F57C00" : "#388E3C",
                 ["MostrarTotalAdicional"] = ta != 0,
                 ["ListaCargosAbonos"] = meses,
-                ["ListaAnios"] = movs.Select(m => (JsonNode)m.T("Fecha").Year).Distinct().ToJsonArray()
+                ["ListaAnios"] = movs.Select(m => m.T("Fecha").Year).Distinct().Select(y => (JsonNode)y).ToJsonArray()
             };
         }
 

@@ -120,6 +120,10 @@ namespace BridaLix.Tests
             run.Phone.Answer("Cancelar");
             Assert.Contains("Cuota de diciembre", run.Phone.Screen());
             run.Phone.Tap("Periodo");
+            // Each year with movements is offered once.
+            string anios = run.Phone.Screen();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(anios, $@"\[{DateTime.Now.AddDays(-400).Year}\]"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(anios, $@"\[{DateTime.Now.Year}\]"));
             run.Phone.Answer(DateTime.Now.AddDays(-400).Year.ToString());
             screen = run.Phone.Screen();
             Assert.Contains("Cuota de noviembre", screen);
