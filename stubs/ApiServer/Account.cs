@@ -68,7 +68,8 @@ namespace ApiServer
             api.Post("Account/Login_V2_0_5", r =>
             {
                 var u = Auth.FindUser(st, r.Body.S("Usuario"));
-                if (u == null || u.S("Password") != r.Body.S("Password"))
+                // An account awaiting approval is refused as a wrong password is.
+                if (u == null || u.S("Password") != r.Body.S("Password") || u.B("Pendiente"))
                 {
                     return Req.Code(401);
                 }
@@ -201,6 +202,11 @@ namespace ApiServer
                 if (u == null)
                 {
                     return Req.Ok(new JsonObject { ["Estado"] = 2, ["FacebookUserId"] = fid });
+                }
+                if (u.B("Pendiente"))
+                {
+                    // Awaiting approval: the account's activation code goes back instead of a token.
+                    return Req.Ok(new JsonObject { ["Estado"] = 3, ["FacebookUserId"] = fid, ["CodigoActivacion"] = u.S("CodigoActivacion"), ["CodigoActivacionHash"] = State.Sha256(u.S("CodigoActivacion") + Auth.ActivationSalt) });
                 }
                 if (!string.IsNullOrEmpty(u.S("DeviceLoginCode")) && u.S("DeviceLoginCode") != r.Body.S("DeviceLoginCode"))
                 {
