@@ -116,6 +116,8 @@ namespace ApiServer
             o["ApellidosFamilia"] = f?.S("Nombre");
             o["FamiliaMorosa"] = !AlCorriente(r.St, f);
             o["TokenHash"] = baseUrl + "qr/V-" + v.S("Hash");
+            // An invitation can be deleted while no one has entered with it and it has not expired.
+            o["MostrarBorrar"] = !v.B("UsoEntrada") && v["FechaEntrada"] == null && v.T("FechaCaducidad") >= DateTime.Now;
             return o;
         }
 
@@ -195,6 +197,11 @@ namespace ApiServer
                 var v = b.Copy();
                 v.Remove("Id");
                 v.Remove("Error");
+                // A reused pass sends only the file name of its stored photo; the pass keeps the photo's address.
+                if (v.S("Foto") is string foto && st.Files.ContainsKey(foto))
+                {
+                    v["Foto"] = Account.FileUrl(r, foto);
+                }
                 var fecha = b.T("Fecha") == default ? DateTime.Now : b.T("Fecha");
                 var caduca = b.T("FechaCaducidad") < fecha ? fecha.Date.AddDays(1).AddSeconds(-1) : b.T("FechaCaducidad");
                 long dias = st.Obj("ConfigsGenerales").L("DiasMaximosPermitidoQRs");

@@ -248,8 +248,8 @@ namespace ApiServer
                     {
                         return Page("Acceso", $"<pre id=\"codigo\">{E(code)}</pre>");
                     }
-                    return v == null ? Page("Código", "<p>Código desconocido</p>", 404)
-                        : Page("Invitación", $"<p>{E(v.S("Name"))}</p><p>Válida hasta {E(v.S("FechaCaducidad"))}</p><pre id=\"codigo\">{E(code)}</pre>");
+                    // An invitation's address is its QR picture, the code the booth's scanner reads.
+                    return v == null ? Page("Código", "<p>Código desconocido</p>", 404) : Results.File(CodePng(code, ZXing.BarcodeFormat.QR_CODE, 240, 240), "image/png");
                 }
             });
 

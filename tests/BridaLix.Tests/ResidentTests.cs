@@ -260,7 +260,8 @@ namespace BridaLix.Tests
             Xamarin.Essentials.PhoneState.Shared.Clear();
             run.Phone.Tap("icon:Share");
             var shared = Xamarin.Essentials.PhoneState.Shared.OfType<Xamarin.Essentials.ShareFileRequest>().Single();
-            Assert.True(File.Exists(shared.File.FullPath), shared.File.FullPath);
+            // The saved picture is the invitation's QR, as the booth's scanner reads it.
+            Assert.Equal("V-a1b2", run.Phone.Ui.Invoke(() => new ZXing.Net.Mobile.Forms.ZXingScannerPage().Scan(shared.File.FullPath)?.Text));
             // An access-link invitation shares its link instead of the QR picture.
             run.Phone.Back();
             run.Phone.Tap("Lina Ortiz");
@@ -415,18 +416,25 @@ namespace BridaLix.Tests
         [Fact]
         public void R14_DeleteInvitation()
         {
-            using var run = AppRun.Start(Seed(extra: Visitas));
+            using var run = AppRun.Start(Seed(extra: @",
+                'Visitas': [ { 'Id': 1, 'Name': 'Carlos Méndez', 'TipoVisita': 1, 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'ResidenteId': 1, 'Hash': 'a1', 'EstadoCancelar': 0 },
+                    { 'Id': 2, 'Name': 'Lucía Vega', 'TipoVisita': 1, 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'ResidenteId': 1, 'Hash': 'a2', 'EstadoCancelar': 0, 'UsoEntrada': true, 'FechaEntrada': 'hoy' } ]"));
             run.SignIn("ana", "clave123");
             run.Phone.Tap("Visitas");
-            run.Phone.Tap("Gas Express");
+            run.Phone.Tap("Del mes");
+            run.Phone.Tap("Lucía Vega");
+            Assert.DoesNotContain("icon:Trash", run.Phone.Screen());
+            run.Phone.Back();
+            run.Phone.Tap("Del mes");
+            run.Phone.Tap("Carlos Méndez");
             run.Phone.Tap("icon:Trash");
             run.Phone.Answer("Borrar");
             Assert.Contains("Visita borrada correctamente", run.Phone.Screen());
-            Assert.Null(run.Server(st => st.Find("Visitas", 2)));
+            Assert.Null(run.Server(st => st.Find("Visitas", 1)));
             run.Phone.Tap("Ok");
             Thread.Sleep(1700);
-            string s = run.Phone.WaitFor("Carlos Méndez");
-            Assert.DoesNotContain("Gas Express", s);
+            string s = run.Phone.WaitFor("Lucía Vega");
+            Assert.DoesNotContain("Carlos Méndez", s);
         }
 
         [Fact]
@@ -446,16 +454,28 @@ namespace BridaLix.Tests
         public void R16_ReuseInvitation()
         {
             using var run = AppRun.Start(Seed(extra: Visitas));
+            // The staff pass's photo, stored as the server keeps an upload.
+            string foto = run.Server(st =>
+            {
+                using (var bmp = new SkiaSharp.SKBitmap(40, 40))
+                using (var data = SkiaSharp.SKImage.FromBitmap(bmp).Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 80))
+                {
+                    st.Files["rosa.jpg"] = (data.ToArray(), "image/jpeg");
+                }
+                return (string)(st.Find("Visitas", 3)["Foto"] = run.Api.BaseUrl + "api/archivos/rosa.jpg");
+            });
             run.SignIn("ana", "clave123");
             run.Phone.Tap("Visitas");
-            run.Phone.Tap("Carlos Méndez");
+            run.Phone.Tap("Rosa Limpieza");
             run.Phone.Tap("icon:RefreshCcw");
             string s = run.Phone.Screen();
-            Assert.Contains("[entry Nombre] Carlos Méndez", s);
-            run.Phone.Tap("Guardar visita");
+            Assert.DoesNotContain("! error", s);
+            Assert.Contains("[entry Nombre] Rosa Limpieza", s);
+            run.Phone.Tap("Guardar empleado");
             var nueva = run.Server(st => st.All("Visitas").Last());
-            Assert.NotEqual(1, nueva.L("Id"));
-            Assert.Equal("Carlos Méndez", nueva.S("Name"));
+            Assert.NotEqual(3, nueva.L("Id"));
+            Assert.Equal("Rosa Limpieza", nueva.S("Name"));
+            Assert.Equal(foto, nueva.S("Foto"));
             Assert.Equal(DateTime.Today, nueva.T("Fecha").Date);
             Assert.Contains("== Detalles invitación ==", run.Phone.Screen());
         }

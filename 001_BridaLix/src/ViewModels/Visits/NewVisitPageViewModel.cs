@@ -850,8 +850,12 @@ namespace BridaLix.ViewModels.Visits
         public void GetNewSizedImage(float width, float height)
         {
             // Images wider than 700 are scaled to a width of 700, keeping the aspect ratio. For
-            // example, 1400x1000 becomes 700x500. Narrower images are kept as they are. _file must
-            // already be set by TakePhoto or PickPhoto, or these calls throw.
+            // example, 1400x1000 becomes 700x500. Narrower images are kept as they are. A reused
+            // pass shows its stored photo before any is taken: only a taken or picked one is read.
+            if (_file == null)
+            {
+                return;
+            }
             if (width > 700)
             {
                 IResizerImage resizerImage = DependencyService.Get<IResizerImage>();
