@@ -1,3 +1,4 @@
+// Stand-in for the Facebook SDK's sign-in screen: the user types the account id that the SDK would return.
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
