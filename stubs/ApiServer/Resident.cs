@@ -116,6 +116,8 @@ namespace ApiServer
             o["ApellidosFamilia"] = f?.S("Nombre");
             o["FamiliaMorosa"] = !AlCorriente(r.St, f);
             o["TokenHash"] = baseUrl + "qr/V-" + v.S("Hash");
+            // An invitation can be deleted while no one has entered with it and it has not expired.
+            o["MostrarBorrar"] = !v.B("UsoEntrada") && v["FechaEntrada"] == null && v.T("FechaCaducidad") >= DateTime.Now;
             return o;
         }
 
@@ -195,6 +197,11 @@ namespace ApiServer
                 var v = b.Copy();
                 v.Remove("Id");
                 v.Remove("Error");
+                // A reused pass sends only the file name of its stored photo; the pass keeps the photo's address.
+                if (v.S("Foto") is string foto && st.Files.ContainsKey(foto))
+                {
+                    v["Foto"] = Account.FileUrl(r, foto);
+                }
                 var fecha = b.T("Fecha") == default ? DateTime.Now : b.T("Fecha");
                 var caduca = b.T("FechaCaducidad") < fecha ? fecha.Date.AddDays(1).AddSeconds(-1) : b.T("FechaCaducidad");
                 long dias = st.Obj("ConfigsGenerales").L("DiasMaximosPermitidoQRs");
@@ -533,18 +540,19 @@ namespace ApiServer
             });
             api.Get("botonEmergencia/Alerta/{id}", r => st.Find("Alertas", r.Id("id")) is JsonObject a ? Req.Ok(a) : Req.NoContent());
 
-            // Incidents reported by the resident.
+            // Incidents reported by the resident; their comments newest first, as both incident pages read them.
+            Func<long, IEnumerable<JsonObject>> comentarios = id => st.Where("Comentarios", c => c.L("IncidenciasId") == id).OrderByDescending(c => c.T("AddedDate")).ThenByDescending(c => c.L("Id"));
             Func<Req, JsonObject, JsonObject> incOut = (r, i) =>
             {
                 var o = i.Copy();
-                o["IncidenciasComentarios"] = st.Where("Comentarios", c => c.L("IncidenciasId") == i.L("Id")).Select(c => (JsonNode)c.Copy()).ToJsonArray();
+                o["IncidenciasComentarios"] = comentarios(i.L("Id")).Select(c => (JsonNode)c.Copy()).ToJsonArray();
                 return o;
             };
             api.Get("incidencias/V2_0_8", r => Req.List(st.Where("Incidencias", i => i.L("FamiliaId") == r.FamiliaId && !i.B("Borrada")).OrderByDescending(i => i.T("ModifiedDate")).Select(i => (JsonNode)incOut(r, i))));
             Func<Req, long, JsonObject> incidencia = (r, id) => st.Find("Incidencias", id) is JsonObject i && (r.User.L("Rol") == 5 || i.L("FamiliaId") == r.FamiliaId) ? i : null;
             api.Get("Incidencias/Incidencia/{id}", r => incidencia(r, r.Id("id")) is JsonObject i ? Req.Ok(incOut(r, i)) : Req.NotFound());
             api.Get("Incidencias/IncidenciaV2_0_8/{id}", r => incidencia(r, r.Id("id")) is JsonObject i ? Req.Ok(incOut(r, i)) : Req.NotFound());
-            api.Get("Incidencias/Comentarios/{id}", r => incidencia(r, r.Id("id")) == null ? Req.NotFound() : Req.List(st.Where("Comentarios", c => c.L("IncidenciasId") == r.Id("id"))));
+            api.Get("Incidencias/Comentarios/{id}", r => incidencia(r, r.Id("id")) == null ? Req.NotFound() : Req.List(comentarios(r.Id("id"))));
             api.Post("Incidencias/NuevoIncidente", r =>
             {
                 var i = new JsonObject().Set(r.Body, "Titulo", "Tipo", "Descripcion");
