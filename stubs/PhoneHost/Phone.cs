@@ -267,14 +267,19 @@ namespace PhoneHost
             return shownNow;
         }
 
-        /// <summary>Waits until the main thread, the web requests and the queued background work have been idle for a moment, then brings the shown pages up to date.</summary>
+        /// <summary>Timers (Device.StartTimer) due within this bound are waited for once; a longer one keeps what it closes on screen for the user to read.</summary>
+        internal static readonly TimeSpan TimerBound = TimeSpan.FromSeconds(1);
+
+        internal int TimersDue;
+
+        /// <summary>Waits until the main thread, the web requests, the queued background work and the timers due soon have been idle for a moment, then brings the shown pages up to date.</summary>
         public void Settle()
         {
             var limit = Stopwatch.StartNew();
             var quiet = Stopwatch.StartNew();
             while (limit.Elapsed < SettleTimeout)
             {
-                if (Ui.Busy || HttpTracker.InFlight > 0 || Volatile.Read(ref webLoads) > 0 || ThreadPool.PendingWorkItemCount > 0)
+                if (Ui.Busy || HttpTracker.InFlight > 0 || Volatile.Read(ref webLoads) > 0 || ThreadPool.PendingWorkItemCount > 0 || Volatile.Read(ref TimersDue) > 0)
                 {
                     quiet.Restart();
                 }

@@ -100,12 +100,31 @@ namespace PhoneHost
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
+            // A timer's first tick within the settle bound counts as work still to come.
+            var pending = interval <= Phone.TimerBound;
+            if (pending)
+            {
+                Interlocked.Increment(ref phone.TimersDue);
+            }
             Timer timer = null;
             timer = new Timer(_ =>
             {
                 phone.Ui.BeginInvoke(() =>
                 {
-                    if (callback())
+                    var again = false;
+                    try
+                    {
+                        again = callback();
+                    }
+                    finally
+                    {
+                        if (pending)
+                        {
+                            pending = false;
+                            Interlocked.Decrement(ref phone.TimersDue);
+                        }
+                    }
+                    if (again)
                     {
                         timer.Change(interval, Timeout.InfiniteTimeSpan);
                     }

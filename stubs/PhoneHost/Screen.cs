@@ -22,6 +22,12 @@ namespace PhoneHost
         public TabbedPage Tabs;
         public Page TabPage;
         public ToolbarItem Toolbar;
+        public WebViewRecord Web;
+        public string Href;
+        public int FormAt = -1;
+        public string InputKey;
+        public Node Row;
+        public List<Node> Pieces;
 
         public string Name => Element?.StyleId;
     }
@@ -52,11 +58,23 @@ namespace PhoneHost
                     text.AppendLine(dialog.ToString());
                     text.AppendLine("----");
                 }
-                foreach (var node in Read())
+                var nodes = Read();
+                var numbered = Numbered(nodes);
+                var numbers = new Dictionary<Node, string>();
+                for (int i = 0; i < numbered.Count; i++)
+                {
+                    if (ShowsNumber(numbered, nodes, numbered[i]))
+                    {
+                        numbers[numbered[i]] = "#" + (i + 1) + " ";
+                    }
+                }
+                foreach (var node in nodes)
                 {
                     if (node.Line != null)
                     {
-                        text.Append(' ', node.Depth * 2).AppendLine(OneLine(node.Line));
+                        var line = node.Pieces == null || !node.Pieces.Any(numbers.ContainsKey) ? node.Line
+                            : node.Line.Substring(0, 1) + " " + string.Join(" · ", node.Pieces.Select(p => (numbers.TryGetValue(p, out var n) ? n : "") + p.Text));
+                        text.Append(' ', node.Depth * 2).Append(numbers.TryGetValue(node, out var number) ? number : "").AppendLine(OneLine(line));
                     }
                 }
                 return text.ToString().TrimEnd();
@@ -277,6 +295,10 @@ namespace PhoneHost
                     var title = record?.Html == null ? null : System.Text.RegularExpressions.Regex.Match(record.Html, @"<title>([^<]*)</title>", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Groups[1].Value;
                     node.Line = "[web] " + (record?.Address ?? (web.Source as UrlWebViewSource)?.Url) + (string.IsNullOrWhiteSpace(title) ? "" : " · " + System.Net.WebUtility.HtmlDecode(title.Trim()));
                     nodes.Add(node);
+                    if (record?.Html != null)
+                    {
+                        ReadWeb(record, nodes, depth + 1);
+                    }
                     return;
                 case ListView list:
                     ReadList(list, nodes, depth, node);
@@ -295,16 +317,43 @@ namespace PhoneHost
                 node.Line = generic;
                 nodes.Add(node);
             }
-            else if (Tappable(element) && !string.IsNullOrEmpty(element.StyleId))
+            else if (context?.Items is CarouselView && element.GetType().GetProperty("Source")?.GetValue(element) is ImageSource source)
             {
-                node.Text = "";
-                node.Line = "[tap " + element.StyleId + "]";
+                // A carousel of pictures shows which picture each item holds.
+                node.Text = "[image " + ImageName(source) + "]";
+                node.Line = node.Text;
                 nodes.Add(node);
             }
+            else if (Tappable(element))
+            {
+                node.Text = "";
+                node.Line = "[tap" + (string.IsNullOrEmpty(element.StyleId) ? "" : " " + element.StyleId) + "]";
+                nodes.Add(node);
+            }
+            var before = nodes.Count;
             foreach (var child in ((IElementController)element).LogicalChildren)
             {
                 ReadElement(child, nodes, depth, context);
             }
+            // A tap area without a name shows as "[tap]" only when nothing inside it shows.
+            if (node.Line == "[tap]" && nodes.Count > before)
+            {
+                nodes.Remove(node);
+            }
+        }
+
+        /// <summary>The controls on screen, numbered in screen order for "#n"; the number is shown beside those that no text or name of their own reaches (none, or one that another control shows too).</summary>
+        private static List<Node> Numbered(List<Node> nodes)
+        {
+            return nodes.Where(n => (n.Line != null || n.Row != null && OwnTap(n)) && (IsField(n) || CanTap(n))).ToList();
+        }
+
+        private static bool ShowsNumber(List<Node> numbered, List<Node> nodes, Node node)
+        {
+            Func<Node, bool> kind = IsField(node) ? IsField : CanTap;
+            var named = !string.IsNullOrEmpty(node.Name) && Find(nodes, node.Name, kind) == node
+                || !string.IsNullOrWhiteSpace(node.Text) && Find(nodes, node.Text, kind) == node && !numbered.Any(n => n != node && Same(n.Text, node.Text) && kind(n));
+            return !named;
         }
 
         private static void Add(List<Node> nodes, Node node)
@@ -318,6 +367,19 @@ namespace PhoneHost
                 node.Line = "[tap " + node.Element.StyleId + "]";
             }
             nodes.Add(node);
+        }
+
+        /// <summary>A piece of an item that takes a tap of its own (not the item's).</summary>
+        private static bool OwnTap(Node node)
+        {
+            for (var element = node.Element; element != null && !(element is Cell) && element != node.ItemRoot; element = element.Parent)
+            {
+                if (element is IButtonController || Tappable(element))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static bool Tappable(Element element)
@@ -449,12 +511,15 @@ namespace PhoneHost
                 return;
             }
             var texts = new List<string>();
+            nodes[at].Pieces = new List<Node>();
             for (int i = at + 1; i < nodes.Count; i++)
             {
                 if (nodes[i].Line != null && nodes[i].Line == nodes[i].Text)
                 {
                     texts.Add(nodes[i].Text);
                     nodes[i].Line = null;
+                    nodes[i].Row = nodes[at];
+                    nodes[at].Pieces.Add(nodes[i]);
                 }
             }
             nodes[at].Line = mark + " " + string.Join(" · ", texts);
@@ -495,14 +560,21 @@ namespace PhoneHost
                         break;
                 }
             }
-            foreach (var pair in views)
+            for (int i = 0; i < views.Count; i++)
             {
+                var pair = views[i];
                 var context = new Node { Items = items, Item = pair.Key, ItemRoot = pair.Value };
                 var before = nodes.Count;
                 var isGroupHeader = items is GroupableItemsView groupable && groupable.IsGrouped && pair.Key is IEnumerable && !(pair.Key is string);
-                nodes.Add(new Node { Element = pair.Value, Text = "", Line = isGroupHeader ? "#" : "-", Depth = depth, Items = items, Item = pair.Key, ItemRoot = pair.Value });
+                var mark = isGroupHeader ? "#" : "-";
+                nodes.Add(new Node { Element = pair.Value, Text = "", Line = mark, Depth = depth, Items = items, Item = pair.Key, ItemRoot = pair.Value });
                 ReadElement(pair.Value, nodes, depth + 1, context);
-                Collapse(nodes, before, isGroupHeader ? "#" : "-");
+                Collapse(nodes, before, mark);
+                if (items is CarouselView carousel && carousel.Position == i && nodes.Count > before && nodes[before].Element == pair.Value)
+                {
+                    // The carousel's item in the middle.
+                    nodes[before].Line += " (shown)";
+                }
             }
             if (items is StructuredItemsView structuredFooter && structuredFooter.Footer is View footer)
             {

@@ -17,10 +17,14 @@ namespace PhoneHost
             Ui.Invoke(() =>
             {
                 var nodes = Read();
-                Func<Node, bool> isField = n => n.Element is InputView || n.Element is Picker || n.Element is DatePicker || n.Element is TimePicker || n.Element is EntryCell;
-                var label = Find(nodes, field, isField) == null ? Find(nodes, field, n => true) : null;
-                var node = (label == null ? Find(nodes, field, isField) : nodes.Skip(nodes.IndexOf(label)).FirstOrDefault(isField))
+                var label = Find(nodes, field, IsField) == null ? Find(nodes, field, n => true) : null;
+                var node = (label == null ? Find(nodes, field, IsField) : nodes.Skip(nodes.IndexOf(label)).FirstOrDefault(IsField))
                     ?? throw new InvalidOperationException("No field '" + field + "' on screen.\n" + Lines(nodes));
+                if (node.InputKey != null)
+                {
+                    node.Web.Values[node.InputKey] = text;
+                    return;
+                }
                 switch (node.Element)
                 {
                     case Picker picker:
@@ -433,9 +437,20 @@ namespace PhoneHost
             return a != null && b != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>x:Name first, then the exact text, then text that contains it; among those, the first that passes the filter.</summary>
+        private static bool IsField(Node n)
+        {
+            return n.Element is InputView || n.Element is Picker || n.Element is DatePicker || n.Element is TimePicker || n.Element is EntryCell || n.InputKey != null;
+        }
+
+        /// <summary>"#n" is the n-th numbered control on screen; else x:Name first, then the exact text, then text that contains it; among those, the first that passes the filter.</summary>
         private static Node Find(List<Node> nodes, string target, Func<Node, bool> filter)
         {
+            if (System.Text.RegularExpressions.Regex.IsMatch(target, @"^#\d+$"))
+            {
+                var numbered = Numbered(nodes);
+                var n = int.Parse(target.Substring(1));
+                return n >= 1 && n <= numbered.Count && filter(numbered[n - 1]) ? numbered[n - 1] : null;
+            }
             return nodes.FirstOrDefault(n => n.Name == target && filter(n))
                 ?? nodes.FirstOrDefault(n => Same(n.Name, target) && filter(n))
                 ?? nodes.FirstOrDefault(n => Same(n.Text, target) && filter(n))
@@ -444,7 +459,7 @@ namespace PhoneHost
 
         private static bool CanTap(Node node)
         {
-            if (node.Toolbar != null || node.Tabs != null || node.List != null || node.Cell != null)
+            if (node.Toolbar != null || node.Tabs != null || node.List != null || node.Cell != null || node.Href != null || node.FormAt >= 0 || node.Items is CarouselView)
             {
                 return true;
             }
@@ -481,6 +496,10 @@ namespace PhoneHost
                     span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(label);
                     return true;
                 }
+            }
+            if (node.Web != null)
+            {
+                return TapWeb(node);
             }
             if (node.Toolbar != null)
             {
@@ -556,6 +575,14 @@ namespace PhoneHost
                     switchCell.On = !switchCell.On;
                 }
                 typeof(Cell).GetMethod("OnTapped", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(node.Cell, null);
+                return true;
+            }
+            if (node.Items is CarouselView carousel)
+            {
+                // A swipe brings the item to the middle: the carousel's position and current item follow.
+                var index = carousel.ItemsSource.Cast<object>().ToList().IndexOf(node.Item);
+                carousel.SetValueFromRenderer(CarouselView.CurrentItemProperty, node.Item);
+                carousel.SetValueFromRenderer(CarouselView.PositionProperty, index);
                 return true;
             }
             if (node.Items is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None)

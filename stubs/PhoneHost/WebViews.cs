@@ -26,6 +26,8 @@ namespace PhoneHost
 
         public string Address => Back.LastOrDefault();
 
+        internal bool Loaded;
+
         /// <summary>The page's HTML as loaded (null while loading, or when it did not load).</summary>
         public string Html { get; internal set; }
     }
@@ -77,7 +79,7 @@ namespace PhoneHost
             var record = webViews[view];
             view.PropertyChanged += (s, e) =>
             {
-                if (e.PropertyName == WebView.SourceProperty.PropertyName)
+                if (e.PropertyName == WebView.SourceProperty.PropertyName && !record.Loaded)
                 {
                     Load(record);
                 }
@@ -190,6 +192,13 @@ namespace PhoneHost
             var controller = (IWebViewController)view;
             controller.CanGoBack = record.Back.Count > 1;
             controller.CanGoForward = record.Forward.Count > 0;
+            if (address.StartsWith("http", StringComparison.OrdinalIgnoreCase) && (view.Source as UrlWebViewSource)?.Url != address)
+            {
+                // As the phone's renderer: the page shown becomes the web view's source, without loading it again.
+                record.Loaded = true;
+                view.SetValueFromRenderer(WebView.SourceProperty, new UrlWebViewSource { Url = address });
+                record.Loaded = false;
+            }
             view.SendNavigated(new WebNavigatedEventArgs(kind, view.Source, address, result));
         }
 
@@ -198,6 +207,7 @@ namespace PhoneHost
         private static readonly Regex StringLiteral = new Regex(@"'((?:[^'\\]|\\.)*)'|""((?:[^""\\]|\\.)*)""");
         private static readonly Regex SetValue = new Regex(@"^document\.getElementById\(\s*['""]([^'""]+)['""]\s*\)\.value\s*=\s*(.+)$");
         private static readonly Regex Submit = new Regex(@"^document\.getElementById\(\s*['""]([^'""]+)['""]\s*\)\.submit\(\s*\)$");
+        private static readonly Regex FormTag = new Regex(@"<form\b[^>]*>", RegexOptions.IgnoreCase);
         private static readonly Regex GoTo = new Regex(@"^(?:window\.)?location(?:\.href)?\s*=\s*(.+)$");
 
         /// <summary>Runs a script in the page: a query (getElementById(..).value / .getAttribute(..)) or a call of one of the page's functions; returns the query's value, else null.</summary>
@@ -276,15 +286,20 @@ namespace PhoneHost
             return literal.Success && literal.Index == 0 ? Literal(literal) : null;
         }
 
-        /// <summary>Posts (or gets) the form's named inputs, with the values the page's script set, to the form's action.</summary>
+        /// <summary>Posts (or gets) the form's named inputs, with the values the page's script or the user set, to the form's action.</summary>
         private void SubmitForm(WebViewRecord record, string formId)
         {
-            var html = record.Html;
-            var start = Regex.Match(html, @"<form\b[^>]*\bid\s*=\s*['""]" + Regex.Escape(formId) + @"['""][^>]*>", RegexOptions.IgnoreCase);
-            if (!start.Success)
+            var start = Regex.Match(record.Html, @"<form\b[^>]*\bid\s*=\s*['""]" + Regex.Escape(formId) + @"['""][^>]*>", RegexOptions.IgnoreCase);
+            if (start.Success)
             {
-                return;
+                SubmitForm(record, start.Index);
             }
+        }
+
+        private void SubmitForm(WebViewRecord record, int at)
+        {
+            var html = record.Html;
+            var start = FormTag.Match(html, at);
             var end = html.IndexOf("</form", start.Index, StringComparison.OrdinalIgnoreCase);
             var body = html.Substring(start.Index, (end < 0 ? html.Length : end) - start.Index);
             var fields = new List<KeyValuePair<string, string>>();
@@ -296,7 +311,7 @@ namespace PhoneHost
                     continue;
                 }
                 var id = Attribute(input.Value, "id");
-                var value = id != null && record.Values.TryGetValue(id, out var set) ? set : Attribute(input.Value, "value");
+                var value = record.Values.TryGetValue(id ?? "@" + name, out var set) ? set : Attribute(input.Value, "value");
                 fields.Add(new KeyValuePair<string, string>(name, value ?? ""));
             }
             var action = new Uri(new Uri(record.Address), Attribute(start.Value, "action") ?? record.Address).ToString();
@@ -345,6 +360,125 @@ namespace PhoneHost
                 return null;
             }
             return WebUtility.HtmlDecode(value.Groups[1].Success ? value.Groups[1].Value : value.Groups[2].Value);
+        }
+
+        private static readonly Regex Token = new Regex(@"<!--.*?-->|<![^>]*>|<(script|style|head)\b.*?</\1\s*>|<(/?)(\w+)([^>]*)>|([^<]+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly HashSet<string> Blocks = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "p", "div", "br", "tr", "table", "h1", "h2", "h3", "h4", "li", "ul", "ol", "pre", "form", "hr", "select", "textarea" };
+
+        /// <summary>The page as the user sees it: its lines of text (a table row on one line), links, fields and buttons.</summary>
+        private static void ReadWeb(WebViewRecord record, List<Node> nodes, int depth)
+        {
+            var line = new System.Text.StringBuilder();
+            var form = -1;
+            Node control = null;
+            Action flush = () =>
+            {
+                var text = Squash(line.ToString());
+                line.Clear();
+                if (text.Length > 0)
+                {
+                    nodes.Add(new Node { Text = text, Line = text, Depth = depth, Web = record });
+                }
+            };
+            foreach (Match token in Token.Matches(record.Html))
+            {
+                if (token.Groups[5].Success)
+                {
+                    if (control != null)
+                    {
+                        control.Text += WebUtility.HtmlDecode(token.Value);
+                    }
+                    else
+                    {
+                        line.Append(WebUtility.HtmlDecode(token.Value));
+                    }
+                    continue;
+                }
+                if (!token.Groups[3].Success)
+                {
+                    continue;
+                }
+                var closing = token.Groups[2].Value == "/";
+                var tag = token.Groups[3].Value.ToLowerInvariant();
+                if ((tag == "a" && Attribute(token.Value, "href") != null || tag == "button") && !closing)
+                {
+                    flush();
+                    control = new Node { Text = "", Depth = depth, Web = record, Href = tag == "a" ? Attribute(token.Value, "href") : null, FormAt = tag == "a" ? -1 : form };
+                    continue;
+                }
+                if ((tag == "a" || tag == "button") && closing && control != null)
+                {
+                    control.Text = Squash(control.Text);
+                    control.Line = (control.Href != null ? "[link] " : "[button] ") + control.Text;
+                    nodes.Add(control);
+                    control = null;
+                    continue;
+                }
+                if (tag == "form")
+                {
+                    form = closing ? -1 : token.Index;
+                }
+                else if (tag == "input")
+                {
+                    var type = (Attribute(token.Value, "type") ?? "text").ToLowerInvariant();
+                    if (type == "hidden")
+                    {
+                        continue;
+                    }
+                    flush();
+                    var key = Attribute(token.Value, "id") ?? "@" + Attribute(token.Value, "name");
+                    var value = record.Values.TryGetValue(key, out var set) ? set : Attribute(token.Value, "value") ?? "";
+                    if (type == "submit" || type == "button")
+                    {
+                        nodes.Add(new Node { Text = value, Line = "[button] " + value, Depth = depth, Web = record, FormAt = form });
+                        continue;
+                    }
+                    var label = Attribute(token.Value, "placeholder") ?? Attribute(token.Value, "name") ?? "";
+                    nodes.Add(new Node { Text = label, Line = "[entry " + label + "] " + (type == "password" ? new string('*', value.Length) : value), Depth = depth, Web = record, InputKey = key });
+                    continue;
+                }
+                else if ((tag == "td" || tag == "th") && !closing && line.ToString().Trim().Length > 0)
+                {
+                    line.Append(" · ");
+                }
+                if (Blocks.Contains(tag))
+                {
+                    flush();
+                }
+            }
+            flush();
+        }
+
+        private static string Squash(string text)
+        {
+            return Regex.Replace(text, @"\s+", " ").Trim();
+        }
+
+        /// <summary>A tap in the page: a link opens its address (a "javascript:" link runs it), a button submits its form.</summary>
+        private bool TapWeb(Node node)
+        {
+            var record = node.Web;
+            if (node.Href != null)
+            {
+                if (node.Href.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
+                {
+                    Run(record, node.Href.Substring(11));
+                    return true;
+                }
+                if (!Uri.TryCreate(Uri.TryCreate(record.Address, UriKind.Absolute, out var page) ? page : null, node.Href, out var target) && !Uri.TryCreate(node.Href, UriKind.Absolute, out target))
+                {
+                    return false;
+                }
+                record.Forward.Clear();
+                Navigate(record, target.ToString(), WebNavigationEvent.NewPage, null);
+                return true;
+            }
+            if (node.FormAt >= 0)
+            {
+                SubmitForm(record, node.FormAt);
+                return true;
+            }
+            return false;
         }
 
         private static void Record(List<string> list, string item)

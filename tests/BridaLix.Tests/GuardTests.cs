@@ -121,13 +121,18 @@ namespace BridaLix.Tests
             p.Tap("Ana García");
             p.Type("Placas", "ABC-123");
             p.Type("Nombre de la visita", "Juan Pérez");
+            p.Tap("Paquetería");
+            p.Tap("Salida vehicular");
+            Assert.Contains("- Paquetería (shown)", p.Screen());
             p.Tap("Aceptar");
             var screen = p.Screen();
             Assert.Contains("Aviso enviado al residente correctamente", screen);
             Assert.Contains("Apertura remota realizada correctamente", screen);
             var reg = run.Server(st => st.All("Registros").Last());
             Assert.Equal("Juan Pérez", reg.S("Name"));
-            Assert.Equal(1, reg.L("EntradaSalida"));
+            Assert.Equal(2, reg.L("EntradaSalida"));
+            Assert.Equal(4, reg.L("TipoVisita"));
+            Assert.Equal("2", run.Server(st => st.Commands("AbrirPuerta").Last().S("Puerta")));
 
             // The phone remembers the plate: typed again in another form, it fills the visitor in.
             p.Tap("icon:Close");
@@ -257,9 +262,11 @@ namespace BridaLix.Tests
             Assert.Contains("foto", p.Screen());
             p.Tap("Ok");
             p.Photo(QrPicture("ID"));
-            p.Ui.Invoke(() => ((PhotoRegisterPageViewModel)((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext).TakeIdPhotoCommand.Execute(null));
+            // The ID tile shows only an icon: the screen numbers it.
+            Assert.Contains("#5 [tap]", p.Screen());
+            p.Tap("#5");
             p.Photo(QrPicture("PLACA"));
-            p.Tap("Tomar foto");
+            p.Tap("C-321");
             p.Tap("Aceptar");
             var report = p.Screen();
             Assert.True(report.Contains("Aviso enviado al residente correctamente"), report);

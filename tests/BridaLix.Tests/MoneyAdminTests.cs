@@ -440,23 +440,27 @@ namespace BridaLix.Tests
             Assert.Contains("Los Pinos — supervisor", web.Html);
         }
 
+        private const string QrVisita = @", 'Visitas': [ { 'Id': 7, 'Name': 'Carlos Méndez', 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'ResidenteId': 1,
+                'Hash': '0f1e2d3c4b5a69788796a5b4c3d2e1f0' } ]";
+
         [Fact]
         public void A2_AdminPanelBackForwardRefresh()
         {
-            using var run = AppRun.Start(Seed());
+            using var run = AppRun.Start(Seed("", QrVisita));
             Assert.Contains("[button] icon:ArrowLeft (off)", run.SignIn("supervisor", "super123"));
             var web = run.Phone.WebViews.Single();
-            run.Phone.Ui.Invoke(() => web.View.Source = run.Api.BaseUrl + "qr/V-desconocido");
-            string screen = run.Phone.WaitFor("qr/V-desconocido");
+            run.Phone.Tap("QR Carlos Méndez");
+            string screen = run.Phone.Screen();
+            Assert.Contains("[web] " + run.Api.BaseUrl + "VisitasProgramadas/CodigoQR?id=7", screen);
             Assert.Contains("[button] icon:ArrowLeft\n", screen + "\n");
             run.Phone.Tap("icon:ArrowLeft");
             Assert.Contains("[web] " + run.Api.BaseUrl + "ResidenteGate", run.Phone.Screen());
             run.Phone.Tap("icon:ArrowRight");
-            Assert.Contains("[web] " + run.Api.BaseUrl + "qr/V-desconocido", run.Phone.Screen());
+            Assert.Contains("[web] " + run.Api.BaseUrl + "VisitasProgramadas/CodigoQR?id=7", run.Phone.Screen());
             int loads = web.Addresses.Count;
             run.Phone.Tap("icon:RefreshCcw");
             Assert.Equal(loads + 1, web.Addresses.Count);
-            Assert.EndsWith("qr/V-desconocido", web.Addresses.Last());
+            Assert.EndsWith("CodigoQR?id=7", web.Addresses.Last());
         }
 
         [Fact]
@@ -488,13 +492,12 @@ namespace BridaLix.Tests
         public void M19_PayOnlineAndSaveSlip()
         {
             using var run = Resident("", Movimientos, "Pagos automáticos");
-            string screen = run.Phone.WaitFor("[web] ");
+            string screen = run.Phone.WaitFor("Generar ficha");
             Assert.Contains(run.Api.BaseUrl + "PagosAutomaticos/PagosOpenpay?token=", screen);
-            var web = run.Phone.WebViews.Single();
-            Assert.Contains("Pinos 12", web.Html);
-            // The web page's form asks for a store slip (method 1).
-            string address = web.Address;
-            run.Phone.Ui.Invoke(() => web.View.Source = address + "&metodo=1");
+            Assert.Contains("Pinos 12", screen);
+            // The page's form asks for a store slip (method 1).
+            run.Phone.Type("1 tienda, 3 banco", "1");
+            run.Phone.Tap("Generar ficha");
             run.Phone.WaitFor("[toolbar] DownloadIcon2x");
             run.Phone.SetPermission("Storage", false);
             run.Phone.PermissionAnswer = _ => false;
@@ -539,14 +542,10 @@ namespace BridaLix.Tests
         [Fact]
         public void A3_ShareQrFromPanel()
         {
-            using var run = AppRun.Start(Seed("", @", 'Visitas': [ { 'Id': 7, 'Name': 'Carlos Méndez', 'Fecha': 'hoy', 'FechaCaducidad': 'hoy+1', 'FamiliaId': 1, 'ResidenteId': 1,
-                'Hash': '0f1e2d3c4b5a69788796a5b4c3d2e1f0' } ]"));
+            using var run = AppRun.Start(Seed("", QrVisita));
             string screen = run.SignIn("supervisor", "super123");
             Assert.Contains("[button] icon:Share2 (off)", screen);
-            var web = run.Phone.WebViews.Single();
-            Assert.Contains("/VisitasProgramadas/CodigoQR?id=7", web.Html);
-            run.Phone.Ui.Invoke(() => web.View.Source = run.Api.BaseUrl + "VisitasProgramadas/CodigoQR?id=7");
-            run.Phone.WaitFor("CodigoQR?id=7");
+            run.Phone.Tap("QR Carlos Méndez");
             run.Phone.Tap("icon:Share2");
             var shared = (Xamarin.Essentials.ShareFileRequest)Xamarin.Essentials.PhoneState.Shared.Last();
             using var bitmap = SKBitmap.Decode(shared.File.FullPath).Copy(SKColorType.Bgra8888);

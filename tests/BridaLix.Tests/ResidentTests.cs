@@ -295,10 +295,16 @@ namespace BridaLix.Tests
             Assert.Contains("Escriba el nombre del evento", run.Phone.Screen());
             run.Phone.Tap("Ok");
             run.Phone.Type("Nombre del evento", "Posada navideña");
+            // The time pickers have no name: the screen numbers them.
+            Assert.Contains("#4 [time ] 00:00", run.Phone.Screen());
+            run.Phone.Type("#4", "18:30");
+            run.Phone.Type("#6", "23:15");
             run.Phone.Tap("Aceptar");
             string s = run.Phone.Screen();
             var e = run.Server(st => st.All("Eventos").Single());
             Assert.Equal("Posada navideña", e.S("Nombre"));
+            Assert.Equal("18:30:00", e.S("Hora"));
+            Assert.Equal("23:15:00", e.S("HoraFin"));
             Assert.Contains("Evento/Preregistro?idEvento=" + e.S("IdentificadorEvento"), s);
             run.Phone.Tap("Copiar");
             Assert.EndsWith("Evento/Preregistro?idEvento=" + e.S("IdentificadorEvento"), Xamarin.Essentials.Clipboard.GetTextAsync().Result);
