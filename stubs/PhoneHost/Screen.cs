@@ -65,7 +65,7 @@ namespace PhoneHost
                 {
                     if (ShowsNumber(numbered, nodes, numbered[i]))
                     {
-                        numbers[numbered[i]] = "#" + (i + 1) + " ";
+                        numbers[numbered[i]] = " #" + (i + 1);
                     }
                 }
                 foreach (var node in nodes)
@@ -73,8 +73,8 @@ namespace PhoneHost
                     if (node.Line != null)
                     {
                         var line = node.Pieces == null || !node.Pieces.Any(numbers.ContainsKey) ? node.Line
-                            : node.Line.Substring(0, 1) + " " + string.Join(" · ", node.Pieces.Select(p => (numbers.TryGetValue(p, out var n) ? n : "") + p.Text));
-                        text.Append(' ', node.Depth * 2).Append(numbers.TryGetValue(node, out var number) ? number : "").AppendLine(OneLine(line));
+                            : node.Line.Substring(0, 1) + " " + string.Join(" · ", node.Pieces.Select(p => p.Text + (numbers.TryGetValue(p, out var n) ? n : "")));
+                        text.Append(' ', node.Depth * 2).Append(OneLine(line)).AppendLine(numbers.TryGetValue(node, out var number) ? number : "");
                     }
                 }
                 return text.ToString().TrimEnd();

@@ -263,7 +263,7 @@ namespace BridaLix.Tests
             p.Tap("Ok");
             p.Photo(QrPicture("ID"));
             // The ID tile shows only an icon: the screen numbers it.
-            Assert.Contains("#5 [tap]", p.Screen());
+            Assert.Contains("[tap] #5", p.Screen());
             p.Tap("#5");
             p.Photo(QrPicture("PLACA"));
             p.Tap("C-321");

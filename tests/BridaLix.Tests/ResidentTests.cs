@@ -296,7 +296,7 @@ namespace BridaLix.Tests
             run.Phone.Tap("Ok");
             run.Phone.Type("Nombre del evento", "Posada navideña");
             // The time pickers have no name: the screen numbers them.
-            Assert.Contains("#4 [time ] 00:00", run.Phone.Screen());
+            Assert.Contains("[time ] 00:00 #4", run.Phone.Screen());
             run.Phone.Type("#4", "18:30");
             run.Phone.Type("#6", "23:15");
             run.Phone.Tap("Aceptar");
