@@ -26,6 +26,7 @@ namespace PhoneHost
 
         public string Address => Back.LastOrDefault();
 
+        /// <summary>Set while the page shown is reported back as the source (no new load).</summary>
         internal bool Loaded;
 
         /// <summary>The page's HTML as loaded (null while loading, or when it did not load).</summary>
