@@ -13,19 +13,13 @@ namespace BridaLix
         {
             var style = new Style(typeof(Button));
             style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent });
-            style.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = value is bool && (bool)value ? ThemeColor("IndicatorSelect", Color.FromHex("#1C1C1C")) : ThemeColor("IndicatorUnSelect", Color.FromHex("#C7C7C7")) });
+            style.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = value is bool && (bool)value ? ResourceHelper.ThemeColor("IndicatorSelect", Color.FromHex("#1C1C1C")) : ResourceHelper.ThemeColor("IndicatorUnSelect", Color.FromHex("#C7C7C7")) });
             return style;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

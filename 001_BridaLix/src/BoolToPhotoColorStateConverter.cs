@@ -11,18 +11,12 @@ namespace BridaLix
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is bool && (bool)value ? ThemeColor("OkColor", Color.FromHex("#22C064")) : ThemeColor("AccentColor", Color.FromHex("#F8036C"));
+            return value is bool && (bool)value ? ResourceHelper.ThemeColor("OkColor", Color.FromHex("#22C064")) : ResourceHelper.ThemeColor("AccentColor", Color.FromHex("#F8036C"));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

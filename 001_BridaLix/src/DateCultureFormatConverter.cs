@@ -20,8 +20,10 @@ namespace BridaLix
             {
                 return "";
             }
-            return date.ToString("dd MMMM yyyy hh:mm tt", CultureInfo.CurrentCulture);
+            return date.ToString(Format, CultureInfo.CurrentCulture);
         }
+
+        protected virtual string Format => "dd MMMM yyyy hh:mm tt";
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {

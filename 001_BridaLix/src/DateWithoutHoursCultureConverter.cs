@@ -1,31 +1,10 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-
 namespace BridaLix
 {
     /// <summary>
     /// Short date without hours in the current culture, e.g. "05/03/2024".
     /// </summary>
-    public class DateWithoutHoursCultureConverter : IValueConverter
+    public class DateWithoutHoursCultureConverter : DateCultureFormatConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            DateTime date;
-            if (value is DateTime)
-            {
-                date = (DateTime)value;
-            }
-            else if (value == null || !DateTime.TryParse(value.ToString(), out date))
-            {
-                return "";
-            }
-            return date.ToString("dd/MM/yyyy", CultureInfo.CurrentCulture);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
+        protected override string Format => "dd/MM/yyyy";
     }
 }

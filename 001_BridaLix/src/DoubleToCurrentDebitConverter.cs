@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using BridaLix.Converters.Aportaciones;
 using Xamarin.Forms;
 
 namespace BridaLix
@@ -11,10 +12,7 @@ namespace BridaLix
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            double total = value is double ? (double)value : 0;
-            Color color = total > 0 ? ThemeColor("DebitColor", Color.FromHex("#1E8ED9"))
-                : total < 0 ? ThemeColor("PayDebitColor", Color.Red)
-                : ThemeColor("OkColor", Color.FromHex("#22C064"));
+            Color color = TotalToColorConverter.BalanceColor(value is double ? (double)value : 0);
             var style = new Style(typeof(Label));
             style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = color });
             return style;
@@ -23,12 +21,6 @@ namespace BridaLix
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

@@ -11,18 +11,12 @@ namespace BridaLix
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return System.Convert.ToInt32(value ?? 0) == 2 ? ThemeColor("DisabledColor", Color.FromHex("#BBBBBB")) : ThemeColor("BaseTextColor", Color.FromHex("#666666"));
+            return System.Convert.ToInt32(value ?? 0) == 2 ? ResourceHelper.ThemeColor("DisabledColor", Color.FromHex("#BBBBBB")) : ResourceHelper.ThemeColor("BaseTextColor", Color.FromHex("#666666"));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

@@ -12,19 +12,13 @@ namespace BridaLix.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var style = new Style(typeof(BoxView));
-            style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = value is bool && (bool)value ? ThemeColor("AccentColor", Color.FromHex("#F8036C")) : ThemeColor("NoteColor", Color.FromHex("#96D9E0")) });
+            style.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = value is bool && (bool)value ? ResourceHelper.ThemeColor("AccentColor", Color.FromHex("#F8036C")) : ResourceHelper.ThemeColor("NoteColor", Color.FromHex("#96D9E0")) });
             return style;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

@@ -12,19 +12,13 @@ namespace BridaLix.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var style = new Style(typeof(Label));
-            style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = value is bool && (bool)value ? ThemeColor("InverseTextColor", Color.White) : ThemeColor("BaseTextColor", Color.FromHex("#666666")) });
+            style.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = value is bool && (bool)value ? ResourceHelper.ThemeColor("InverseTextColor", Color.White) : ResourceHelper.ThemeColor("BaseTextColor", Color.FromHex("#666666")) });
             return style;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

@@ -11,18 +11,12 @@ namespace BridaLix.Converters.Aportaciones
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is bool && (bool)value ? ThemeColor("PayDebitColor", Color.Red) : ThemeColor("WarningColor", Color.FromHex("#FFC107"));
+            return value is bool && (bool)value ? ResourceHelper.ThemeColor("PayDebitColor", Color.Red) : ResourceHelper.ThemeColor("WarningColor", Color.FromHex("#FFC107"));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }

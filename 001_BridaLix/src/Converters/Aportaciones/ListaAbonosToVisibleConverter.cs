@@ -1,22 +1,9 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-
 namespace BridaLix.Converters.Aportaciones
 {
     /// <summary>
-    /// The payments block is shown only when the list has items.
+    /// The payments block is shown only when the list has items, as ListaCargosToVisibleConverter.
     /// </summary>
-    public class ListaAbonosToVisibleConverter : IValueConverter
+    public class ListaAbonosToVisibleConverter : ListaCargosToVisibleConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return value is System.Collections.IEnumerable && ((System.Collections.IEnumerable)value).GetEnumerator().MoveNext();
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
     }
 }

@@ -11,21 +11,19 @@ namespace BridaLix.Converters.Aportaciones
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            double total = value is double ? (double)value : 0;
-            return total > 0 ? ThemeColor("DebitColor", Color.FromHex("#1E8ED9"))
-                : total < 0 ? ThemeColor("PayDebitColor", Color.Red)
-                : ThemeColor("OkColor", Color.FromHex("#22C064"));
+            return BalanceColor(value is double ? (double)value : 0);
+        }
+
+        internal static Color BalanceColor(double total)
+        {
+            return total > 0 ? ResourceHelper.ThemeColor("DebitColor", Color.FromHex("#1E8ED9"))
+                : total < 0 ? ResourceHelper.ThemeColor("PayDebitColor", Color.Red)
+                : ResourceHelper.ThemeColor("OkColor", Color.FromHex("#22C064"));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
-        }
-
-        private static Color ThemeColor(string key, Color fallback)
-        {
-            object color = null;
-            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out color) && color is Color ? (Color)color : fallback;
         }
     }
 }
