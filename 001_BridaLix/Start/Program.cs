@@ -34,6 +34,20 @@ namespace BridaLix.Start
             return phone;
         }
 
+        /// <summary>
+        /// Runs a typed command on the phone; `link <code>` is what this head does when the app is
+        /// opened from an account's activation link (App.VerificarCodigoActivo on the main thread).
+        /// </summary>
+        public static string Command(Phone phone, string line)
+        {
+            if (line.Trim().StartsWith("link ", StringComparison.OrdinalIgnoreCase))
+            {
+                phone.Ui.Invoke(() => ((App)Application.Current).VerificarCodigoActivo(line.Trim().Substring(5).Trim()));
+                return phone.Screen();
+            }
+            return phone.Command(line);
+        }
+
         public static int Main(string[] args)
         {
             string dataFolder = null;
@@ -55,7 +69,7 @@ namespace BridaLix.Start
                 }
                 try
                 {
-                    Console.WriteLine(phone.Command(line));
+                    Console.WriteLine(Command(phone, line));
                 }
                 catch (Exception e)
                 {

@@ -3,16 +3,9 @@ using Xamarin.Forms.Xaml;
 
 namespace BridaLix
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccessItem3Template : ContentView
     {
         Models.AccesosHomeModel _accesosHomeModel;
-        public AccessItem3Template()
-        {
-            InitializeComponent();
-
-
-        }                
         
         public void SetBindig(Models.AccesosHomeModel accesosHome)
         {

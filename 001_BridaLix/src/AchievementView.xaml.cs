@@ -219,8 +219,7 @@ namespace BridaLix
 
         public async void PeriodTap()
         {
-            // A dismissed sheet may return null instead of "Cancelar"; null also passes the check
-            // below and is written to the label.
+            // A dismissed sheet may return null instead of "Cancelar"; both leave the label as is.
             string action = await Dialog.ShowActionSheet("Tipo de registro", "Cancelar", null, "Mes actual", "Año actual", "Desde el inicio");
             switch (action)
             {

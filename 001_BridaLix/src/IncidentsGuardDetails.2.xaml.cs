@@ -9,8 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace BridaLix {
 	public partial class IncidentsGuardDetails : ContentPage {
-		private CachedImage ImgBill;
-		private Picker PicAccesos;
+		CachedImage ImgBill;
+		Picker PicAccesos;
 
 		/// <summary>
 		/// Shared by the author and date labels in every comment slot so that all slots use one

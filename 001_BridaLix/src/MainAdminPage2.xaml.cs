@@ -346,7 +346,7 @@ namespace BridaLix
                 existeQr = await Navegador.EvaluateJavaScriptAsync("document.getElementById('codigoQR').getAttribute('src')");
             }
 
-            if (existeQr != "")
+            if (!string.IsNullOrEmpty(existeQr))
             {
                 #region Configurando permisos para la Foto e imágen
 

@@ -81,14 +81,12 @@ namespace BridaLix
 			var startGrid = CreateDateTimeGrid ();
 			startGrid.Children.Add (CreateFieldLabel (AppResources.StartDate));
 			DatePikerFechaInicio = CreateDatePicker ("Reservacion.FechaHoraInicio");
-			DatePikerFechaInicio.StyleId = nameof (DatePikerFechaInicio);
 			// Each picker raises its own Unfocused handler; those handlers react once the user
 			// leaves the field, not on every value change.
 			DatePikerFechaInicio.Unfocused += DatePicker_Unfocused_Inicio;
 			startGrid.Children.Add (DatePikerFechaInicio, 0, 1);
 			startGrid.Children.Add (CreateFieldLabel (AppResources.StartTime), 1, 0);
 			TimePikerInicio = CreateTimePicker ("Reservacion.HoraInicio");
-			TimePikerInicio.StyleId = nameof (TimePikerInicio);
 			TimePikerInicio.Unfocused += TimePicker_Unfocused_Inicio;
 			startGrid.Children.Add (TimePikerInicio, 1, 1);
 			hourlyContent.Children.Add (startGrid);
@@ -96,12 +94,10 @@ namespace BridaLix
 			var endGrid = CreateDateTimeGrid ();
 			endGrid.Children.Add (CreateFieldLabel (AppResources.EndingDate));
 			DatePikerFechaFin = CreateDatePicker ("Reservacion.FechaHoraFin");
-			DatePikerFechaFin.StyleId = nameof (DatePikerFechaFin);
 			DatePikerFechaFin.Unfocused += DatePicker_Unfocused_Fin;
 			endGrid.Children.Add (DatePikerFechaFin, 0, 1);
 			endGrid.Children.Add (CreateFieldLabel (AppResources.EndTime), 1, 0);
 			TimePikerFin = CreateTimePicker ("Reservacion.HoraFin");
-			TimePikerFin.StyleId = nameof (TimePikerFin);
 			TimePikerFin.Unfocused += TimePicker_Unfocused_Fin;
 			endGrid.Children.Add (TimePikerFin, 1, 1);
 			hourlyContent.Children.Add (endGrid);
@@ -159,7 +155,6 @@ namespace BridaLix
 			// The full-day date picker writes to the same Reservacion.FechaHoraInicio path as the
 			// hourly start picker, so a date chosen in either view shows up in the other.
 			DatePikerFechaReservacion = CreateDatePicker ("Reservacion.FechaHoraInicio");
-			DatePikerFechaReservacion.StyleId = nameof (DatePikerFechaReservacion);
 			DatePikerFechaReservacion.Unfocused += DatePicker_Unfocused_Reservacion;
 			dateGrid.Children.Add (DatePikerFechaReservacion, 0, 1);
 			dayContent.Children.Add (dateGrid);

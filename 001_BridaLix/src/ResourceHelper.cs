@@ -27,7 +27,9 @@ namespace BridaLix
             return default(T);
         }
 
-        /// <summary>The theme's color under the key; the fallback when the theme has none.</summary>
+        /// <summary>
+        /// The theme's color under the key; the fallback when the theme has none.
+        /// </summary>
         public static Color ThemeColor(string resourceKey, Color fallback)
         {
             return FindResource<object>(resourceKey) is Color color ? color : fallback;

@@ -243,13 +243,9 @@ namespace ApiServer
             {
                 lock (st.Lock)
                 {
-                    var v = st.All("Visitas").FirstOrDefault(x => "V-" + x.S("Hash") == code);
-                    if (v == null && st.All("QrsAcceso").Any(x => x.S("Codigo") == code))
-                    {
-                        return Page("Acceso", $"<pre id=\"codigo\">{E(code)}</pre>");
-                    }
-                    // An invitation's address is its QR picture, the code the booth's scanner reads.
-                    return v == null ? Page("Código", "<p>Código desconocido</p>", 404) : Results.File(CodePng(code, ZXing.BarcodeFormat.QR_CODE, 240, 240), "image/png");
+                    // An invitation's or an access code's address is its QR picture, the code the booth's scanner reads.
+                    var known = st.All("Visitas").Any(x => "V-" + x.S("Hash") == code) || st.All("QrsAcceso").Any(x => x.S("Codigo") == code);
+                    return !known ? Page("Código", "<p>Código desconocido</p>", 404) : Results.File(CodePng(code, ZXing.BarcodeFormat.QR_CODE, 240, 240), "image/png");
                 }
             });
 

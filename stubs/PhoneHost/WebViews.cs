@@ -123,6 +123,11 @@ namespace PhoneHost
         {
             switch (record.View.Source)
             {
+                case UrlWebViewSource url when record.Address != null && url.Url == record.Address:
+                    // As a phone's web view: the address it shows, set again, reloads the page without a new history entry.
+                    record.Back.RemoveAt(record.Back.Count - 1);
+                    Navigate(record, url.Url, WebNavigationEvent.NewPage, null);
+                    break;
                 case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
                     record.Forward.Clear();
                     Navigate(record, url.Url, WebNavigationEvent.NewPage, null);
@@ -429,11 +434,6 @@ namespace PhoneHost
                     flush();
                     var key = Attribute(token.Value, "id") ?? "@" + Attribute(token.Value, "name");
                     var value = record.Values.TryGetValue(key, out var set) ? set : Attribute(token.Value, "value") ?? "";
-                    if (type == "submit" || type == "button")
-                    {
-                        nodes.Add(new Node { Text = value, Line = "[button] " + value, Depth = depth, Web = record, FormAt = form });
-                        continue;
-                    }
                     var label = Attribute(token.Value, "placeholder") ?? Attribute(token.Value, "name") ?? "";
                     nodes.Add(new Node { Text = label, Line = "[entry " + label + "] " + (type == "password" ? new string('*', value.Length) : value), Depth = depth, Web = record, InputKey = key });
                     continue;
@@ -455,17 +455,12 @@ namespace PhoneHost
             return Regex.Replace(text, @"\s+", " ").Trim();
         }
 
-        /// <summary>A tap in the page: a link opens its address (a "javascript:" link runs it), a button submits its form.</summary>
+        /// <summary>A tap in the page: a link opens its address, a button submits its form.</summary>
         private bool TapWeb(Node node)
         {
             var record = node.Web;
             if (node.Href != null)
             {
-                if (node.Href.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
-                {
-                    Run(record, node.Href.Substring(11));
-                    return true;
-                }
                 if (!Uri.TryCreate(Uri.TryCreate(record.Address, UriKind.Absolute, out var page) ? page : null, node.Href, out var target) && !Uri.TryCreate(node.Href, UriKind.Absolute, out target))
                 {
                     return false;

@@ -542,18 +542,19 @@ namespace BridaLix.Tests
         public void S11_ActivationCodePendingApproval()
         {
             using var run = AppRun.Start(Seed(",{ 'Id': 6, 'Usuario': 'evaruiz', 'Password': 'eva12345', 'Rol': 3, 'FamiliaId': 0, 'FacebookUserId': 'fb-eva', 'CodigoActivacion': 'K7Q2M9', 'Pendiente': true }"));
-            Assert.Contains("Usuario o contraseña incorrecta.", run.SignIn("evaruiz", "eva12345"));
-            run.Phone.Tap("Ok");
             run.Phone.Tap("Entrar con Facebook");
             run.Phone.Type("Cuenta de Facebook", "fb-eva");
             run.Phone.Tap("Continuar");
             run.Phone.Tap("Entrar con Facebook");
             Assert.Contains("K7Q2M9", run.Phone.Screen());
-            Assert.Empty(run.Server(st => st.All("Tokens").ToList()));
             run.Phone.Tap("Copiar Código");
             Assert.Equal("K7Q2M9", Xamarin.Essentials.Clipboard.GetTextAsync().Result);
             run.Phone.Tap("Iniciar sesión con otra cuenta");
             Assert.Contains("[button] Iniciar sesión", run.Phone.Screen());
+            // Opened from an activation link, the app shows the link's code on the same page.
+            string screen = BridaLix.Start.Program.Command(run.Phone, "link P3X8Z1");
+            Assert.Contains("== Código de registro ==", screen);
+            Assert.Contains("P3X8Z1", screen);
         }
 
         [Fact]

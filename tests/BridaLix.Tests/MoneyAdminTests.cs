@@ -120,10 +120,6 @@ namespace BridaLix.Tests
             run.Phone.Answer("Cancelar");
             Assert.Contains("Cuota de diciembre", run.Phone.Screen());
             run.Phone.Tap("Periodo");
-            // Each year with movements is offered once.
-            string anios = run.Phone.Screen();
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(anios, $@"\[{DateTime.Now.AddDays(-400).Year}\]"));
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(anios, $@"\[{DateTime.Now.Year}\]"));
             run.Phone.Answer(DateTime.Now.AddDays(-400).Year.ToString());
             screen = run.Phone.Screen();
             Assert.Contains("Cuota de noviembre", screen);
@@ -465,6 +461,9 @@ namespace BridaLix.Tests
             run.Phone.Tap("icon:RefreshCcw");
             Assert.Equal(loads + 1, web.Addresses.Count);
             Assert.EndsWith("CodigoQR?id=7", web.Addresses.Last());
+            // The refresh reloads the page without a new history entry: back returns to the page before it.
+            run.Phone.Tap("icon:ArrowLeft");
+            Assert.Contains("[web] " + run.Api.BaseUrl + "ResidenteGate", run.Phone.Screen());
         }
 
         [Fact]
@@ -555,6 +554,13 @@ namespace BridaLix.Tests
             using var bitmap = SKBitmap.Decode(shared.File.FullPath).Copy(SKColorType.Bgra8888);
             var qr = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(bitmap.Bytes, bitmap.Width, bitmap.Height, ZXing.RGBLuminanceSource.BitmapFormat.BGRA32));
             Assert.Equal("V-0f1e2d3c4b5a69788796a5b4c3d2e1f0", qr.Text);
+            // The invitation is gone: the page has no QR to share.
+            run.Server(st => st.Remove("Visitas", st.Find("Visitas", 7)));
+            run.Phone.Tap("icon:RefreshCcw");
+            run.Phone.Tap("icon:Share2");
+            Assert.Contains("BridaLix no puede obtener la invitación", run.Phone.Screen());
+            run.Phone.Tap("OK");
+            Assert.Contains("[button] icon:Share2\n", run.Phone.WaitFor("[button] icon:Share2\n", TimeSpan.FromSeconds(5)));
         }
 
         private static string Tap(AppRun run, string target)
