@@ -40,9 +40,10 @@ namespace BridaLix.Start
         /// </summary>
         public static string Command(Phone phone, string line)
         {
-            if (line.Trim().StartsWith("link ", StringComparison.OrdinalIgnoreCase))
+            var trimmed = line.Trim();
+            if (trimmed.StartsWith("link ", StringComparison.OrdinalIgnoreCase))
             {
-                phone.Ui.Invoke(() => ((App)Application.Current).VerificarCodigoActivo(line.Trim().Substring(5).Trim()));
+                phone.Ui.Invoke(() => ((App)Application.Current).VerificarCodigoActivo(trimmed.Substring(5).Trim()));
                 return phone.Screen();
             }
             return phone.Command(line);

@@ -111,12 +111,18 @@ namespace PhoneHost
             {
                 if (record.Address != null)
                 {
-                    var address = record.Address;
-                    record.Back.RemoveAt(record.Back.Count - 1);
-                    Navigate(record, address, WebNavigationEvent.Refresh, null);
+                    Reload(record, WebNavigationEvent.Refresh);
                 }
             };
             Load(record);
+        }
+
+        /// <summary>Loads the page shown again in place of its history entry.</summary>
+        private void Reload(WebViewRecord record, WebNavigationEvent kind)
+        {
+            var address = record.Address;
+            record.Back.RemoveAt(record.Back.Count - 1);
+            Navigate(record, address, kind, null);
         }
 
         private void Load(WebViewRecord record)
@@ -125,8 +131,7 @@ namespace PhoneHost
             {
                 case UrlWebViewSource url when record.Address != null && url.Url == record.Address:
                     // As a phone's web view: the address it shows, set again, reloads the page without a new history entry.
-                    record.Back.RemoveAt(record.Back.Count - 1);
-                    Navigate(record, url.Url, WebNavigationEvent.NewPage, null);
+                    Reload(record, WebNavigationEvent.NewPage);
                     break;
                 case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
                     record.Forward.Clear();
@@ -316,8 +321,7 @@ namespace PhoneHost
                 {
                     continue;
                 }
-                var id = Attribute(input.Value, "id");
-                var value = record.Values.TryGetValue(id ?? "@" + name, out var set) ? set : Attribute(input.Value, "value");
+                var value = record.Values.TryGetValue(FieldKey(input.Value), out var set) ? set : Attribute(input.Value, "value");
                 fields.Add(new KeyValuePair<string, string>(name, value ?? ""));
             }
             var action = new Uri(new Uri(record.Address), Attribute(start.Value, "action") ?? record.Address).ToString();
@@ -432,7 +436,7 @@ namespace PhoneHost
                         continue;
                     }
                     flush();
-                    var key = Attribute(token.Value, "id") ?? "@" + Attribute(token.Value, "name");
+                    var key = FieldKey(token.Value);
                     var value = record.Values.TryGetValue(key, out var set) ? set : Attribute(token.Value, "value") ?? "";
                     var label = Attribute(token.Value, "placeholder") ?? Attribute(token.Value, "name") ?? "";
                     nodes.Add(new Node { Text = label, Line = "[entry " + label + "] " + (type == "password" ? new string('*', value.Length) : value), Depth = depth, Web = record, InputKey = key });
@@ -448,6 +452,12 @@ namespace PhoneHost
                 }
             }
             flush();
+        }
+
+        /// <summary>The key of a field's typed or scripted value: its id, else "@" and its name.</summary>
+        private static string FieldKey(string inputTag)
+        {
+            return Attribute(inputTag, "id") ?? "@" + Attribute(inputTag, "name");
         }
 
         private static string Squash(string text)

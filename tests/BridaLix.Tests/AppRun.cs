@@ -49,6 +49,13 @@ namespace BridaLix.Tests
             }
         }
 
+        /// <summary>The text of the bar code or QR code in a picture (null when none is read).</summary>
+        public static string ReadCode(SkiaSharp.SKBitmap picture)
+        {
+            using var pixels = picture.Copy(SkiaSharp.SKColorType.Bgra8888);
+            return new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(pixels.Bytes, pixels.Width, pixels.Height, ZXing.RGBLuminanceSource.BitmapFormat.BGRA32))?.Text;
+        }
+
         public void Dispose()
         {
             Api.Dispose();

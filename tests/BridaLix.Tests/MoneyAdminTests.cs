@@ -510,9 +510,8 @@ namespace BridaLix.Tests
             run.Phone.Tap("DownloadIcon2x");
             Assert.Contains("El recibo para pago se ha descargado correctamente", run.Phone.Screen());
             string slip = Directory.GetFiles(Path.Combine(run.Phone.PicturesFolder, "Bridalix"), "Recibo para pago*.png").Single();
-            using var bitmap = SKBitmap.Decode(slip).Copy(SKColorType.Bgra8888);
-            var code = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(bitmap.Bytes, bitmap.Width, bitmap.Height, ZXing.RGBLuminanceSource.BitmapFormat.BGRA32));
-            Assert.Equal("BRX0000010000100000", code.Text);
+            using var bitmap = SKBitmap.Decode(slip);
+            Assert.Equal("BRX0000010000100000", AppRun.ReadCode(bitmap));
         }
 
         [Fact]
@@ -551,9 +550,8 @@ namespace BridaLix.Tests
             run.Phone.Tap("QR Carlos Méndez");
             run.Phone.Tap("icon:Share2");
             var shared = (Xamarin.Essentials.ShareFileRequest)Xamarin.Essentials.PhoneState.Shared.Last();
-            using var bitmap = SKBitmap.Decode(shared.File.FullPath).Copy(SKColorType.Bgra8888);
-            var qr = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(bitmap.Bytes, bitmap.Width, bitmap.Height, ZXing.RGBLuminanceSource.BitmapFormat.BGRA32));
-            Assert.Equal("V-0f1e2d3c4b5a69788796a5b4c3d2e1f0", qr.Text);
+            using var bitmap = SKBitmap.Decode(shared.File.FullPath);
+            Assert.Equal("V-0f1e2d3c4b5a69788796a5b4c3d2e1f0", AppRun.ReadCode(bitmap));
             // The invitation is gone: the page has no QR to share.
             run.Server(st => st.Remove("Visitas", st.Find("Visitas", 7)));
             run.Phone.Tap("icon:RefreshCcw");

@@ -84,9 +84,8 @@ namespace BridaLix.Tests
             Assert.Contains("Presenta el código en el lector del modulo de visita", s);
             // The popup's picture is the QR of the access code the server gave.
             var imagen = run.Phone.Ui.Invoke(() => (FFImageLoading.Forms.CachedImage)Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last().FindByName("Imagen"));
-            using var png = SkiaSharp.SKBitmap.Decode(new System.Net.Http.HttpClient().GetByteArrayAsync(((Xamarin.Forms.UriImageSource)imagen.Source).Uri).Result).Copy(SkiaSharp.SKColorType.Bgra8888);
-            var qr = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(png.Bytes, png.Width, png.Height, ZXing.RGBLuminanceSource.BitmapFormat.BGRA32));
-            Assert.Equal(run.Server(st => st.All("QrsAcceso").Single().S("Codigo")), qr.Text);
+            using var png = SkiaSharp.SKBitmap.Decode(new System.Net.Http.HttpClient().GetByteArrayAsync(((Xamarin.Forms.UriImageSource)imagen.Source).Uri).Result);
+            Assert.Equal(run.Server(st => st.All("QrsAcceso").Single().S("Codigo")), AppRun.ReadCode(png));
         }
 
         [Fact]
