@@ -175,7 +175,7 @@ namespace ApiServer
                 }
                 string nueva = Guid.NewGuid().ToString("N").Substring(0, 8);
                 u["Password"] = nueva;
-                st.Add("Correos", new JsonObject { ["Para"] = u.S("Email"), ["Asunto"] = "Restablecer contraseña", ["Cuerpo"] = "Su nueva contraseña es " + nueva, ["Fecha"] = State.Now() });
+                st.Mail(u.S("Email"), "Restablecer contraseña", "Su nueva contraseña es " + nueva);
                 return Req.Ok(r.Body);
             }, true);
 
@@ -187,7 +187,7 @@ namespace ApiServer
                     return Req.NotFound();
                 }
                 u.Remove("DeviceLoginCode");
-                st.Add("Correos", new JsonObject { ["Para"] = u.S("Email"), ["Asunto"] = "Dispositivo desligado", ["Cuerpo"] = "Su cuenta ya no está ligada a ningún dispositivo", ["Fecha"] = State.Now() });
+                st.Mail(u.S("Email"), "Dispositivo desligado", "Su cuenta ya no está ligada a ningún dispositivo");
                 return Req.Ok(r.Body);
             }, true);
 
@@ -248,7 +248,7 @@ namespace ApiServer
                     ["CodigoActivacion"] = codigo,
                     ["Pendiente"] = true
                 });
-                st.Add("Correos", new JsonObject { ["Para"] = u.S("Email"), ["Asunto"] = "Código de activación", ["Cuerpo"] = codigo, ["Fecha"] = State.Now() });
+                st.Mail(u.S("Email"), "Código de activación", codigo);
                 var res = b.AsObject().Without("Cont", "Confirmar");
                 res["Estado"] = 3;
                 res["CodigoActivacion"] = codigo;

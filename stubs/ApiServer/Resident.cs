@@ -349,7 +349,7 @@ namespace ApiServer
                 act(r, g);
                 return Req.Ok(ok(g.Copy()));
             };
-            Action<Req, JsonObject> enviarQr = (r, g) => st.Add("Correos", new JsonObject { ["Para"] = g.S("CorreoElectronico"), ["Asunto"] = "Invitación a " + st.Find("Eventos", g.L("EventoId")).S("Nombre"), ["Cuerpo"] = $"{r.Http.Request.Scheme}://{r.Http.Request.Host}/qr/E-{g.S("Hash")}", ["Fecha"] = State.Now() });
+            Action<Req, JsonObject> enviarQr = (r, g) => st.Mail(g.S("CorreoElectronico"), "Invitación a " + st.Find("Eventos", g.L("EventoId")).S("Nombre"), $"{r.Http.Request.Scheme}://{r.Http.Request.Host}/qr/E-{g.S("Hash")}");
             api.Post("Evento/Solicitud", guestAction("No se encontró la solicitud", (r, g) =>
             {
                 g["Estado"] = 1;

@@ -112,6 +112,13 @@ namespace ApiServer
             return Add("Comandos", datos);
         }
 
+        // Every mail the server sends: kept so a test can read it, and written on the console for whoever runs the server.
+        public JsonObject Mail(string para, string asunto, string cuerpo)
+        {
+            Console.WriteLine($"Correo a {para}: {asunto}\n{cuerpo}");
+            return Add("Correos", new JsonObject { ["Para"] = para, ["Asunto"] = asunto, ["Cuerpo"] = cuerpo, ["Fecha"] = Now() });
+        }
+
         public IEnumerable<JsonObject> Commands(string tipo) => Where("Comandos", c => c.S("Tipo") == tipo);
 
         public static string Now() => DateTime.Now.ToString("s");

@@ -243,8 +243,9 @@ namespace ApiServer
             {
                 lock (st.Lock)
                 {
-                    // An invitation's or an access code's address is its QR picture, the code the booth's scanner reads.
-                    var known = st.All("Visitas").Any(x => "V-" + x.S("Hash") == code) || st.All("QrsAcceso").Any(x => x.S("Codigo") == code);
+                    // An invitation's, an event guest's or an access code's address is its QR picture, the code the booth's scanner reads.
+                    var known = st.All("Visitas").Any(x => "V-" + x.S("Hash") == code) || st.All("Invitados").Any(x => "E-" + x.S("Hash") == code)
+                        || st.All("QrsAcceso").Any(x => x.S("Codigo") == code);
                     return !known ? Page("Código", "<p>Código desconocido</p>", 404) : Results.File(CodePng(code, ZXing.BarcodeFormat.QR_CODE, 240, 240), "image/png");
                 }
             });
