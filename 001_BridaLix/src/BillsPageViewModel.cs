@@ -166,7 +166,7 @@ namespace BridaLix
             finally
             {
                 IsLoading = false;
-                ShowItems = true;
+                ShowItems = !ShowEmptyState && !ShowBadRequest && !Noconexion;
 
             }
         }
