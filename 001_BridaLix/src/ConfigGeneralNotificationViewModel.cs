@@ -177,9 +177,8 @@ namespace BridaLix
             }
             else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
             {
-                // After a 401 the retry reloads the data rather than sending it again, so the
-                // unsent edits are replaced by server data.
-                App.Logout.CheckToken(LoadData, ErrorToken);
+                // After a 401 the retry sends the edited data again.
+                App.Logout.CheckToken(SendConfig, ErrorToken);
             }
             else if (service.StatusServer.StatusCode == 0)
             {
