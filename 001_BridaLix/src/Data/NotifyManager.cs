@@ -144,8 +144,8 @@ namespace BridaLix.Data
             using (var connection = new SQLiteConnection(App.FileNotifySqlitePath))
             {
                 connection.CreateTable<Post>();
-                // The limit argument is ignored and always two rows come back.
-                Data = connection.Query<Post>("SELECT * FROM Post ORDER BY Id ASC LIMIT 2");
+                // Oldest first by Id, at most limit rows come back.
+                Data = connection.Query<Post>("SELECT * FROM Post ORDER BY Id ASC LIMIT ?", limit);
             }
 
             return Data;
