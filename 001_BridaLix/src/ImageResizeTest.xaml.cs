@@ -100,8 +100,8 @@ namespace BridaLix
                 if (hservice.ResponseMessage.StatusCode == HttpStatusCode.OK)
                 {
                     Xamarin.Forms.Image imageNewResize = new Image() { Source = ImageSource.FromFile(_file.Path) };
-                    lblAlto2.Text = $"Alto: {imageNewResize.Height}";
-                    lblAncho2.Text = $"Ancho: {imageNewResize.Width}";
+                    lblAlto2.Text = $"Alto: {NEW_HEIGHT}";
+                    lblAncho2.Text = $"Ancho: {NEW_WIDTH}";
                 }
             }
         }
