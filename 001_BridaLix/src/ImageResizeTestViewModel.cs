@@ -42,9 +42,9 @@ namespace BridaLix
                 string model = DeviceInfo.Model;
                 string manufacturer = DeviceInfo.Manufacturer;
                 string version = DeviceInfo.VersionString;
-                // The model parse throws on a short or non-numeric model name; the catch then ends
-                // the capture silently.
-                var modelnumber = double.Parse(model.Substring(6).Replace(",", "."));
+                // A short or non-numeric model name leaves the model number at 0 and the capture
+                // goes on.
+                double.TryParse(model.Length > 6 ? model.Substring(6).Replace(",", ".") : string.Empty, out var modelnumber);
 
                 var file = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions()
                 {
@@ -102,9 +102,8 @@ namespace BridaLix
                 }
                 else
                 {
-                    // Only the first character of the version is read, so "10" reads as 1 and
-                    // takes the branch below 7.
-                    var androidVersion = double.Parse(version.Substring(0, 1));
+                    // The major version before the first dot is read, so "10" reads as 10.
+                    var androidVersion = double.Parse(version.Split('.')[0]);
 
                     if (androidVersion >= 7)
                     {
