@@ -62,9 +62,9 @@ namespace BridaLix {
 			imgBill.SetBinding (VisualElement.HeightRequestProperty, new Binding ("Incidents.Imagen", converter: stringToHeight));
 			imgBill.SetBinding (CachedImage.SourceProperty, "Incidents.Imagen");
 			var imgBillTap = new TapGestureRecognizer ();
-			// This tap and the tap on each comment image bind to the same ImageComprobanteCommand,
-			// with no CommandParameter. The command cannot tell which image was tapped from the
-			// binding alone.
+			// This tap and the tap on each comment image bind to the same ImageComprobanteCommand.
+			// Each comment tap passes its own image path as CommandParameter; this tap passes
+			// none.
 			imgBillTap.SetBinding (TapGestureRecognizer.CommandProperty, "ImageComprobanteCommand");
 			imgBill.GestureRecognizers.Add (imgBillTap);
 			outerStack.Children.Add (imgBill);
@@ -393,6 +393,7 @@ namespace BridaLix {
 			image.SetBinding (CachedImage.SourceProperty, comment + ".Imagen");
 			var imageTap = new TapGestureRecognizer ();
 			imageTap.SetBinding (TapGestureRecognizer.CommandProperty, "ImageComprobanteCommand");
+			imageTap.SetBinding (TapGestureRecognizer.CommandParameterProperty, comment + ".Imagen");
 			image.GestureRecognizers.Add (imageTap);
 			grid.Children.Add (image);
 

@@ -116,7 +116,7 @@ namespace BridaLix
             ItemSelectedCommand = new Command(() => { ItemSelected(); });
             SaveStateCommand = new Command(() => { SaveState(); });
             ReconectarCommand = new Command(() => { Reconectar(); });
-            ImageComprobanteCommand = new Command(() => { ImagePreview(); });
+            ImageComprobanteCommand = new Command<string>(imagen => { ImagePreview(imagen); });
             TakePhotoCommand = new Command(async () => { await TakePhoto(); });
             PickPhotoCommand = new Command(async () => { await PickPhoto(); });
             SendCommentCommand = new Command(() => { SendComment(); });
@@ -555,14 +555,16 @@ namespace BridaLix
             }
         }
 
-        private async void ImagePreview()
+        private async void ImagePreview(string imagen)
         {
             try
             {
-                // The preview opens only when the incident has an image path.
-                if (Incidents.Imagen != null && Incidents.Imagen != "")
+                // A comment's tap passes its own image; the incident's tap passes none and shows
+                // the incident's image. The preview opens only when there is an image path.
+                imagen = string.IsNullOrEmpty(imagen) ? Incidents.Imagen : imagen;
+                if (imagen != null && imagen != "")
                 {
-                    await Navigation.PushModalAsync(new PreviewPage(Incidents.Imagen));
+                    await Navigation.PushModalAsync(new PreviewPage(imagen));
                 }
             }
             catch
