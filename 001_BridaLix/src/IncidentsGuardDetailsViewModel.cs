@@ -306,7 +306,8 @@ namespace BridaLix
 
                     if (Incidents.IncidenciasComentarios != null)
                     {
-                        Incidents.IncidenciasComentarios.Add(NewComment);
+                        if (!Incidents.IncidenciasComentarios.Contains(NewComment))
+                            Incidents.IncidenciasComentarios.Add(NewComment);
                     }
                     else
                     {
