@@ -168,8 +168,9 @@ namespace BridaLix
 
                     this.Title = "Anuncios generles";
 
-                    // Clear happens only inside this condition, so with the emergency setting off
-                    // the toolbar keeps whatever the previously selected tab added.
+                    // Clear first, so with the emergency setting off the toolbar is left empty
+                    // instead of keeping items from the previously selected tab.
+                    this.ToolbarItems.Clear();
                     if (App.LoginUserStatus.configsGenerales != null && App.LoginUserStatus.configsGenerales.ActivarBotonEmergenciaGuardia && this.ToolbarItems != null && this.MainViewModel != null)
                     {
                         this.ToolbarItems.Clear();
