@@ -14,6 +14,7 @@ namespace BridaLix
     {
         System.Timers.Timer timerNoConexion;
         int contador;
+        bool timerPausado;
         /// <summary>
         /// constructor de la pagina de mensajes
         /// </summary>
@@ -98,6 +99,32 @@ namespace BridaLix
             timerNoConexion.Elapsed -= tiempoDeEspera;
             timerNoConexion.Elapsed += tiempoDeEspera;
             timerNoConexion.Start();
+        }
+
+        /// <summary>
+        /// Detiene la verificacion de conexion mientras la pagina no esta visible
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            if (timerNoConexion.Enabled)
+            {
+                timerNoConexion.Stop();
+                timerPausado = true;
+            }
+        }
+
+        /// <summary>
+        /// Reanuda la verificacion de conexion si estaba activa al salir
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (timerPausado)
+            {
+                timerPausado = false;
+                timerNoConexion.Start();
+            }
         }
 
         /// <summary>

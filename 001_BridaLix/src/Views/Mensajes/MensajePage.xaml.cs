@@ -11,6 +11,7 @@ namespace BridaLix.Views.Mensajes
     public partial class MensajePage : ContentPage
     {
         int contador;
+        bool timerPausado;
 
         /// <summary>
         /// Ticks every 1000 ms; each tick is one connection check counted by contador.
@@ -50,6 +51,32 @@ namespace BridaLix.Views.Mensajes
         }
 
         private void WebViewNavigated(object sender, WebNavigatedEventArgs e) { }
+
+        /// <summary>
+        /// Detiene la verificacion de conexion mientras la pagina no esta visible
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            if (timerNoConexion.Enabled)
+            {
+                timerNoConexion.Stop();
+                timerPausado = true;
+            }
+        }
+
+        /// <summary>
+        /// Reanuda la verificacion de conexion si estaba activa al salir
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (timerPausado)
+            {
+                timerPausado = false;
+                timerNoConexion.Start();
+            }
+        }
 
         private void MedirTiempoNoConexion()
         {

@@ -13,6 +13,7 @@ namespace BridaLix.Views.PagosAutomaticos
         PagosAutomaticosPageViewModel ViewModelPagosAutomaticos;
         System.Timers.Timer timerNoconexion;
         System.Timers.Timer timerDescarga;
+        bool noconexionPausado, descargaPausado;
         public PagosAutomaticosPage()
         {
             InitializeComponent();
@@ -51,6 +52,30 @@ namespace BridaLix.Views.PagosAutomaticos
             catch
             {
             }
+        }
+
+        /// <summary>
+        /// Detiene las verificaciones mientras la pagina no esta visible
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            noconexionPausado = timerNoconexion.Enabled;
+            descargaPausado = timerDescarga.Enabled;
+            timerNoconexion.Stop();
+            timerDescarga.Stop();
+        }
+
+        /// <summary>
+        /// Reanuda las verificaciones que estaban activas al salir
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (noconexionPausado)
+                timerNoconexion.Start();
+            if (descargaPausado)
+                timerDescarga.Start();
         }
 
         void WebViewNavigated(object sender, WebNavigatedEventArgs e)
