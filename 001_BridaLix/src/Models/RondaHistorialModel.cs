@@ -30,6 +30,7 @@ namespace BridaLix.Models
                 TimeSpan tsInicio = new TimeSpan(FechaInicio.Hour, FechaInicio.Minute, FechaInicio.Second);
                 TimeSpan tsFin = new TimeSpan(FechaFin.Hour, FechaFin.Minute, FechaFin.Second);
                 TimeSpan duracion = tsFin - tsInicio;
+                if (duracion < TimeSpan.Zero) duracion += TimeSpan.FromDays(1);
 
                 if(duracion.Hours > 0)
                 {
