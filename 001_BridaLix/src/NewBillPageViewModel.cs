@@ -270,6 +270,7 @@ namespace BridaLix
                 // Re-runs the whole Save after the token is checked, including the validation and
                 // the image upload.
                 App.Logout.CheckToken(Save, ErrorToken);
+                return;
             }
             else if (service.ResponseMessage.StatusCode == 0)
             {
@@ -281,8 +282,8 @@ namespace BridaLix
                 await _DialogService.ShowMessage("Error guardando comprobante por favor inténtelo más tarde", "Error");
                 ShowItems = true;
             }
-            // This runs on every branch, including the 401 retry path. That retry is not awaited,
-            // so this can clear the spinner while the retry is still running.
+            // This runs on every branch except the 401 retry path, where the retry or ErrorToken
+            // clears the spinner.
             IsLoading = false;
         }
 
@@ -321,6 +322,9 @@ namespace BridaLix
         /// </summary>
         public async void ErrorToken(int state)
         {
+            ShowItems = true;
+            IsLoading = false;
+
             switch (state)
             {
                 case 1:
