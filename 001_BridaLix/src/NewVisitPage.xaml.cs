@@ -30,8 +30,8 @@ namespace BridaLix
             config = new ConfigService();
             viewModel = new NewVisitPageViewModel(Navigation, dialogService, config, this);
             BindingContext = viewModel;
-            // VisibleQR is seeded here because the per-type methods never set it. Only the QR and
-            // link tap handlers change it later.
+            // VisibleQR is seeded here. Later the QR and link tap handlers, the staff layout and
+            // the access-link layouts change it.
             viewModel.Visita.VisibleQR = IsQrTypeVisit;
             Configuration();
             // A new invitation always opens on the regular-guest tab with the QR option.
@@ -192,6 +192,8 @@ namespace BridaLix
             FechaVisita.IsVisible = true;
             viewModel.Visita.TipoVisita = 1;
             viewModel.Visita.TipoInvitacion = 1;
+            IsQrTypeVisit = false;
+            viewModel.Visita.VisibleQR = IsQrTypeVisit;
             CompanyName.IsVisible = false;
             VisitName.IsVisible = true;
             ModelColorCar.IsVisible = true;
@@ -243,7 +245,7 @@ namespace BridaLix
 
             FechaVisita.IsVisible = true;
             viewModel.Visita.TipoVisita = 1;
-            viewModel.Visita.TipoInvitacion = 0;
+            viewModel.Visita.TipoInvitacion = IsQrTypeVisit ? 0 : 1;
             CompanyName.IsVisible = false;
             VisitName.IsVisible = true;
             ModelColorCar.IsVisible = true;
@@ -255,7 +257,7 @@ namespace BridaLix
             grdDayOfWeek.IsVisible = false;
             grdTimePeriod.IsVisible = false;
             // With LinkAcceso off, the selector is hidden and the invitation stays on the
-            // TipoInvitacion 0 set above.
+            // TipoInvitacion set above.
             grdVisitType.IsVisible = App.LoginUserStatus.configsGenerales.LinkAcceso;
 
             grdTimePeriodInitNormal.IsVisible = status.configsGenerales.QrsNuevos;
@@ -342,6 +344,8 @@ namespace BridaLix
             VisitEmployedLabelBackColor.SetDynamicResource(VisualElement.BackgroundColorProperty, "TabSelectColor");
             viewModel.Visita.TipoVisita = 5;
             viewModel.Visita.TipoInvitacion = 1;
+            IsQrTypeVisit = false;
+            viewModel.Visita.VisibleQR = IsQrTypeVisit;
             FechaVisita.IsVisible = false;
             lblFavorito.IsVisible = true;
             Favorito.IsVisible = true;
@@ -365,7 +369,7 @@ namespace BridaLix
             grdTimePeriodInitNormal.IsVisible = false;
 
             // The card styles mirror the link branch of the tap handlers so the link card appears
-            // selected on open. IsQrTypeVisit is not changed here.
+            // selected on open. IsQrTypeVisit is set to match above.
             tpQr.Style = Application.Current.Resources["UnSelectCardControl"] as Style;
             bxFondoQr.Style = Application.Current.Resources["UnSelectBoxControl"] as Style;
             lblQrIcon.Style = Application.Current.Resources["UnSelectVisitIconControl"] as Style;
@@ -407,6 +411,8 @@ namespace BridaLix
             VisitEmployedLabelBackColor.SetDynamicResource(VisualElement.BackgroundColorProperty, "TabSelectColor");
             viewModel.Visita.TipoVisita = 5;
             viewModel.Visita.TipoInvitacion = 0;
+            IsQrTypeVisit = true;
+            viewModel.Visita.VisibleQR = IsQrTypeVisit;
             FechaVisita.IsVisible = false;
             Favorito.IsVisible = true;
             lblFavorito.IsVisible = true;
