@@ -202,7 +202,7 @@ namespace BridaLix
         #region Private Methods
         public void Reconectar()
         {
-            LoadData();
+            RefreshList();
         }
 
         /// <summary>
@@ -242,6 +242,7 @@ namespace BridaLix
         {
             _start = 0;
             _limitItems = 20;
+            _isFullList = false;
             LoadData();
         }
 
@@ -256,6 +257,7 @@ namespace BridaLix
             IsLoading = true;
             ShowBadState = false;
             Noconexion = false;
+            ShowEmptyState = false;
             HttpHelper<ObservableCollection<Post>> service = new HttpHelper<ObservableCollection<Post>>();
             MessageList = new ObservableCollection<Post>();
             DateTime serverDatetime = _badgeRepository.NotifyData.LastMessageDate;
@@ -397,6 +399,9 @@ namespace BridaLix
                     // Inserting each post at 0 reverses the batch: posts A, B, C end up as C, B, A
                     // at the top.
                     foreach (var item in posts) { item.User = _userName; posspush.Add(item); if (MessageList.Count == 0) { MessageList.Add(item); } else { MessageList.Insert(0, item); } }
+                    // Refresh the index values;
+                    int indx = 0;
+                    foreach (var itemNotify in MessageList) { itemNotify.Index = indx++; }
                     // Reusable notify list
                     var newSortedNotify = new List<Post>(posspush);
                     // Sort the notification by the creationd date
@@ -423,6 +428,11 @@ namespace BridaLix
             {
                 //User discountinued
                 App.Logout.CheckToken(new Action(() => LoadServerData()), new Action<int>(ErrorToken));
+            }
+            else if (service.StatusServer.StatusCode == HttpStatusCode.NoContent && MessageList.Count > 0)
+            {
+                // On 204 the existing items stay visible.
+                ShowItems = true;
             }
             else
             {
