@@ -317,11 +317,14 @@ namespace BridaLix
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.NoContent)
                 {
-                    // On 204 the existing items stay visible, but ShowItems was cleared above and
-                    // is not set again.
+                    // On 204 the existing items stay visible.
                     if (MessageList.Count == 0)
                     {
                         ShowEmptyState = true;
+                    }
+                    else
+                    {
+                        ShowItems = true;
                     }
                 }
                 else
@@ -335,6 +338,7 @@ namespace BridaLix
                         ShowBadState = true;
                     }
                 }
+                IsLoading = false;
             }
             catch
             {
