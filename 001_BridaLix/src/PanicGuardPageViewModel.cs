@@ -48,15 +48,19 @@ namespace BridaLix
         }
 
         private bool EnableTimer = true;
+        private int _timerGeneration;
         public void PanicButtonDown()
         {
             // Counter restarts on every press, so the three ticks are counted from this call.
             TimerCounter = 0;
             EnableTimer = true;
+            int generation = ++_timerGeneration;
             // Repeats each second while the callback returns true; EnableTimer controls when it
             // stops.
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
+                if (generation != _timerGeneration)
+                    return false;
                 if (EnableTimer)
                 {
                     TimerCounter++;
@@ -123,6 +127,7 @@ namespace BridaLix
         /// </summary>
         public async void ErrorToken(int state)
         {
+            ReSendAlert = false;
             switch (state)
             {
                 case (int)SecurityService.Validations.SecurityState.ConnectionError:
