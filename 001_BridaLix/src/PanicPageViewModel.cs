@@ -49,15 +49,19 @@ namespace BridaLix
         }
 
         private bool EnableTimer = true;
+        private int _timerGeneration;
         public void PanicButtonDown()
         {
             // Each press restarts the count, so a hold must last three full ticks from this point.
             TimerCounter = 0;
             EnableTimer = true;
+            int generation = ++_timerGeneration;
             // The callback repeats every second for as long as it returns true; returning
             // EnableTimer stops it after a send or a release.
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
+                if (generation != _timerGeneration)
+                    return false;
                 if (EnableTimer)
                 {
                     TimerCounter++;
@@ -124,6 +128,7 @@ namespace BridaLix
         /// </summary>
         public async void ErrorToken(int state)
         {
+            ReSendAlert = false;
             switch (state)
             {
                 case (int)SecurityService.Validations.SecurityState.ConnectionError:
