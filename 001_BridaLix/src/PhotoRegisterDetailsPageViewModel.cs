@@ -113,9 +113,9 @@ namespace BridaLix
         }
 
         /// <summary>
-        /// Sets EntradaSalida to 2 locally before posting, so after any failed attempt the local
-        /// copy already reads as exited; a second tap then stops at the guard below without
-        /// retrying the post.
+        /// Sets EntradaSalida to 2 locally before posting and restores the previous value when the
+        /// server does not answer OK, so a retry can post again; a visit already exited stops at
+        /// the guard below.
         /// </summary>
         public async void SetOutVisit()
         {
@@ -128,9 +128,15 @@ namespace BridaLix
             Indicator = true;
             HttpHelper<VisitModel> service = new HttpHelper<VisitModel>();
 
+            var previousEntradaSalida = Visit.EntradaSalida;
             Visit.EntradaSalida = 2;
 
             var respuesta = await service.PostServiceDataAsync("RegistroVisita/EditarESV_2_0_7", Visit);
+
+            if (service.StatusServer.StatusCode != System.Net.HttpStatusCode.OK)
+            {
+                Visit.EntradaSalida = previousEntradaSalida;
+            }
 
             if (service.StatusServer.StatusCode == System.Net.HttpStatusCode.OK)
             {                
