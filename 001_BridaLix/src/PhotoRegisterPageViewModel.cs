@@ -251,21 +251,6 @@ namespace BridaLix
                 IsLoading = false;
                 await Dialog.ShowMessage("No se pudo guardar la foto de la identificación, por favor inténtelo más tarde", "Aviso");
                 return;
-            } else
-            {
-                // After a successful upload the local photo files are deleted; any delete error is
-                // ignored so that the registration goes on.
-                try
-                {
-                    string sourcePath = _fileID.Path;
-                    this.FileExists(sourcePath);
-                    string destinationPath = _fileID.AlbumPath;
-                    this.FileExists(destinationPath);
-                }
-                catch (Exception)
-                {
-                    
-                }
             }
 
             string photoPlacas = await SavePhoto(_fileCar, "RegistroVisita/RegistroFotoPlaca");
@@ -276,19 +261,6 @@ namespace BridaLix
                 IsLoading = false;
                 await Dialog.ShowMessage("No se pudo guardar la foto de las placas, por favor inténtelo más tarde", "Aviso");
                 return;
-            } else
-            {
-                try
-                {
-                    string sourcePath = _fileCar.Path;
-                    this.FileExists(sourcePath);
-                    string destinationPath = _fileCar.AlbumPath;
-                    this.FileExists(destinationPath);
-                }
-                catch (Exception)
-                {
-                    
-                }
             }
 
             
@@ -339,6 +311,18 @@ namespace BridaLix
                 // the server is passed to the report page.
                 if (respuesta.Error == null || respuesta.Error.ErrorCode == 0)
                 {
+                    // Once the visit is registered the local photo files are deleted; any delete
+                    // error is ignored so that the registration goes on.
+                    try
+                    {
+                        this.FileExists(_fileID.Path);
+                        this.FileExists(_fileID.AlbumPath);
+                        this.FileExists(_fileCar.Path);
+                        this.FileExists(_fileCar.AlbumPath);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     _openGateParameter.RFID = respuesta.RFID;
                     await Navigation.PushModalAsync(new AccessVisitReporPage(_openGateParameter));
                 }
