@@ -285,18 +285,16 @@ DateTime reservebegin = new DateTime(Reservacion.FechaHoraInicio.Year, Reservaci
 DateTime reserveend = new DateTime(Reservacion.FechaHoraFin.Year, Reservacion.FechaHoraFin.Month, Reservacion.FechaHoraFin.Day, Reservacion.HoraFin.Hours, Reservacion.HoraFin.Minutes, 0);
 if (reservebegin < DateTime.Now)
 {
-// TiempoTotalRenta is replaced as a whole elsewhere; changing its fields in place here does not
-// raise a property change.
-TiempoTotalRenta.EsVisibleTotal = false;
-TiempoTotalRenta.TiempoRenta = AppResources.PastDate;
+// TiempoTotalRenta is replaced as a whole here, as elsewhere, so it raises a property change even
+// when no earlier check has set it.
+TiempoTotalRenta = new HorasTotal { EsVisibleTotal = false, TiempoRenta = AppResources.PastDate };
 Indicador = false;
 await Dialog.ShowMessage(AppResources.PastDate, AppResources.MessageDialogTitle);
 return;
 }
 if (reservebegin >= reserveend)
 {
-TiempoTotalRenta.EsVisibleTotal = false;
-TiempoTotalRenta.TiempoRenta = AppResources.OverEndDate;
+TiempoTotalRenta = new HorasTotal { EsVisibleTotal = false, TiempoRenta = AppResources.OverEndDate };
 Indicador = false;
 await Dialog.ShowMessage(AppResources.OverEndDate, AppResources.MessageDialogTitle);
 return;
@@ -355,8 +353,7 @@ Indicador = true;
 // Only the calendar day is sent for a whole-day booking; the hours are ignored.
 DateTime reservebegin = new DateTime(Reservacion.FechaHoraInicio.Year, Reservacion.FechaHoraInicio.Month, Reservacion.FechaHoraInicio.Day);
 if (reservebegin < DateTime.Today) {
-TiempoTotalRenta.EsVisibleTotal = false;
-TiempoTotalRenta.TiempoRenta = AppResources.PastDate;
+TiempoTotalRenta = new HorasTotal { EsVisibleTotal = false, TiempoRenta = AppResources.PastDate };
 Indicador = false;
 await Dialog.ShowMessage(AppResources.PastDate, AppResources.MessageDialogTitle);
 return;
