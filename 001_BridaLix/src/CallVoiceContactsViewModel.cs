@@ -230,8 +230,8 @@ namespace BridaLix
                 // the unfiltered list keeps server order.
                 if (SearchText != "" && SearchText != null)
                 {
-                    // Throws if any resident has a null Name or Address.
-                    var temp = _residentTempList.Where(resident => resident.Name.ToLower().Contains(SearchText.ToLower()) || resident.Address.ToLower().Contains(SearchText.ToLower()));
+                    // A missing name or address is treated as empty.
+                    var temp = _residentTempList.Where(resident => (resident.Name ?? "").ToLower().Contains(SearchText.ToLower()) || (resident.Address ?? "").ToLower().Contains(SearchText.ToLower()));
 
                     ResidentList = temp.OrderBy(a => a.Address).ToList();
 

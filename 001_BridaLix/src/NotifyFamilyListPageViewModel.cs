@@ -288,8 +288,8 @@ namespace BridaLix
                 if (SearchText != "" && SearchText != null)
                 {
 
-                    // A resident whose Name or Address is null throws here.
-                    var temp = _residentTempList.Where(resident => resident.Name.ToLower().Contains(SearchText.ToLower()) || resident.Address.ToLower().Contains(SearchText.ToLower()));
+                    // A missing name or address is treated as empty.
+                    var temp = _residentTempList.Where(resident => (resident.Name ?? "").ToLower().Contains(SearchText.ToLower()) || (resident.Address ?? "").ToLower().Contains(SearchText.ToLower()));
                     // Matches are sorted by address, so a filtered list can be in a different
                     // order from the unfiltered one.
                     ResidentList = temp.OrderBy(a => a.Address).ToList();

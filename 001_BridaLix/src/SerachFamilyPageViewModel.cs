@@ -173,9 +173,9 @@ namespace BridaLix
             {
                 if (SearchText != "" && SearchText != null)
                 {
-                    // Unlike the visit search, the name and address are not null-checked. Results
+                    // A missing name or address is treated as empty. Results
                     // are ordered by address.
-                    IEnumerable<ResidentModel> result = _residentTempList.Where(resident => resident.Name.ToLower().Contains(SearchText.ToLower()) || resident.Address.ToLower().Contains(SearchText.ToLower()));
+                    IEnumerable<ResidentModel> result = _residentTempList.Where(resident => (resident.Name ?? "").ToLower().Contains(SearchText.ToLower()) || (resident.Address ?? "").ToLower().Contains(SearchText.ToLower()));
                     ResidentList = result.OrderBy(a => a.Address).ToList();
 
                 }
