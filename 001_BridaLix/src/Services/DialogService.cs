@@ -42,10 +42,16 @@ namespace BridaLix.Services
         public async Task ShowMessage(string message, string title, string buttonText, Action afterHideCallback)
         {
             var Mdialog = new SimpleDialogNoTitle(title, message, buttonText, Enums.DialogType.Nomral);
+            // PushAsync completes once the popup is pushed, so the callback runs when the
+            // dialog disappears.
+            EventHandler onHidden = null;
+            onHidden = (s, e) =>
+            {
+                Mdialog.Disappearing -= onHidden;
+                afterHideCallback?.Invoke();
+            };
+            Mdialog.Disappearing += onHidden;
             await PopupNavigation.Instance.PushAsync(Mdialog);
-            // PushAsync completes once the popup is pushed, so this callback can run while the
-            // dialog is still open.
-            afterHideCallback?.Invoke();
         }
 
         public async Task<bool> ShowMessageConfirm(string message, string title, string buttonConfirmText, string buttonCancelText, Action<bool> afterHideCallback)
