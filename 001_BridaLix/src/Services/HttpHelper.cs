@@ -716,7 +716,8 @@ namespace BridaLix.Services
             }
             catch (Exception ex)
             {
-             
+                // Status 0 is what callers read as no connection.
+                ResponseMessage = new HttpResponseMessage(0);
             }
         }
 
@@ -787,6 +788,7 @@ namespace BridaLix.Services
             }
             catch ( Exception ex )
             {
+                ResponseMessage = new HttpResponseMessage(0);
                 return null;
             }
         }
