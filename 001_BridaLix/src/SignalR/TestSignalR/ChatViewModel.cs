@@ -13,6 +13,7 @@ namespace BridaLix.SignalR.TestSignalR
     public class ChatViewModel : BaseViewModel
     {
         HubConnection hubConnection;
+        bool stopRequested;
 
         public ChatMessage ChatMessage { get; }
 
@@ -49,7 +50,10 @@ namespace BridaLix.SignalR.TestSignalR
             hubConnection.Closed += async (error) =>
             {
                 SendLocalMessage("Connection Closed...");
-                IsConnected = false;
+                isConnected = false;
+                Device.BeginInvokeOnMainThread(() => OnPropertyChanged(nameof(IsConnected)));
+                if (stopRequested)
+                    return;
                 await Task.Delay(random.Next(0, 5) * 1000);
                 await Connect();
             };
@@ -66,13 +70,21 @@ namespace BridaLix.SignalR.TestSignalR
         {
             // The group must be joined before sending, since SendMessage addresses
             // ChatMessage.Grupo.
-            await hubConnection.InvokeAsync("AddToGroupAsync", ChatMessage.Grupo);
+            try
+            {
+                await hubConnection.InvokeAsync("AddToGroupAsync", ChatMessage.Grupo);
+            }
+            catch (Exception ex)
+            {
+                SendLocalMessage($"Join group failed: {ex}");
+            }
 
         }
 
         Random random = new Random();
         async Task Connect()
         {
+            stopRequested = false;
             if (IsConnected)
                 return;
 
@@ -93,6 +105,7 @@ namespace BridaLix.SignalR.TestSignalR
             if (!IsConnected)
                 return;
 
+            stopRequested = true;
             await hubConnection.StopAsync();
             IsConnected = false;
             SendLocalMessage("Disconnected...");
