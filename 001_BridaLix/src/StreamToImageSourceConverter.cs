@@ -15,7 +15,7 @@ namespace BridaLix
 
 			// Reading Length requires a seekable stream.
 			if(Valor != null && Valor.Length >0) 
-				return ImageSource.FromStream(() => Valor);
+				return ImageSource.FromStream(() => { Valor.Position = 0; return Valor; });
 
 		    // A null or empty stream falls back to the named bundled image.
 		    return "BillIcon";  
