@@ -596,14 +596,17 @@ namespace BridaLix
             }
             else
             {
-                // FamilyAccount is dereferenced here without the null check used in the
+                // FamilyAccount and its profile list are checked for null, as in the
                 // main-account branch.
-                foreach (var user in FamilyAccount.UserProfileList)
+                if (FamilyAccount?.UserProfileList != null)
                 {
-                    if (user.IsMain)
+                    foreach (var user in FamilyAccount.UserProfileList)
                     {
-                        await _DialogService.ShowMessage("Solo la cuenta \"" + user.UserName + "\" puede agregar cuentas nuevas", AppResources.MessageDialogTitle);
-                        break;
+                        if (user.IsMain)
+                        {
+                            await _DialogService.ShowMessage("Solo la cuenta \"" + user.UserName + "\" puede agregar cuentas nuevas", AppResources.MessageDialogTitle);
+                            break;
+                        }
                     }
                 }
             }
