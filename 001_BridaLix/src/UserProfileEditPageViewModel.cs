@@ -255,11 +255,11 @@ namespace BridaLix
                     CompressionQuality = 45
                 });
 
-                _file = file;
                 // A null file means the camera was closed without a photo, so the picture and
                 // change flag stay as they were.
-                if (_file == null)
+                if (file == null)
                     return;
+                _file = file;
 
                 _IsPictureChange = true;
                 Picture = _file.Path;
@@ -292,10 +292,10 @@ namespace BridaLix
                     CompressionQuality = 45
                 });
 
-                _file = file;
                 // A null file means the gallery was closed without a choice.
-                if (_file == null)
+                if (file == null)
                     return;
+                _file = file;
 
                 var imageName = _file.Path;
                 Picture = _file.Path;
