@@ -71,7 +71,7 @@ namespace BridaLix.ViewModels.Camaras
         public ICommand RefreshCommand { get; set; }
 
         /// <summary>
-        /// Elapsed fires on a thread-pool thread, so timed loads update properties off the UI
+        /// Elapsed fires on a thread-pool thread, so timed loads are dispatched to the UI
         /// thread.
         /// </summary>
         System.Timers.Timer timer = new System.Timers.Timer(60000);
@@ -86,7 +86,7 @@ namespace BridaLix.ViewModels.Camaras
 
         private void tiempoDeEspera(object sender, ElapsedEventArgs e)
         {
-            LoadData();
+            Device.BeginInvokeOnMainThread(LoadData);
         }
 
         public void Refresh()
