@@ -328,11 +328,15 @@ namespace BridaLix.ViewModels.ComprobantesAportaciones
                 {
                     ShowBadRequest = true;
                 }
-                // This is not in a finally block. If the request throws, the catch below leaves
-                // IsLoading set to true.
+                // This is not in a finally block. If the request throws, the catch below clears
+                // IsLoading and shows the error view.
                 IsLoading = false;
             }
-            catch { }
+            catch
+            {
+                IsLoading = false;
+                ShowBadRequest = true;
+            }
         }
         /// <summary>
         /// This is the failure callback from CheckToken. State 1 shows the no-connection view and
