@@ -201,9 +201,9 @@ namespace BridaLix.ViewModels.Incidents
             // loaded.
             Section.SetCurrentPage(AppPages.IncidentDetailsPage);
 
-            EditarIncidentCommand = new Command(() => EditarIncident(model));
-            BorrarIncidentCommand = new Command(() => BorrarIncident(model));
-            CancelarIncidenteCommand = new Command(() => CancelarIncidente(model));
+            EditarIncidentCommand = new Command(() => EditarIncident(IncidenciasSelected));
+            BorrarIncidentCommand = new Command(() => BorrarIncident(IncidenciasSelected));
+            CancelarIncidenteCommand = new Command(() => CancelarIncidente(IncidenciasSelected));
             ImageComprobanteCommand = new Command(() => ImagePreview());
             ImageComprobanteCommand1 = new Command(() => ImagePreviewComment(1));
             ImageComprobanteCommand2 = new Command(() => ImagePreviewComment(2));
@@ -256,6 +256,8 @@ namespace BridaLix.ViewModels.Incidents
                 {
                     IncidenciasSelected = result;
                     IntAtendida = IncidenciasSelected.Atendida;
+                    IsVisibleBorrarEditar = IncidenciasSelected.Atendida == 0;
+                    IsVisibleCancelar = IncidenciasSelected.Atendida == 1 || IncidenciasSelected.Atendida == 3;
                     GetComments();
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
@@ -483,6 +485,10 @@ namespace BridaLix.ViewModels.Incidents
                 // image.
                 if (_file == null)
                 {
+                    _isTakePhoto = false;
+                    NewComment.Imagen = null;
+                    NewCommentImage = null;
+                    NewMessageHeigth = 0;
                     return;
                 }
 
@@ -522,6 +528,10 @@ namespace BridaLix.ViewModels.Incidents
 
                 if (_file == null)
                 {
+                    _isTakePhoto = false;
+                    NewComment.Imagen = null;
+                    NewCommentImage = null;
+                    NewMessageHeigth = 0;
                     return;
                 }
 
