@@ -39,6 +39,8 @@ namespace BridaLix.ViewModels.Incidents
         private bool _noconexion;
 
         private bool _isTakePhoto;
+
+        private IncidentsModel _incidenteCreado;
         public string IncidenteFoto
         {
             get
@@ -225,9 +227,9 @@ namespace BridaLix.ViewModels.Incidents
                     CompressionQuality = 45
                 });
 
-                _file = file;
-                if (_file == null)
+                if (file == null)
                     return;
+                _file = file;
 
                 IncidenteFoto = _file.Path;
                 _isTakePhoto = true;
@@ -256,9 +258,9 @@ namespace BridaLix.ViewModels.Incidents
                     CompressionQuality = 45
                 });
 
-                _file = file;
-                if (_file == null)
+                if (file == null)
                     return;
+                _file = file;
 
                 IncidenteFoto = _file.Path;
                 _isTakePhoto = true;
@@ -373,11 +375,12 @@ namespace BridaLix.ViewModels.Incidents
                             NuevaIncidencia.Imagen = PathSepado;
                         }
 
-                        IncidentsModel respuesta =
+                        IncidentsModel respuesta = _incidenteCreado ??
                             await service.PostServiceDataAsync("Incidencias/NuevoIncidente", NuevaIncidencia);
 
-                        if (service.StatusServer.StatusCode == HttpStatusCode.OK)
+                        if (_incidenteCreado != null || service.StatusServer.StatusCode == HttpStatusCode.OK)
                         {
+                            _incidenteCreado = respuesta;
                             // _isTakePhoto is set only after a camera or gallery photo was
                             // actually obtained, so the image upload runs only when a new file
                             // exists.
@@ -390,11 +393,11 @@ namespace BridaLix.ViewModels.Incidents
 
                                 // On a successful image upload the page closes; on any other
                                 // status it stays open so the user can retry.
-                                if(service.StatusServer.StatusCode == HttpStatusCode.OK)
+                                if(service.ResponseMessage.StatusCode == HttpStatusCode.OK)
                                 {
                                     await navigation.PopAsync();
                                 }
-                                else if((int)service.StatusServer.StatusCode == 0)
+                                else if((int)service.ResponseMessage.StatusCode == 0)
                                 {
                                     await _DialogService.ShowMessage("Por favor compruebe su conexión a Internet", "Aviso");
                                     Noconexion = true;
