@@ -283,9 +283,11 @@ namespace BridaLix
                 if (Data.Page == "NotificationsItemPanicPage")
                 {
                     _sectionService.SelectSection(3);
-                    // long.Parse throws on a non-numeric ContentId. Because this method is async
-                    // void, that exception is not caught here.
-                    await Navigation.PushModalAsync(new NotificationsItemPanicPage(long.Parse(Data.ContentId)), true);
+                    // ContentId must parse as a long; otherwise no item page is opened.
+                    if (long.TryParse(Data.ContentId, out long contentId))
+                    {
+                        await Navigation.PushModalAsync(new NotificationsItemPanicPage(contentId), true);
+                    }
                 }
                 else
                 {

@@ -439,9 +439,11 @@ namespace BridaLix.ViewModels.Main
                     case "NotificationsItemPanicPage":
                         {
                             _sectionService.SelectSection(3);
-                            // ContentId must parse as a long; otherwise the exception escapes this
-                            // async void method.
-                            await Navigation.PushModalAsync(new NotificationsItemPanicPage(long.Parse(Data.ContentId)), true);
+                            // ContentId must parse as a long; otherwise no item page is opened.
+                            if (long.TryParse(Data.ContentId, out long contentId))
+                            {
+                                await Navigation.PushModalAsync(new NotificationsItemPanicPage(contentId), true);
+                            }
                             break;
                         }
                     case "NotificationQuizPage":
