@@ -93,9 +93,11 @@ namespace BridaLix.ViewModels.Pagos
                 {
                     // Drops the first character, taken to be a currency symbol, and formats the
                     // rest with the current culture; "$1500" becomes "$1,500.00" under en-US. A
-                    // value that does not parse throws, and with no catch here the exception
-                    // escapes async void.
-                    item.Monto = !string.IsNullOrEmpty(item.Monto) ? string.Format("{0:C2}", Convert.ToDouble(item.Monto.Remove(0, 1))) : item.Monto;
+                    // value that does not parse is left as it is.
+                    if (!string.IsNullOrEmpty(item.Monto) && double.TryParse(item.Monto.Remove(0, 1), out double monto))
+                    {
+                        item.Monto = string.Format("{0:C2}", monto);
+                    }
                 }
 
                 CurrentMonth = Months;
