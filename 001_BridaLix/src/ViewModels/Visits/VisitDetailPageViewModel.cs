@@ -301,6 +301,7 @@ namespace BridaLix.ViewModels.Visits
                     };
 
                     await service.PostServiceDataAsync(serviceAddress, model);
+                    Indicador = false;
 
 
                     // Success is judged by the status description text, while the other branches
@@ -355,6 +356,7 @@ namespace BridaLix.ViewModels.Visits
                     Favorito = NuevoEstado
                 };
                 await service.PostServiceDataAsync(serviceAddress, model);
+                Indicador = false;
 
                 if (service.StatusServer.StatusDescription != null)
                 {
@@ -375,9 +377,6 @@ namespace BridaLix.ViewModels.Visits
                         Isfavorite = false;
                         await Dialog.ShowMessage("Visita removida de favoritos", "Aviso");
                     }
-                    // Indicador is cleared only on success. The error branches leave the loading
-                    // modal as it was.
-                    Indicador = false;
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
                 {
