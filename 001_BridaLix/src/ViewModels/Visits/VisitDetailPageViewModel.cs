@@ -146,11 +146,12 @@ namespace BridaLix.ViewModels.Visits
                         }
                         else
                         {
-                            // In this used-up branch VisibleQR and IsNoteVisible are not changed,
-                            // so they keep whatever the model or the previous state held.
+                            // The spent QR is hidden and the "used" note is shown.
                             modeloModificado.VisibleLinkAcceso = false;
+                            modeloModificado.VisibleQR = false;
                             NoteTitle = "Código QR Utilizado";
                             Note = "Para generar una nueva invitación con esta misma información, por favor presione el botón de reutilizar de abajo";
+                            IsNoteVisible = true;
                         }
                     }
                     else

@@ -141,11 +141,12 @@ namespace BridaLix.ViewModels.Visits
                     }
                     else
                     {
-                        // This leaves VisibleQR as set above, which is true for new visits, so the
-                        // QR may still show alongside the "used" note.
+                        // The spent QR is hidden and the "used" note is shown.
                         DatosVisita.VisibleLinkAcceso = false;
+                        DatosVisita.VisibleQR = false;
                         NoteTitle = "Código QR Utilizado";
                         Note = "Para generar una nueva invitación con esta misma información, por favor presione el botón de reutilizar de abajo";
+                        IsNoteVisible = true;
                     }
                 }
                 else
@@ -265,6 +266,7 @@ namespace BridaLix.ViewModels.Visits
                     };
 
                     await service.PostServiceDataAsync(serviceAddress, model);
+                    Indicador = false;
 
 
                     // Cancelling is judged first by the HTTP status description, then by the Error
@@ -315,6 +317,7 @@ namespace BridaLix.ViewModels.Visits
                     };
 
                     var datosModel = await service.PostServiceDataModelAsync(serviceAddress, model);
+                    Indicador = false;
 
                     if (service.StatusServer.StatusDescription == "OK")
                     {
@@ -377,6 +380,7 @@ namespace BridaLix.ViewModels.Visits
                     Favorito = NuevoEstado
                 };
                 await service.PostServiceDataAsync(serviceAddress, model);
+                Indicador = false;
 
                 // Any response with a status description refreshes Noconexion before the result is
                 // checked.
@@ -399,9 +403,6 @@ namespace BridaLix.ViewModels.Visits
                         Isfavorite = false;
                         await Dialog.ShowMessage("Visita removida de favoritos", "Aviso");
                     }
-                    // Only success hides the loading indicator. The failure branches leave it
-                    // visible.
-                    Indicador = false;
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
                 {
