@@ -198,9 +198,9 @@ namespace BridaLix
             _DialogService = dialogService;
             NoContent = false;
             IsLoading = false;
-            // The warning about an overdue resident is shown when Moroso is false and hidden when
-            // it is true.
-            ShowMorosoMessage = accessParameters.Moroso ? false : true;
+            // The warning about an overdue resident is shown when Moroso is true and hidden when
+            // it is false.
+            ShowMorosoMessage = accessParameters.Moroso ? true : false;
 
             // ConfiguracionPuertas must hold at least four entries; indexes 0 to 3 are read
             // without a bounds check.
