@@ -389,7 +389,7 @@ namespace BridaLix
             {
 
 
-                IsManualRegister = true;
+                IsManualRegister = _isManual;
 
                 ShowEmptyStateRegister = false;
                 foreach (var visit in visits)
@@ -404,6 +404,8 @@ namespace BridaLix
             }
             else
             {
+                RegisterVisit = visits;
+                _registerTempVisit = visits;
                 ShowEmptyStateRegister = true;
             }
 
