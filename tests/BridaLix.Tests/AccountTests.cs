@@ -416,6 +416,13 @@ namespace BridaLix.Tests
             Assert.Contains("Configuraciones guardadas correctamente", run.Phone.Screen());
             Assert.Equal("[1]", run.Server(st => st.Find("NotificacionesGenerales", 1)["FamiliasDesactivadas"].ToJsonString()));
             Assert.Equal("[]", run.Server(st => st.Find("NotificacionesGenerales", 2)["FamiliasDesactivadas"].ToJsonString()));
+
+            // Saved on an expired session: the session is renewed and the edit is sent again.
+            run.Phone.Tap("Ok");
+            run.Phone.Toggle("Pipa de agua");
+            Expire(run);
+            run.Phone.Tap("Guardar");
+            Assert.Equal("[1]", run.Server(st => st.Find("NotificacionesGenerales", 2)["FamiliasDesactivadas"].ToJsonString()));
         }
 
         [Fact]

@@ -335,6 +335,8 @@ namespace BridaLix.Tests
         public void G12_FindResident()
         {
             using var run = Guard(Booth());
+            // A home with no address on file is matched by name only.
+            run.Server(st => st.Find("Familias", 2).Remove("Direccion"));
             Visits(run);
             var p = run.Phone;
             p.Tap("CarNavIcon2");
