@@ -5,7 +5,7 @@ using Xunit;
 namespace BridaLix.Tests
 {
     /// <summary>
-    /// Issue 9: the start and account (S) jobs, run from the app's start against the backend stand-in.
+    /// The start and account (S) jobs, run from the app's start against the backend stand-in.
     /// </summary>
     [Collection("Phone")]
     public class AccountTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BridaLix.Tests
 {
-    /// <summary>Guard side (issue 12): the booth's jobs G1..G23, signed in as a guard at a seeded booth.</summary>
+    /// <summary>Guard side: the booth's jobs G1..G23, signed in as a guard at a seeded booth.</summary>
     [Collection("Phone")]
     public class GuardTests
     {

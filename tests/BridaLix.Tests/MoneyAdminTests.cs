@@ -5,7 +5,7 @@ using Xunit;
 namespace BridaLix.Tests
 {
     /// <summary>
-    /// Issue 11: the money (M) and admin (A) jobs, run from the app's start against the backend stand-in.
+    /// The money (M) and admin (A) jobs, run from the app's start against the backend stand-in.
     /// </summary>
     [Collection("Phone")]
     public class MoneyAdminTests

@@ -4,7 +4,7 @@ using ApiServer;
 namespace BridaLix.Tests
 {
     /// <summary>
-    /// Issue 10, jobs R1..R22: the resident's home, gates, invitations and events, run from the app's start
+    /// Resident jobs R1..R22: the resident's home, gates, invitations and events, run from the app's start
     /// against the backend stand-in.
     /// </summary>
     public class ResidentTests
