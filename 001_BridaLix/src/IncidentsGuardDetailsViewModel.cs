@@ -148,11 +148,11 @@ namespace BridaLix
 
             HttpHelper<IncidentsModel> service = new HttpHelper<IncidentsModel>();
             // The same incident Id is used for the reload after every save.
-            IncidentsModel dummy = await service.GetRestServiceDataAsync(string.Format("Incidencias/IncidenciaV2_0_8/{0}", IncidentId));
+            IncidentsModel incidencia = await service.GetRestServiceDataAsync(string.Format("Incidencias/IncidenciaV2_0_8/{0}", IncidentId));
 
             if (service.StatusServer.StatusCode == HttpStatusCode.OK)
             {
-                Incidents = dummy;
+                Incidents = incidencia;
                 Atendida = Incidents.Atendida;
                 // Closed incidents show their comments instead of the state picker. Open ones show
                 // the picker preset to the current state.
@@ -161,16 +161,16 @@ namespace BridaLix
                     ShowCommentLabel = true;
                     ShowSelectPicker = false;
 
-                    if (dummy.IncidenciasComentarios != null)
+                    if (incidencia.IncidenciasComentarios != null)
                     {
                         // Only the first three comments fill the fixed slots Comment1..3. Later
                         // comments are still scanned for the TipoAutor check but never shown. For
                         // example, with five comments, slots 1-3 hold comments 0-2.
-                        int _dummy = 0;
+                        int slot = 0;
                         bool _redingFinish = false;
-                        foreach (IncidenciasComentariosModel com in dummy.IncidenciasComentarios)
+                        foreach (IncidenciasComentariosModel com in incidencia.IncidenciasComentarios)
                         {
-                            if (_dummy == 0)
+                            if (slot == 0)
                             {
                                 if (!string.IsNullOrEmpty(com.Imagen))
                                 {
@@ -179,7 +179,7 @@ namespace BridaLix
                                 Comment1 = com;
                                 CommentVisible1 = true;
                             }
-                            else if (_dummy == 1)
+                            else if (slot == 1)
                             {
                                 if (!string.IsNullOrEmpty(com.Imagen))
                                 {
@@ -188,7 +188,7 @@ namespace BridaLix
                                 Comment2 = com;
                                 CommentVisible2 = true;
                             }
-                            else if (_dummy == 2)
+                            else if (slot == 2)
                             {
                                 if (!string.IsNullOrEmpty(com.Imagen))
                                 {
@@ -206,7 +206,7 @@ namespace BridaLix
                                 _redingFinish = true;
                             }
 
-                            _dummy++;
+                            slot++;
                         }
 
                         if (!_redingFinish)
@@ -317,19 +317,19 @@ namespace BridaLix
                 }
             }
 
-            IncidentsModel dumy = await service.PostServiceDataAsync("Incidencias/EstadoV2_0_8", Incidents);
+            IncidentsModel respuesta = await service.PostServiceDataAsync("Incidencias/EstadoV2_0_8", Incidents);
 
             if (service.StatusServer.StatusCode == HttpStatusCode.OK)
             {
                 if (!(_file is null) && _isTakePhoto == true)
                 {
-                    if (dumy.IncidenciasComentarios != null)
+                    if (respuesta.IncidenciasComentarios != null)
                     {
                         // The photo is uploaded in a second request, linked to the first comment
                         // in the server's reply, by that comment's Id.
-                        IncidenciasComentariosModel _dummy = dumy.IncidenciasComentarios[0];
+                        IncidenciasComentariosModel comentario = respuesta.IncidenciasComentarios[0];
 
-                        await service.PostServiceFileAsync("Incidencias/ImagenNuevoComentario/" + _dummy.Id.ToString(), _file);
+                        await service.PostServiceFileAsync("Incidencias/ImagenNuevoComentario/" + comentario.Id.ToString(), _file);
 
                         if (service.ResponseMessage.StatusCode == HttpStatusCode.OK)
                         {
@@ -399,17 +399,17 @@ namespace BridaLix
             NewComment.TipoAutor = 3;
             NewComment.IncidenciasId = Incidents.Id;
 
-            IncidenciasComentariosModel dummy = await service.PostServiceDataAsync("Incidencias/GuardarComentario", NewComment);
+            IncidenciasComentariosModel comentario = await service.PostServiceDataAsync("Incidencias/GuardarComentario", NewComment);
 
             if (service.StatusServer.StatusCode == HttpStatusCode.OK)
             {
                 if (!(_file is null) && _isTakePhoto == true)
                 {
-                    if (dummy != null)
+                    if (comentario != null)
                     {
                         // The image goes in a separate upload keyed by the Id the server gave the
                         // saved comment. The text is already stored even if this upload fails.
-                        await service.PostServiceFileAsync("Incidencias/ImagenNuevoComentario/" + dummy.Id.ToString(), _file);
+                        await service.PostServiceFileAsync("Incidencias/ImagenNuevoComentario/" + comentario.Id.ToString(), _file);
 
                         if (service.ResponseMessage.StatusCode == HttpStatusCode.OK)
                         {
