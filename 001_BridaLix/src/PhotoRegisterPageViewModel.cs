@@ -315,10 +315,10 @@ namespace BridaLix
                     // error is ignored so that the registration goes on.
                     try
                     {
-                        this.FileExists(_fileID.Path);
-                        this.FileExists(_fileID.AlbumPath);
-                        this.FileExists(_fileCar.Path);
-                        this.FileExists(_fileCar.AlbumPath);
+                        this.DeleteFileIfExists(_fileID.Path);
+                        this.DeleteFileIfExists(_fileID.AlbumPath);
+                        this.DeleteFileIfExists(_fileCar.Path);
+                        this.DeleteFileIfExists(_fileCar.AlbumPath);
                     }
                     catch (Exception)
                     {
@@ -464,7 +464,7 @@ namespace BridaLix
         /// <summary>
         /// Deletes the file when it exists; the result of the delete is discarded.
         /// </summary>
-        void FileExists(String filePath)
+        void DeleteFileIfExists(String filePath)
         {
             if (File.Exists(filePath))
             {
