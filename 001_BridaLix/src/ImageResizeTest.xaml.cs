@@ -99,7 +99,6 @@ namespace BridaLix
                 // The second pair of labels changes only on a 200 response.
                 if (hservice.ResponseMessage.StatusCode == HttpStatusCode.OK)
                 {
-                    Xamarin.Forms.Image imageNewResize = new Image() { Source = ImageSource.FromFile(_file.Path) };
                     lblAlto2.Text = $"Alto: {NEW_HEIGHT}";
                     lblAncho2.Text = $"Ancho: {NEW_WIDTH}";
                 }
