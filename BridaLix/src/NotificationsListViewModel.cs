@@ -206,6 +206,18 @@ namespace BridaLix
         }
 
         /// <summary>
+        /// Refresh the index values, so Index equals position again.
+        /// </summary>
+        void RenumberIndexes()
+        {
+            int indx = 0;
+            foreach (var itemNotify in MessageList)
+            {
+                itemNotify.Index = indx++;
+            }
+        }
+
+        /// <summary>
         /// The row leaves the list only when the repository reports at least one deleted record.
         /// Indexes are then renumbered so Index equals position, which ItemAppearing relies on to
         /// spot the last row.
@@ -218,12 +230,7 @@ namespace BridaLix
                 if (result > 0)
                 {
                     MessageList.Remove(item);
-                    // Refresh the index values;
-                    int indx = 0;
-                    foreach (var itemNotify in MessageList)
-                    {
-                        itemNotify.Index = indx++;
-                    }
+                    RenumberIndexes();
                 }
             }
             catch (Exception ex)
@@ -399,9 +406,7 @@ namespace BridaLix
                     // Inserting each post at 0 reverses the batch: posts A, B, C end up as C, B, A
                     // at the top.
                     foreach (var item in posts) { item.User = _userName; posspush.Add(item); if (MessageList.Count == 0) { MessageList.Add(item); } else { MessageList.Insert(0, item); } }
-                    // Refresh the index values;
-                    int indx = 0;
-                    foreach (var itemNotify in MessageList) { itemNotify.Index = indx++; }
+                    RenumberIndexes();
                     // Reusable notify list
                     var newSortedNotify = new List<Post>(posspush);
                     // Sort the notification by the creationd date
