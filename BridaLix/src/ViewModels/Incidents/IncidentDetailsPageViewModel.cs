@@ -218,6 +218,16 @@ namespace BridaLix.ViewModels.Incidents
                 LoadData();
             });
 
+            SetActionsVisibility(model);
+
+            IntAtendida = model.Atendida;
+            // The constructor shows the incident that was passed in and does not fetch it again;
+            // only the comments are requested here.
+            GetComments();
+        }
+
+        void SetActionsVisibility(IncidentsModel model)
+        {
             // State 0 allows edit and delete; states 1 and 3 allow cancel. Any other state shows
             // neither action.
             if (model.Atendida == 0)
@@ -237,11 +247,6 @@ namespace BridaLix.ViewModels.Incidents
             {
                 IsVisibleCancelar = false;
             }
-
-            IntAtendida = model.Atendida;
-            // The constructor shows the incident that was passed in and does not fetch it again;
-            // only the comments are requested here.
-            GetComments();
         }
 
         private async void LoadData()
@@ -256,8 +261,7 @@ namespace BridaLix.ViewModels.Incidents
                 {
                     IncidenciasSelected = result;
                     IntAtendida = IncidenciasSelected.Atendida;
-                    IsVisibleBorrarEditar = IncidenciasSelected.Atendida == 0;
-                    IsVisibleCancelar = IncidenciasSelected.Atendida == 1 || IncidenciasSelected.Atendida == 3;
+                    SetActionsVisibility(IncidenciasSelected);
                     GetComments();
                 }
                 else if (service.StatusServer.StatusCode == HttpStatusCode.Unauthorized)
@@ -485,10 +489,7 @@ namespace BridaLix.ViewModels.Incidents
                 // image.
                 if (_file == null)
                 {
-                    _isTakePhoto = false;
-                    NewComment.Imagen = null;
-                    NewCommentImage = null;
-                    NewMessageHeigth = 0;
+                    ClearNewCommentImage();
                     return;
                 }
 
@@ -505,6 +506,17 @@ namespace BridaLix.ViewModels.Incidents
                 await Dialog.ShowMessage("Problema con la cámara", "Aviso");
             }
         }
+        /// <summary>
+        /// A cancelled camera or picker leaves the pending comment without an image.
+        /// </summary>
+        void ClearNewCommentImage()
+        {
+            _isTakePhoto = false;
+            NewComment.Imagen = null;
+            NewCommentImage = null;
+            NewMessageHeigth = 0;
+        }
+
         public async Task PickPhoto()
         {
             try
@@ -528,10 +540,7 @@ namespace BridaLix.ViewModels.Incidents
 
                 if (_file == null)
                 {
-                    _isTakePhoto = false;
-                    NewComment.Imagen = null;
-                    NewCommentImage = null;
-                    NewMessageHeigth = 0;
+                    ClearNewCommentImage();
                     return;
                 }
 
