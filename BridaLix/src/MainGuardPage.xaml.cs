@@ -173,7 +173,6 @@ namespace BridaLix
                     this.ToolbarItems.Clear();
                     if (App.LoginUserStatus.configsGenerales != null && App.LoginUserStatus.configsGenerales.ActivarBotonEmergenciaGuardia && this.ToolbarItems != null && this.MainViewModel != null)
                     {
-                        this.ToolbarItems.Clear();
                         this.ToolbarItems.Add(new ToolbarItem
                         {
                             IconImageSource = ImageSource.FromFile("EmergencyIcon"),
