@@ -166,8 +166,8 @@ namespace BridaLix
 
 
                 // Category 12 opens the pre-registration requests and 13 opens the guest list. Any
-                // other category matches no branch and opens nothing. _preRegistro is never
-                // cleared, so each later successful reload pushes the same modal again.
+                // other category matches no branch and opens nothing. _preRegistro is cleared once
+                // used, so a later reload does not push the same modal again.
                 if (_preRegistro != null)
                 {
                     foreach (EventModel evento in EventList)
@@ -184,6 +184,7 @@ namespace BridaLix
                             }
                         }
                     }
+                    _preRegistro = null;
                 }
                 
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using BridaLix.Models;
@@ -239,7 +240,7 @@ namespace BridaLix
             LoadData();
             // iOS runs the loop on a worker thread, which is why that loop uses a blocking sleep
             // and marshals dialogs to the main thread; the Android loop runs from the
-            // constructor's thread with no sleep of its own.
+            // constructor's thread and waits between polls without blocking it.
             if (Device.RuntimePlatform == "iOS")
             {
                 Task.Run(async () => await CheckingMapIos());
@@ -272,8 +273,8 @@ namespace BridaLix
             ShowBadRequest = false;
             ShowEmptyState = false;
             var service = new HttpHelper<RondaModel>();
-            // Coordinates and radius arrive as strings and are parsed with the device culture, so
-            // a comma decimal separator would change how "20.0001" is read.
+            // Coordinates and radius arrive as strings with a '.' decimal point, whatever the device
+            // culture.
             var request = await service.GetRestServiceDataAsync($"Rondas/Puntos/{_rondaId}");
 
 
@@ -291,12 +292,12 @@ namespace BridaLix
                         new PinMapModel
                         {
                             PinLabel = item.Punto,
-                            Coordinate = new LocationModel { Latitude = Double.Parse(item.Latitud), Longitude = Double.Parse(item.Longitud) },
+                            Coordinate = new LocationModel { Latitude = Double.Parse(item.Latitud, CultureInfo.InvariantCulture), Longitude = Double.Parse(item.Longitud, CultureInfo.InvariantCulture) },
                             PinType = "Place"
                         });
                 }
 
-                StarLocation = new LocationModel { Latitude = Double.Parse(request.Latitud), Longitude = Double.Parse(request.Longitud) };
+                StarLocation = new LocationModel { Latitude = Double.Parse(request.Latitud, CultureInfo.InvariantCulture), Longitude = Double.Parse(request.Longitud, CultureInfo.InvariantCulture) };
 
                 _radio = 0;
                 // A missing radius falls back to 100, passed to SetRegion as the map extent around
@@ -307,7 +308,7 @@ namespace BridaLix
                 }
                 else
                 {
-                    _radio = Convert.ToDouble(request.Radio);
+                    _radio = Convert.ToDouble(request.Radio, CultureInfo.InvariantCulture);
                 }
                 
                 // Zero or negative leaves the map service's default circle radius in place.
@@ -347,6 +348,7 @@ namespace BridaLix
             {
                 Noconexion = true;
                 _ConfigService.SetConectionState(false);
+                await Task.Delay(TimeSpan.FromSeconds(4));
                 LoadData();
             }
             else
@@ -569,8 +571,6 @@ namespace BridaLix
             {
                 try
                 {
-                    // Android has no sleep in this loop, so the pace comes only from how long
-                    // GetCurrentLocation takes.
                     var loc_S = await GMapService.GetCurrentLocation(4);
                     _goLocatorGetIntents = 0;
                     if (_initRide)
@@ -701,9 +701,10 @@ namespace BridaLix
                         
 
                         // Time grows by the nominal 4 s per poll rather than by measured clock
-                        // time.
+                        // time, which the wait below keeps close.
                         _tiemRideTemp = _tiemRideTemp + 4;
                     }
+                    await Task.Delay(TimeSpan.FromSeconds(4));
                 }
                 catch (TaskCanceledException)
                 {
@@ -823,6 +824,16 @@ namespace BridaLix
                                         GMapService.RemoveCircle();
                                     }
                                     IsPauseEnabled = true;
+
+                                    if (_pinIndex == 1)
+                                    {
+                                        RideStart = DateTime.Now;
+                                    }
+                                    else if (_pinIndex > 1)
+                                    {
+                                        RideEnd = DateTime.Now;
+                                    }
+
                                     PinCount = ((_pinIndex)).ToString();
                                     PinCountPorcent = _pinIndex * 100 / _totalPin;
                                     _RecDistance = 0;
@@ -860,8 +871,11 @@ namespace BridaLix
                     _goLocatorGetIntents = _goLocatorGetIntents + 1;
                     if(_goLocatorGetIntents > 4)
                     {
-                        await _DialogService.ShowMessage("No se pudo obtener acceso a su ubicación actual, por favor verifique que la ubicación esté activada en su dispositivo", "Error");
-                        await Navigation.PopModalAsync();
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await _DialogService.ShowMessage("No se pudo obtener acceso a su ubicación actual, por favor verifique que la ubicación esté activada en su dispositivo", "Error");
+                            await Navigation.PopModalAsync();
+                        });
                         _allowLoopRide = false;
                     }
                 }

@@ -438,8 +438,8 @@ namespace BridaLix
                 // Sorting by country name sets the order the action sheet shows.
                 var Ladaorderlist = ladaList.OrderBy(x => x.name).ToList();
 
-                // The array is sized to the full list, so entries skipped for an empty code or
-                // name leave null slots at the end.
+                // The array is sized to the full list and cut to the entries kept, since those
+                // with an empty code or name are skipped.
                 _ladaList = new string[ladaList.Count];
 
                 int index = 0;
@@ -453,6 +453,7 @@ namespace BridaLix
                         index++;
                     }
                 }
+                Array.Resize(ref _ladaList, index);
             }
         }
     }

@@ -50,12 +50,9 @@ namespace BridaLix
             await viewmodel.NavigateToAccessTagPage();
         }
 
-        /// <summary>
-        /// Opens the access tag page, the same target as OnTapTags.
-        /// </summary>
         private async void OnTapChangePass(object sender, EventArgs args)
         {
-            await viewmodel.NavigateToAccessTagPage();
+            await viewmodel.NavigateToChangePassWord();
         }
 
         private async void OnTapNavigateToCodeSingInFamily(object sender, EventArgs args)

@@ -359,8 +359,8 @@ namespace BridaLix
                 // the unsorted list.
                 var datos = Ladas.OrderBy(x => x.name).ToList();
 
-                // The array is sized for every entry, but entries with an empty code or name are
-                // skipped, so the trailing slots stay null when any are skipped.
+                // The array is sized for every entry and cut to the entries kept, since those with
+                // an empty code or name are skipped.
                 _ladaList = new string[Ladas.Count];
                 int i = 0;
                 foreach (var d in datos)
@@ -371,6 +371,7 @@ namespace BridaLix
                         i++;
                     }                    
                 }
+                System.Array.Resize(ref _ladaList, i);
             }
         }
 

@@ -491,12 +491,41 @@ namespace BridaLix.Tests
             Assert.Contains("== Registro vehicular manual ==", p.Screen());
         }
 
+        private const string Ronda = @", 'Rondas': [ { 'Id': 1, 'Nombre': 'Perímetro norte', 'Enabled': true, 'Latitud': '19.432600', 'Longitud': '-99.133200', 'Radio': '150', 'PinAreaRadio': 10,
+                'RondaPoints': [ { 'Id': 1, 'Punto': 'Portón norte', 'Latitud': '19.433000', 'Longitud': '-99.133000', 'Index': 1 },
+                    { 'Id': 2, 'Punto': 'Alberca', 'Latitud': '19.432400', 'Longitud': '-99.133500', 'Index': 2 } ], 'RondaSchedules': [] } ]";
+
+        [Fact]
+        public void G20_RoundOffline()
+        {
+            using var run = Guard(Booth(Ronda));
+            var p = run.Phone;
+            p.SetPosition(19.434, -99.133);
+            p.Tap("icon:MapPin");
+            p.Tap("PlusIcon1x");
+            run.Api.Dispose();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            p.Tap("Perímetro norte");
+            Assert.Contains("No hay conexión", p.Screen());
+            // The page retries after a pause, so the phone settles in between.
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), clock.Elapsed.ToString());
+        }
+
         [Fact]
         public void G20_PatrolRound()
         {
-            using var run = Guard(Booth(@", 'Rondas': [ { 'Id': 1, 'Nombre': 'Perímetro norte', 'Enabled': true, 'Latitud': '19.432600', 'Longitud': '-99.133200', 'Radio': '150', 'PinAreaRadio': 10,
-                'RondaPoints': [ { 'Id': 1, 'Punto': 'Portón norte', 'Latitud': '19.433000', 'Longitud': '-99.133000', 'Index': 1 },
-                    { 'Id': 2, 'Punto': 'Alberca', 'Latitud': '19.432400', 'Longitud': '-99.133500', 'Index': 2 } ], 'RondaSchedules': [] } ]"));
+            // A phone whose culture writes decimals with a comma reads the round's coordinates the same.
+            Environment.SetEnvironmentVariable("BRIDALIX_PHONE_LOCALE", "es-ES");
+            AppRun started;
+            try
+            {
+                started = Guard(Booth(Ronda));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BRIDALIX_PHONE_LOCALE", null);
+            }
+            using var run = started;
             var p = run.Phone;
             p.SetPosition(19.434, -99.133);
             p.Tap("icon:MapPin");
@@ -506,11 +535,16 @@ namespace BridaLix.Tests
             p.WaitFor("dentro del área marcada");
             p.Tap("Ok");
             p.SetPosition(19.433, -99.133);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             p.Tap("Checar punto");
             Assert.Contains("50%", p.WaitFor("50%"));
             p.SetPosition(19.4324, -99.1335);
             p.Tap("Checar punto");
-            p.WaitFor("100%");
+            string done = p.WaitFor("100%");
+            // The round's time between the two checks is no more than the time that passed.
+            var shown = System.Text.RegularExpressions.Regex.Match(done, @"\n(?:(\d+)min )?(\d+)s\n");
+            Assert.True(shown.Success, done);
+            Assert.True((shown.Groups[1].Success ? int.Parse(shown.Groups[1].Value) * 60 : 0) + int.Parse(shown.Groups[2].Value) <= clock.Elapsed.TotalSeconds + 1, done);
             p.Tap("Terminar");
             Assert.Contains("== Seleccionar ronda ==", p.Screen());
             var h = run.Server(st => st.All("HistorialRondas").Last());

@@ -71,6 +71,21 @@ namespace BridaLix.Tests
         }
 
         [Fact]
+        public void R2_OpenGateOffline()
+        {
+            using var run = AppRun.Start(Seed());
+            run.SignIn("ana", "clave123");
+            run.Api.Dispose();
+            run.Phone.Tap("Entrada");
+            Assert.Contains("Por favor verifique su conexión a Internet", run.Phone.Screen());
+            run.Phone.Tap("Ok");
+            // The opening overlay is gone and the doors take a tap again.
+            string s = run.Phone.Screen();
+            Assert.DoesNotContain("Con apertura remota", s);
+            Assert.Contains("Entrada", s);
+        }
+
+        [Fact]
         public void R3_FallbackCallAndQr()
         {
             using var run = AppRun.Start(Seed(", 'ActivarAperturaPorLlamada': true, 'QrsNuevos': true").Replace("'EnLinea': true", "'EnLinea': false"));
@@ -385,6 +400,27 @@ namespace BridaLix.Tests
         }
 
         [Fact]
+        public void R21_RequestNoticeOpensRequestsOnce()
+        {
+            using var run = AppRun.Start(Seed(extra: Evento + @", 'Notificaciones': [ { 'Id': 1, 'NotifyId': 1, 'Id2': 1, 'Category': 12,
+                'Title': 'Nueva solicitud para Posada', 'Body': 'Roberto Ruiz solicita registro', 'Author': 'Admin', 'When': 'hoy+1T08:00' } ]"));
+            run.SignIn("ana", "clave123");
+            run.Phone.Tap("Notificaciones");
+            run.Phone.Tap("Nueva solicitud para Posada");
+            string s = run.Phone.Screen();
+            Assert.Contains("Roberto Ruiz", s);
+            run.Phone.Back();
+            // Saving new dates reloads the list, which opens no requests page again.
+            run.Phone.Tap("Posada");
+            run.Phone.Answer("Editar fechas");
+            run.Phone.Type("Termina", DateTime.Today.AddDays(6).ToString("yyyy-MM-dd"));
+            run.Phone.Tap("Aceptar");
+            s = run.Phone.Screen();
+            Assert.DoesNotContain("Roberto Ruiz", s);
+            Assert.Contains("Posada", s);
+        }
+
+        [Fact]
         public void R22_ResendOrCancelGuestQr()
         {
             using var run = AppRun.Start(Seed(extra: Evento));
@@ -487,6 +523,21 @@ namespace BridaLix.Tests
             Assert.Equal(foto, nueva.S("Foto"));
             Assert.Equal(DateTime.Today, nueva.T("Fecha").Date);
             Assert.Contains("== Detalles invitación ==", run.Phone.Screen());
+        }
+
+        [Fact]
+        public void R16_ReuseRecurringLinkPass()
+        {
+            using var run = AppRun.Start(Seed(extra: Visitas.Replace("'TipoVisita': 5,", "'TipoVisita': 7, 'TipoInvitacion': 1, 'Foto': 'rosa.jpg',")));
+            run.SignIn("ana", "clave123");
+            run.Phone.Tap("Visitas");
+            run.Phone.Tap("Rosa Limpieza");
+            run.Phone.Tap("icon:RefreshCcw");
+            run.Phone.Tap("Guardar visita");
+            // The new pass keeps the old one's day and hours.
+            string s = run.Phone.Screen();
+            Assert.Contains("Lun\nHorario:\n08:00 - 14:00", s);
+            Assert.NotEqual(3, run.Server(st => st.All("Visitas").Last().L("Id")));
         }
 
         [Fact]

@@ -12,6 +12,7 @@ namespace BridaLix.Helpers
 
         public TemplateSelectorHomeAd()
         {
+            access = new DataTemplate(typeof(Access2ItemTemplate));
             notify = new DataTemplate(typeof(NotifyItemTemplate));
         }
 
@@ -23,7 +24,6 @@ namespace BridaLix.Helpers
         {
             if (item is AccesoHomeAd)
             {
-                // The access template is never assigned in this class, so this returns null.
                 return access;
             }
             if (item is NotifyHomeAd)

@@ -969,6 +969,9 @@ namespace BridaLix.Models
                  else if ((int)serviceAccesos.StatusServer.StatusCode == 0)
                     {
                         await Dialog.ShowMessage(AppResources.NoConnection, AppResources.MessageDialogTitle);
+                        Enabled = true;
+                        ShowRemoteOpenLoadingView = false;
+                        MessagingCenter.Send(this, "SwipeAccessEnabled", true);
                     }
                 else
                 {
@@ -1125,6 +1128,9 @@ namespace BridaLix.Models
             else if ((int)service.ResponseMessage.StatusCode == 0)
             {
                 await Dialog.ShowMessage(AppResources.NoConnection, AppResources.MessageDialogTitle);
+                Enabled = true;
+                ShowRemoteOpenLoadingView = false;
+                MessagingCenter.Send(this, "SwipeAccessEnabled", true);
             }
             else
             {

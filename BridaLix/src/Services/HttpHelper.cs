@@ -215,7 +215,7 @@ namespace BridaLix.Services
         /// Method:GET
         /// </summary>
         /// <param name="subRuta"></param>
-        public async void GetRestServiceAsync(string subRuta)
+        public async Task GetRestServiceAsync(string subRuta)
         {
             try
             {

@@ -74,7 +74,7 @@ namespace BridaLix.ViewModels.Camaras
         /// Elapsed fires on a thread-pool thread, so timed loads are dispatched to the UI
         /// thread.
         /// </summary>
-        System.Timers.Timer timer = new System.Timers.Timer(60000);
+        internal System.Timers.Timer timer = new System.Timers.Timer(60000);
         public DetallesCamaraPageViewModel(long id) : base(false)
         {
             banderaId = id;

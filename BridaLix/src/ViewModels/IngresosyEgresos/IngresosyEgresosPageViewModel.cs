@@ -249,6 +249,7 @@ namespace BridaLix.ViewModels.IngresosyEgresos
             if (SelectPeriod != null)
             {
                 SelectPeriodString = SelectPeriod.Value;
+                _periodo = SelectPeriod.Id;
                 LoadData();
             }
         }

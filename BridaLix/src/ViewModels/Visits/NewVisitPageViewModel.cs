@@ -207,7 +207,7 @@ namespace BridaLix.ViewModels.Visits
             // A recycled staff pass loads its days and hours into the toggles. It also removes the
             // staff detail page from the stack, so going back after saving does not return to the
             // old pass.
-            if (Visita.TipoVisita == 5)
+            if (Visita.TipoVisita == 5 || Visita.TipoVisita == 7)
             {
                 SetUpDays();
                 RemovePage(typeof(VisitEmployedDetails));

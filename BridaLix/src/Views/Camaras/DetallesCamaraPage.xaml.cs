@@ -14,6 +14,24 @@ namespace BridaLix.Views.Camaras
             BindingContext = new DetallesCamaraPageViewModel(id);
         }
 
+        /// <summary>
+        /// Detiene la recarga de las camaras mientras la pagina no esta visible
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            ((DetallesCamaraPageViewModel)BindingContext).timer.Stop();
+        }
+
+        /// <summary>
+        /// Reanuda la recarga al volver a la pagina
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            ((DetallesCamaraPageViewModel)BindingContext).timer.Start();
+        }
+
         private void ItemTapped_Zoom(object sender, ItemTappedEventArgs e)
         {
             // Items come from the bound Camaras list, so each tap is cast to CamarasModel.
